@@ -1,0 +1,219 @@
+using UnityEngine;
+using Core;
+
+/// <summary>
+/// 	FitFlap Game state
+///     Calibration state, where the player is flapping to get ready for flight
+/// </summary>
+/// <description>
+/// 	This state is when the player is ready to start a flight
+/// </description>
+internal class FitFlapTestFlightState : AFitFlapGameState
+{
+	/// <summary>
+	/// Time of the calibration before the player gets in control of its character
+	/// </summary>
+    public float CalibrationTime = 3.0f;
+
+	/// <summary>
+	/// true once the calibration succeeded or was skipped
+	/// </summary>
+    protected bool calibrationDone;
+	
+	/// <summary>
+	/// state timer
+	/// </summary>
+	private float calibrationTimer = 0.0f;
+	#region implemented abstract members of MonoBehaviourSingleton
+	internal override int StateId {
+		get {
+			return 4;
+		}
+	}
+	
+	/// <summary>
+	/// Init the FitFlap test flight, set the gates speed and the character speed
+	/// </summary>
+	internal override void OnEnter ()
+	{
+		base.OnEnter();
+		
+		if (GameMode.AvatarControl != null)
+		{
+			GameMode.AvatarControl.ResetZero(-1.0f * MonoBehaviourSingleton<ScreenForegroundBounds>.Instance.ScreenHeightWithMargin / 2.0f);
+			GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter(Provider.LifeIndex).TotalHitpoints;
+			
+			if (GameMode.AvatarControl.Animator != null)
+			{
+				GameMode.AvatarControl.Animator.Visible(true);
+				bool abDontCare, abDontCareEither;
+
+                GameMode.AvatarControl.Animator.ChangeVerticalSpeed(1.0f, out abDontCare, out abDontCareEither);
+			}
+		}
+		
+		if (GameMode.GatesManager ) {
+			GameMode.GatesManager.ResetZero();
+			GameMode.CoinsManager.ResetZero();
+
+            if (GameMode.TombsManager)
+            {
+                GameMode.TombsManager.ResetZero();
+                GameMode.TombsManager.Generator.ResetZero();
+            }
+			
+			if(GameMode.GatesManager.Generator.CurrentPattern != null) {
+				GameMode.GatesManager.Generator.CurrentPattern.ResetZero();
+			}
+		}
+		
+		// Restore parallax backgrounds to original state
+        if (GameMode.UIParallax != null)
+        {
+			GameMode.UIParallax.ScrollingSpeed.x = -3.0f;
+		}
+		
+		if (GameMode.CameraAnimator != null)
+		{
+			GameMode.CameraAnimator.PlayIntro = false;
+		}
+		
+		// Show the calibration thing.
+		CalibrationPanel.Show();
+		CalibrationPanel.SetProgress(CalibrationTime, CalibrationTime);
+	}
+	
+	/// <summary>
+	/// 		Main cycle of this state.
+	/// </summary>
+	/// <description>
+	/// 		Loop that will be iterated at each frame to manage this state.
+	/// </description>
+	internal override int UpdateState() {
+		if (calibrationDone || calibrationTimer > CalibrationTime)
+		{
+			if (OutState != null) {
+				return OutState.StateId;
+			}
+			
+			return 2001;
+		}
+		
+		if (GameMode.CameraAnimator != null) {
+			GameMode.CameraAnimator.AnimateCamera();
+		}
+		
+		if (GameMode.AvatarControl != null)
+		{
+			if (GameMode.AvatarControl.Motion != null)
+			{
+            	GameMode.AvatarControl.Motion.UpdatePosition();
+			}
+            if (GameMode.AvatarControl.State == AvatarControl.AvatarState.Static) {
+				GameMode.UIParallax.MoveParallax();
+			}
+		}
+
+        CalibrationPanel.SetProgress(CalibrationTime - calibrationTimer, CalibrationTime);
+        
+		calibrationTimer += Time.deltaTime;
+        return base.UpdateState();
+	}
+	
+	internal override void OnExit ()
+	{
+		base.OnExit ();
+		
+		if (GameMode.CameraAnimator != null)
+		{
+			GameMode.CameraAnimator.PlayIntro = false;
+		}
+		calibrationDone = false;
+	}
+	#endregion
+	#region implemented abstract members of MonoBehaviourSingleton
+	protected override void RegisterForEvents()
+	{
+		base.RegisterForEvents();
+		ServiceLocator<GameContext>.Instance.Events.Register("CalibrationSuccess", OnCalibrationSuccess);
+		ServiceLocator<GameContext>.Instance.Events.Register("ChangeVerticalPosition", OnChangeVerticalPosition);
+		ServiceLocator<GameContext>.Instance.Events.Register("ChangeVerticalSpeed", OnChangeVerticalSpeed);
+        ServiceLocator<GameContext>.Instance.Events.Register(BKEventType.Skip, OnCalibrationSuccess);
+	}
+	protected override void UnregisterForEvents()
+	{
+		base.UnregisterForEvents();
+		ServiceLocator<GameContext>.Instance.Events.Unregister("CalibrationSuccess", OnCalibrationSuccess);
+		ServiceLocator<GameContext>.Instance.Events.Unregister("ChangeVerticalPosition", OnChangeVerticalPosition);
+		ServiceLocator<GameContext>.Instance.Events.Unregister("ChangeVerticalSpeed", OnChangeVerticalSpeed);
+        ServiceLocator<GameContext>.Instance.Events.Unregister(BKEventType.Skip, OnCalibrationSuccess);
+	}
+	internal void OnCalibrationSuccess (BKEventParameter bkEvent)
+	{
+		calibrationDone = true;
+	}
+	
+    internal void OnChangeVerticalPosition(BKEventParameter aBKEvent)
+    {
+        var aHeight = float.Parse(aBKEvent.Data);
+        bool abHighLimitReached, abLowLimitReached, abLowFlap;
+        GameMode.AvatarControl.Animator.ChangeYHeight(aHeight, out abLowFlap, out abLowLimitReached, out abHighLimitReached);
+
+        if (abLowFlap)
+        {
+            if(GameMode.AvatarControl != null) {
+                if(GameMode.AvatarControl.SoundAnimator != null) {
+                    GameMode.AvatarControl.SoundAnimator.Run();
+                }
+            }
+        }
+        
+        if (aHeight > 0)
+        {
+            CalibrationPanel.NotifyFlight();
+        }
+
+        if (abLowLimitReached)
+        {
+            CalibrationPanel.SetLowLimitReached(true);
+            CalibrationPanel.SetHighLimitReached(false);
+            calibrationTimer = 0.0f;
+        }
+        else if (abHighLimitReached)
+        {
+            CalibrationPanel.SetHighLimitReached(true);
+            CalibrationPanel.SetLowLimitReached(false);
+            calibrationTimer = 0.0f;
+        }
+        else
+        {
+            CalibrationPanel.SetLowLimitReached(false);
+            CalibrationPanel.SetHighLimitReached(false);
+        }
+    }
+
+    internal void OnChangeVerticalSpeed(BKEventParameter aBKEvent)
+    {
+        var aVSpeed = float.Parse(aBKEvent.Data);
+        bool abHighLimitReached, abLowLimitReached;
+        GameMode.AvatarControl.Animator.ChangeVerticalSpeed(aVSpeed, out abHighLimitReached, out abLowLimitReached);
+
+        if (abHighLimitReached && GameMode.AvatarControl != null && GameMode.AvatarControl.SoundAnimator != null)
+        {
+            GameMode.AvatarControl.SoundAnimator.Flap();
+        }
+        else if (abLowLimitReached)
+        {
+            if(GameMode.AvatarControl != null) {
+                if(GameMode.AvatarControl.SoundAnimator != null) {
+                    GameMode.AvatarControl.SoundAnimator.Glide();
+                }
+            }
+        }
+    }
+    #endregion
+    internal void CompleteCalibration()
+    {
+        calibrationDone = true;
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using Core;
+
+internal class FitFlapLoadingState : BKLoadingState
+{
+    public FitFlapLoadingState() : base()
+    {
+    }
+
+    internal override void EnterState()
+    {
+        base.EnterState();
+    }
+
+    internal override int UpdateState()
+    {
+        return base.UpdateState();
+    }
+
+    internal override void StateEnding()
+    {
+        base.StateEnding();
+
+        _gameMode.LoadAvatar();
+        ServiceLocator<GameContext>.Instance.PopupPanel.LoadingPanel.Hide();
+    }
+
+    protected override void RegisterForEvents()
+    {
+        base.RegisterForEvents();
+    }
+
+    protected override void UnregisterForEvents()
+    {
+        base.UnregisterForEvents();
+    }
+}

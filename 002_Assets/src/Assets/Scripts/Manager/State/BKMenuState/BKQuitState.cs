@@ -1,0 +1,40 @@
+using UnityEngine;
+using Core;
+
+/// <summary>
+/// Specificities of the quit menu state.
+/// </summary>
+class BKQuitState : BKMenuState
+{
+    #region Properties
+    
+    internal override int StateId
+    {
+        get { return 1003; }
+    }
+    #endregion Properties
+
+    #region Methods
+    
+    protected override void RegisterForEvents()
+    {
+		base.RegisterForEvents();
+        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.QuitGame, OnQuitRequested );
+    }
+    
+    protected override void UnregisterForEvents()
+    {
+		base.UnregisterForEvents();
+        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.QuitGame, OnQuitRequested );
+    }
+    #endregion Methods
+    
+    #region Callbacks
+    
+    internal override void OnQuitRequested( BKEventParameter a )
+    {
+        System.Diagnostics.Process.GetCurrentProcess().Kill();
+    }
+    
+    #endregion Callbacks
+}

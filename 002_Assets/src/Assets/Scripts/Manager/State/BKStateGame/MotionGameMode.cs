@@ -1,0 +1,34 @@
+using UnityEngine;
+using Core;
+
+/// <summary>
+/// Specificities of the motion game mode.
+/// </summary>
+class MotionGameMode : GameMode
+{
+	#region Properties
+    
+	internal override int GameModeId
+	{
+		get { return 1; }
+	}
+	
+    #endregion Properties
+
+	#region GameMode implementation
+	
+	internal override void EnterState()
+	{
+		base.EnterState();
+		
+		ServiceLocator<GameContext>.Instance.inputManager.LockKinect( CameraMode.Camera, ActionPhase.Started );
+	}
+	
+    internal override void ExitState()
+    {
+        base.ExitState();
+		
+		ServiceLocator<GameContext>.Instance.inputManager.UnlockKinect();
+    }
+	#endregion GameMode implementation
+}

@@ -1,0 +1,99 @@
+using UnityEngine;
+using Core;
+
+class MenuWallOfferPanel : BKMenuPanel
+{
+    public SingleSelectionGroup tabs;
+    public UIScrollView scrollAchievements;
+    public GameObject achievementPrefabs;
+    public GameObject achievementIncrementalPrefabs;
+    public GameObject RestorePurchaseButton;
+    public Camera uiCamera;
+    public UITweener[] CoinsButtonTween;
+    private OfferWidget[] achievements;
+    private string lang = string.Empty;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        OfferWidget[] children = scrollAchievements.GetComponentsInChildren<OfferWidget>(true);
+        lang = Localization.language;
+        foreach (OfferWidget a in children)
+        {
+            DestroyImmediate(a.gameObject);
+        }
+
+        GameObject lastAchievement = null;
+        achievements = new OfferWidget[ServiceLocator<GameContext>.Instance.mAchievementDb.GetAchievements().Keys.Count];
+        int i = 0;
+        foreach (EAchievementKey key in ServiceLocator<GameContext>.Instance.mAchievementDb.GetAchievements().Keys)
+        {
+            // get db entry, if applicable
+            GameObject go = null;
+            if (ServiceLocator<GameContext>.Instance.mAchievementDb.GetAchievementEntry(key) is AccumulationStageAchievement)
+            {
+                go = Instantiate(achievementIncrementalPrefabs) as GameObject;
+            }
+            else
+            {
+                go = Instantiate(achievementPrefabs) as GameObject;
+            }
+            OfferWidget wgt = go.GetComponent<OfferWidget>();
+            UIAnchor anchor = go.GetComponent<UIAnchor>();
+            go.transform.parent = scrollAchievements.gameObject.transform;
+            go.transform.position = new Vector3(0, 0, 0);
+            go.transform.localScale = new Vector3(1, 1, 1);
+            go.transform.rotation = Quaternion.identity;
+            wgt.achievementKey = key;
+            anchor.uiCamera = uiCamera;
+
+            if (lastAchievement == null)
+            {
+                anchor.container = scrollAchievements.gameObject;
+                anchor.side = UIAnchor.Side.Top;
+            }
+            else
+            {
+                anchor.container = lastAchievement.gameObject;
+                anchor.side = UIAnchor.Side.Bottom;
+            }
+
+            wgt.OnDataChanged(null);
+            achievements[i] = wgt;
+            i++;
+            lastAchievement = go;
+        }
+    }
+
+    void OnEnable()
+    {
+        // Forces the update of the UI data for the offer panel.
+        // This has to be done in order to update the language properly.
+        if (lang != Localization.language)
+        {
+            for (int i = 0; i < achievements.Length; i++)
+            {
+                achievements[i].OnDataChanged(null);
+            }
+            lang = Localization.language;
+        }
+    }
+
+
+    internal void SelectSecondTab()
+    {
+        tabs.OnSelectionChange(1);
+    }
+
+    internal void SelectFirstTab()
+    {
+        tabs.OnSelectionChange(0);
+    }
+
+    internal void PlayCoinsTween(int offerType)
+    {
+        CoinsButtonTween[offerType].ResetToBeginning();
+        CoinsButtonTween[offerType].PlayForward();
+    }
+
+}

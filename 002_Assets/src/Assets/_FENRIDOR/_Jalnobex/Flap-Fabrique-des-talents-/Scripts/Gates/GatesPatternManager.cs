@@ -1,0 +1,8 @@
+using UnityEngine; 
+
+public class GatesPatternManager : MonoBehaviour 
+{
+    private GatesPatternManager()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ObstacleCollider : MonoBehaviour 
+{
+	public Obstacle Obstacle = null;
+}

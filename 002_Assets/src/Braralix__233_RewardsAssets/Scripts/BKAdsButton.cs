@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal class BKAdsButton : BKNetworkButton {
+    override protected void PerformClick() {
+        base.PerformClick();
+    }
+}

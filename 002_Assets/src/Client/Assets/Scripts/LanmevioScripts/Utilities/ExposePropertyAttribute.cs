@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+[AttributeUsage(AttributeTargets.Property)]
+public class ExposePropertyAttribute : System.Attribute 
+{
+}

@@ -1,0 +1,355 @@
+using UnityEngine;
+using Core;
+
+abstract class AFitFlapGameState : AGameState
+{
+    protected GameCommonPanel CommonPanel;
+    protected GamePlayPanel PlayPanel;
+    protected PlayerProfile Provider;
+    protected FitFlapGameMode GameMode;
+    protected SessionData Session;
+    internal CharacterData Character;
+    protected GameCalibrationPanel CalibrationPanel;
+
+    protected bool IsHomeButtonShown;
+
+    // ----------------------------------------------
+    // BEHAVIOUR
+
+    public bool showPreviewBackground = false;
+    public bool showPreviewGroup = false;
+    public bool showScoreGroup = false;
+
+    
+    #region Enter
+    internal override void OnEnter()
+    {
+        base.OnEnter();
+
+        IsHomeButtonShown = false;
+
+        CommonPanel = ServiceLocator<GameContext>.Instance.PanelManager.GetPanel("GameCommonPanel") as GameCommonPanel;
+        PlayPanel = ServiceLocator<GameContext>.Instance.PanelManager.GetPanel("GamePlayPanel") as GamePlayPanel;
+        Provider = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.ProfileHolder).GetValue() as PlayerProfile;
+
+        GameMode = _gameMode as FitFlapGameMode;
+
+        Session = ServiceLocator<GameContext>.Instance.Session;
+
+        if (ServiceLocator<GameContext>.Instance.MotionDevice.ShowCalibration)
+        {
+            CalibrationPanel = ServiceLocator<GameContext>.Instance.PanelManager.GetPanel("CalibrationPanel") as GameCalibrationPanel;
+        }
+
+        if (GameMode.previewCamera != null)
+        {
+            if (showPreviewBackground)
+            {
+                GameMode.previewCamera.enabled = true;
+            }
+            else
+            {
+				GameMode.previewCamera.enabled = false;
+            }
+        }
+    
+    	// init panels
+		CommonPanel.ShowHomeButton();
+        if (showPreviewGroup)
+        {
+            CommonPanel.ShowFeedbackGroup();
+        }
+        else
+        {
+			CommonPanel.HideFeedbackGroup();
+        }
+        if (showScoreGroup)
+        {
+            CommonPanel.ShowScoreGroups();
+        }
+        else
+        {
+            CommonPanel.HideScoreGroups();
+        }
+        
+        Character = ServiceLocator<GameContext>.Instance.CharacterDatabase.GetCharacterData();
+    }
+
+    protected override void RegisterForEvents()
+    {
+        base.RegisterForEvents();
+
+        ServiceLocator<GameContext>.Instance.Events.RegisterListener("Home", new EventBus.EventCallback(OnHomePressed));
+    }
+    
+    protected override void UnregisterForEvents()
+    {
+        base.UnregisterForEvents();
+
+        ServiceLocator<GameContext>.Instance.Events.UnregisterListener("Home", new EventBus.EventCallback(OnHomePressed));
+    }
+
+    internal virtual void OnGameReady()
+    {
+        CommonPanel.ShowHomeButton();
+        IsHomeButtonShown = true;
+        if (showPreviewGroup)
+        {
+            CommonPanel.ShowFeedbackGroup();
+        }
+        else
+        {
+            CommonPanel.HideFeedbackGroup();
+        }
+    }
+
+    private void OnPicturesDownload(Texture picture, string id)
+    {
+    }
+
+    #endregion
+
+    #region Update
+
+    internal virtual void OnFlapsChanged(int _Score)
+    {
+        CommonPanel.SetFlapsCount(ServiceLocator<GameContext>.Instance.Persistence.GetCurrentValue(Currencies.CurrencyKind.Coins.ToString()) + _Score);
+    }
+    
+    internal virtual void OnDistanceChanged(float _Score)
+    {
+        GameMode.CoinsManager.Generator.CurrentScore = _Score;
+        CommonPanel.SetDistance((int)_Score);
+    }
+
+
+    #endregion
+
+    #region Notification
+    
+    internal float GetTimeElapsed()
+    {
+        return _timeElapsedSinceEnter;
+    }
+    #endregion
+
+    #region Event Listeners
+
+    internal virtual void OnHomePressed(BKEventParameter _Param)
+    {
+        ExitToMenu();
+    }
+
+    internal void ExitToMenu()
+    {
+        _gameMode.ExitState.GameModeName = "MenuGameMode";
+        ExitTransition(_gameMode.ExitState.StateId);
+    }
+
+    #endregion
+
+}
+
+class FitFlapCalibrationState : BKCalibrationState
+{
+    // ----------------------------------------------
+    // BEHAVIOUR
+
+    public bool showPreviewBackground = false;
+    public bool showPreviewGroup = false;
+    public bool showScoreGroup = false;
+
+    protected FitFlapCalibrationPanel FlapPanel;
+    protected GameCommonPanel CommonPanel;
+    int wonFlapCount = 0;
+    bool flapStarted;
+
+    [Range(0.0f, 1.0f)]
+    public float flapThresholdUp = 0.6f;
+
+    [Range(0.0f, 1.0f)]
+    public float flapThresholdDown = 0.4f;
+
+    FitFlapGameMode myGameMode;
+    
+
+    internal override int StateId
+    {
+        get
+        {
+            return 2;
+        }
+    }
+
+    internal override void EnterState()
+    {
+        base.EnterState();
+        
+		MotionSkeleton.setMode(MotionSkeleton.Mode.CALIBRATION_FLAP_COUNT);
+
+        myGameMode = _gameMode as FitFlapGameMode;
+
+        CommonPanel = ServiceLocator<GameContext>.Instance.PanelManager.GetPanel("GameCommonPanel") as GameCommonPanel;
+
+        if (myGameMode.previewCamera != null)
+        {
+            if (showPreviewBackground)
+            {
+                myGameMode.previewCamera.enabled = true;
+            }
+            else
+            {
+				myGameMode.previewCamera.enabled = false;
+            }
+        }
+    
+    	// init panels
+		CommonPanel.ShowHomeButton();
+        if (showPreviewGroup)
+        {
+            CommonPanel.ShowFeedbackGroup();
+        }
+        else
+        {
+			CommonPanel.HideFeedbackGroup();
+        }
+        if (showScoreGroup)
+        {
+            CommonPanel.ShowScoreGroups();
+        }
+        else
+        {
+            CommonPanel.HideScoreGroups();
+        }
+        
+        FlapPanel = calibrationPanel as FitFlapCalibrationPanel;
+
+        flapStarted = false;
+        wonFlapCount = 0;
+        
+        // hacky, disable the camera intro animation, so it's not overriden by our camera movements
+        if (myGameMode.CameraAnimator != null)
+        {
+            myGameMode.CameraAnimator.PlayIntro = false;
+        }
+    }
+
+    internal override int UpdateState()
+    {
+        if (stepValidated)
+        {
+            ExitTransition(OutState.StateId);
+        }
+
+        return base.UpdateState();
+    }
+
+    internal override void Exit()
+    {
+        base.Exit();
+
+		MotionSkeleton.setMode(MotionSkeleton.Mode.CALIBRATION_SUCCESS);
+    }
+
+    protected override void RegisterForEvents()
+    {
+        base.RegisterForEvents();
+
+        ServiceLocator<GameContext>.Instance.Events.RegisterListener("Home", new EventBus.EventCallback(OnHomePressed));
+    }
+    
+    protected override void UnregisterForEvents()
+    {
+        base.UnregisterForEvents();
+
+        ServiceLocator<GameContext>.Instance.Events.UnregisterListener("Home", new EventBus.EventCallback(OnHomePressed));
+    }
+
+    internal virtual void OnHomePressed(BKEventParameter _Param)
+    {
+        ExitToMenu();
+    }
+
+    internal void ExitToMenu()
+    {
+        _gameMode.ExitState.GameModeName = "MenuGameMode";
+        ExitTransition(_gameMode.ExitState.StateId);
+    }
+    
+    internal virtual void OnGameReady()
+    {
+        if(showPreviewGroup)
+        {
+            CommonPanel.ShowFeedbackGroup();
+        }
+        else
+        {
+            CommonPanel.HideFeedbackGroup();
+        }
+    }
+
+    protected override void FailStep()
+    {
+        base.FailStep();
+        wonFlapCount = 0;
+    }
+
+    protected override void ResetScript()
+    {
+        base.ResetScript();
+        wonFlapCount = 0;
+    }
+
+    protected virtual bool IsFlap()
+    {
+        if (!flapStarted)
+        {
+            if (ServiceLocator<GameContext>.Instance.MotionDevice.GetInput(EInputAction.Calibration) > flapThresholdUp)
+            {
+				flapStarted = true;
+            }
+        }
+        else
+        {
+            if (ServiceLocator<GameContext>.Instance.MotionDevice.GetInput(EInputAction.Calibration) < flapThresholdDown)
+            {
+                failTimer = 0;
+                wonFlapCount++;
+                flapStarted = false;
+                if (wonFlapCount <= steps[1].targetValue)
+                {
+                    FlapPanel.ShowFlapCount(wonFlapCount);
+                }
+            }
+        }
+
+        return wonFlapCount >= steps[stepIndex].targetValue;
+    }
+
+    internal override bool CheckCurrentStep()
+    {            	
+        switch (steps[stepIndex].type)
+        {
+            case TouchZone.Inside:
+                return IsInside();
+            case TouchZone.Center:
+                return IsCenter();
+            case TouchZone.Right:
+                return IsRight();
+            case TouchZone.Left:
+                return IsLeft();
+
+            case TouchZone.Flap:
+                return IsFlap();
+
+            default:
+                return false;
+        }
+    }
+
+    internal override bool AdvanceStep()
+    {
+		bool bRetValue = base.AdvanceStep();
+        return stepIndex == steps.Length;
+    }
+}

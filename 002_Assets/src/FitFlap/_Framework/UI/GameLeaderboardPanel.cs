@@ -1,0 +1,70 @@
+using UnityEngine;
+using Core;
+
+class GameLeaderboardPanel : BKPanel
+{
+    public PhotoWidget[] photos;
+    public GameLeaderboardRow[] rows;
+    public BKButton photoSharingButton;
+    public BKButton playAgainButton;
+
+    int playerPageIndex = -1;
+	
+	internal void SelectPhoto(int iIndex)
+	{
+        if (iIndex != playerPageIndex)
+        {
+            if (playerPageIndex != -1)
+            {
+                photos[playerPageIndex].HidePhotoFrame();
+            }
+            playerPageIndex = iIndex;
+            if (iIndex < photos.Length)
+            {
+                for (int i = 0; i < iIndex; i++)
+                {
+                    photos[i].ShowPhotoFrame(5 + 2 * i);
+                    photos[i].loopTweener.enabled = false;
+                }
+                for (int i = photos.Length - 1; i > iIndex; i--)
+                {
+                    photos[i].ShowPhotoFrame(5 + (2 * (photos.Length - 1 - i)));
+                    photos[i].loopTweener.enabled = false;
+                }
+                photos[iIndex].ShowPhotoFrame(5 + 2 * photos.Length);
+                photos[iIndex].ShowPhotoFrame();
+            }
+        }	
+	}
+	
+    internal void SetPhotoTexture(Texture2D rankPhoto, int rank)
+	{
+        if (rank < photos.Length)
+        {
+            photos[rank].SetPhoto(rankPhoto);
+        }
+	}
+	
+	internal void SetRowData(LeaderboardRowData rankParameter, int rank)
+	{
+        if (rank < rows.Length)
+        {
+            rows[rank].SetRankParameter(rankParameter);
+        }	
+	}
+
+    protected virtual void OnEnable()
+    {
+        playerPageIndex = -1;
+    }
+
+    internal void DisablePhotoSharing()
+    {
+        photoSharingButton.enabled = false;
+    }
+
+    internal void EnablePhotoSharing()
+    {
+        photoSharingButton.enabled = true;
+    }
+}

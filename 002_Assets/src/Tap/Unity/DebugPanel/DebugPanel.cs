@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+class DebugPanel : BKPanel {
+
+	public List<DebugDisplay> displays;
+}

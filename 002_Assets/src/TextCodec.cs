@@ -1,0 +1,6 @@
+namespace Core
+{
+	internal class TextCodec
+	{
+	}
+}

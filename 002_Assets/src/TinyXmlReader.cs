@@ -1,0 +1,452 @@
+using System;
+using System.Text;
+using System.IO;
+
+using UnityEngine;
+
+using Core;
+
+public class TinyXmlReader
+{
+	private int m_pos = 0;
+	internal bool isStartTag;
+
+	private string xml = string.Empty;
+	private bool m_can_read = true;
+	internal string currentTag = string.Empty;
+	internal string currentValue = string.Empty;
+	
+	public TinyXmlReader (string inputString, bool BufferMode)
+	{
+		this.xml = string.Empty;
+
+		string document = string.Empty;
+
+		if(!BufferMode)
+		{
+			StreamReader reader = new StreamReader(inputString);
+	    
+			string inputLine = reader.ReadLine();
+	    
+			while(inputLine != null)
+			{
+				document += inputLine;
+				inputLine = reader.ReadLine();
+			}
+	 
+			reader.Close();
+		}
+		else
+		{
+			document = inputString;
+		}
+
+		document = TextCodec.Decode(document);
+
+		if(document.StartsWith("[CPR]"))
+		{
+			document = document.Remove(0, 5);
+
+			byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(document);
+			inputBytes = Compression.Decompress(inputBytes);
+			document = System.Text.Encoding.UTF8.GetString(inputBytes);
+		}
+		
+		this.xml = document;
+	}
+	
+	private int FindCharacter(char findThis, int fromIndex)
+	{	    
+       	for(int i = fromIndex; i < this.xml.Length; i++)
+        {
+           if(this.xml[i] == findThis)
+           {
+           		return i;
+           }
+		}
+		return -1;
+	}
+	
+    protected bool Read()
+    {
+        if(this.m_pos > -1)
+        {
+        	this.m_pos = this.xml.IndexOf("<", this.m_pos);
+        }
+       
+        if(this.m_pos == -1)
+        {
+          currentTag = string.Empty;
+          return false;
+        }
+       
+        this.m_pos++;
+       
+        int finalTagPos = this.FindCharacter('>', this.m_pos);
+        int attributePos = this.FindCharacter(' ', this.m_pos);
+       
+        if(attributePos == -1 || finalTagPos < attributePos)
+          attributePos = finalTagPos;
+       
+        if(finalTagPos == -1)
+        {
+          this.currentTag = string.Empty;
+          return false;
+        }
+       
+        currentTag = this.xml.Substring(this.m_pos,  attributePos - this.m_pos);
+        this.m_pos = finalTagPos;
+       
+        if(currentTag.StartsWith("/"))
+        {
+        	// is a final tag (XML)
+	        isStartTag = false;
+        	currentTag = currentTag.Remove(0, 1);
+        }
+        else
+        isStartTag = true;
+        
+        // if it's a start tag (XML) we read the value
+        if(this.isStartTag)
+        {
+	        int nextOpenTagPos = this.xml.IndexOf("<", this.m_pos);
+	        
+	        if(nextOpenTagPos == -1)
+	        {
+	        	return false;
+	        }
+	        
+	        this.currentValue = this.xml.Substring(this.m_pos + 1, nextOpenTagPos - this.m_pos - 1);
+	        this.currentValue = this.currentValue.Trim();
+        }
+        
+        return true;
+    }
+    
+    protected bool ReadUntil(string endingTag)
+    {       
+       bool read = this.Read();
+
+       if(this.currentTag == endingTag)
+       {
+       	if(!this.isStartTag)
+       	{
+       		read = false;
+       	}
+       }
+       
+       return read;
+    }
+
+    
+	internal bool ReadElement(string pElementName)
+	{
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		if (this.currentTag.CompareTo(pElementName) == 0)
+		{
+			if (isStartTag)
+			{
+				m_can_read = true;
+				return true;
+			}
+		}
+		m_can_read = false;
+		return false;
+	}
+	
+    internal bool ReadString(string pElementName, out string value)
+    {
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			value = string.Empty;
+			return false;
+		}
+		value = text;
+		bool readRight = ReadUntil(pElementName);
+		return true;
+    }	
+	
+	internal bool ReadInt(string pElementName, out int value)
+	{
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			value = 0;
+			return false;
+		}
+		bool readRight = ReadUntil(pElementName);
+		return int.TryParse(text, out value);
+	}
+	
+	internal bool ReadLong(string pElementName, out long value)
+	{
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			value = 0L;
+			return false;
+		}
+		bool readRight = ReadUntil(pElementName);
+		return long.TryParse(text, out value);
+	}
+	
+	internal bool ReadFloat(string pElementName, out float level)
+	{
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			level = 0f;
+			return false;
+		}
+		bool readRight = ReadUntil(pElementName);
+		return float.TryParse(text, out level);
+	}
+
+	internal bool ReadBool(string pElementName, out bool value)
+	{
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			value = false;
+			return false;
+		}
+		int num = 0;
+		bool result2 = int.TryParse(text, out num);
+		value = ((num == 1) ? true : false);
+         bool readRight = ReadUntil(pElementName);
+         return result2;
+	}
+	
+	internal bool TryReadUntil(string pElementName)
+	{
+		bool result = !ReadUntil(pElementName);
+		return result;
+	}
+	
+	internal bool ReadVector3(string pElementName, out Vector3 vector3)
+	{
+		if (m_can_read)
+		{
+			Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			vector3 = Vector3.zero;
+			return false;
+		}
+		vector3 = Vector3.zero;
+		bool flag = ReadFloat("v3x", out vector3.x);
+		if (flag)
+		{
+			flag = ReadFloat("v3y", out vector3.y);
+			if (flag)
+			{
+				flag = ReadFloat("v3z", out vector3.z);
+			}
+		}
+		bool readRight = ReadUntil(pElementName);
+		return flag;
+	}
+
+	internal bool ReadVector4(string pElementName, out Vector4 vector4)
+	{
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			vector4 = Vector4.zero;
+			return false;
+		}
+		vector4 = Vector4.zero;
+		bool flag = ReadFloat("v4x", out vector4.x);
+		if (flag)
+		{
+			flag = ReadFloat("v4y", out vector4.y);
+			if (flag)
+			{
+				flag = ReadFloat("v4z", out vector4.z);
+				if (flag)
+				{
+					flag = ReadFloat("v4w", out vector4.w);
+				}
+			}
+		}
+        bool readRight = ReadUntil(pElementName);
+        return flag;
+	}
+
+	internal bool ReadColor(string pElementName, out Color color)
+	{
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			color = global::UnityEngine.Color.black;
+			return false;
+		}
+		color = global::UnityEngine.Color.black;
+		bool flag = ReadFloat("cr", out color.r);
+		if (flag)
+		{
+			flag = ReadFloat("cg", out color.g);
+			if (flag)
+			{
+				flag = ReadFloat("cb", out color.b);
+				if (flag)
+				{
+					flag = ReadFloat("ca", out color.a);
+				}
+			}
+		}
+        bool readRight = ReadUntil(pElementName);
+        return flag;
+	}
+	
+	internal bool ReadQuaternion(string pElementName, out Quaternion quaternion)
+	{
+		if (m_can_read)
+		{
+			Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			quaternion = Quaternion.identity;
+			return false;
+		}
+		quaternion = Quaternion.identity;
+		bool flag = ReadFloat("qx", out quaternion.x);
+		if (flag)
+		{
+			flag = ReadFloat("qy", out quaternion.y);
+			if (flag)
+			{
+				flag = ReadFloat("qz", out quaternion.z);
+				if (flag)
+				{
+					flag = ReadFloat("qw", out quaternion.w);
+				}
+			}
+		}
+        bool readRight = ReadUntil(pElementName);
+        return flag;
+	}
+	
+	internal bool ReadDateTime(string pElementName, out DateTime value)
+	{
+		if (m_can_read)
+		{
+			bool result = Read();
+		}
+		string text = string.Empty;
+		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
+		{
+			m_can_read = true;
+			text += currentValue;
+		}
+		else
+		{
+			m_can_read = false;
+			value = DateTime.Now;
+			return false;
+		}
+		long num = 0L;
+		bool flag = long.TryParse(text, out num);
+		if (flag)
+		{
+			value = DateTime.FromBinary(num);
+		}
+		else
+		{
+			value = DateTime.Now;
+		}
+		bool readRight = ReadUntil(pElementName);
+		return flag;
+	}
+	
+}
