@@ -99,7 +99,7 @@ public class CameraAnimator : MonoBehaviour
             {
                 PlayIntro = false;
                 elapsedTime = 0.0f;
-                ServiceLocator<GameContext>.Instance.Events.Trigger("ReachedBoostDistance");
+                ServiceLocator<GameContext>.Instance.EventManager.FireEvent("ReachedBoostDistance");
             }else if(elapsedTime  < IntroDuration*3.0f/4.0f)
             {
                 foreach (MoveFromPointToPoint machine in PointsMachines)
@@ -125,7 +125,7 @@ public class CameraAnimator : MonoBehaviour
             {
                 PlayOutro = false;
                 elapsedTime = 0.0f;
-                ServiceLocator<GameContext>.Instance.Events.Trigger("EndOfCameraOutroAnimation");
+                ServiceLocator<GameContext>.Instance.EventManager.FireEvent("EndOfCameraOutroAnimation");
             }
             else if (elapsedTime < OutroDuration)
             {

@@ -171,10 +171,10 @@ public class Package : MonoBehaviour	// Package
 	}
 
 	private void OnDestroy() {
-		Core.ServiceLocator<Core.GameContext>.Instance.Packages.Unregister(this);
+		Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.Unregister(this);
 	}
 
 	private void Awake() {
-		Core.ServiceLocator<Core.GameContext>.Instance.Packages.Register(this);
+		Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.Register(this);
 	}
 }

@@ -47,7 +47,7 @@ public class TinyXmlReader
 		{
 			document = document.Remove(0, 5);
 
-			byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(document);
+			byte[] inputBytes = System.Convert.FromBase64String(document);
 			inputBytes = Compression.Decompress(inputBytes);
 			document = System.Text.Encoding.UTF8.GetString(inputBytes);
 		}

@@ -117,7 +117,7 @@ public class TinyXmlWriter
 	{
 		if(a_bShouldCommprime)
 		{
-			this.toWrite = "[CPR]" + System.Text.Encoding.UTF8.GetString(Compression.Compress(System.Text.Encoding.UTF8.GetBytes(this.toWrite)));
+			this.toWrite = "[CPR]" + System.Convert.ToBase64String(Compression.Compress(System.Text.Encoding.UTF8.GetBytes(this.toWrite)));
 		}
 		
 		this.toWrite = TextCodec.Encode(this.toWrite);

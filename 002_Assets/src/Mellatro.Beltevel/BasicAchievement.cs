@@ -58,7 +58,7 @@ class BasicAchievement : MonoBehaviour
     protected virtual void Start()
     {
         sessionConstraint = this.GetComponent<AchievementSessionConstraint>();
-        ServiceLocator<GameContext>.Instance.quizRepository.StartAchievement(this);
+        ServiceLocator<GameContext>.Instance.AchievementManager.StartAchievement(this);
     }
 
     /// <summary>

@@ -59,12 +59,12 @@ abstract internal class ASpinner : MonoBehaviour {
         BKEventParameter args = new BKEventParameter();
         args.sender = this;
         args.type = BKEventType.Custom;
-        args.strArg = "+";
-        ServiceLocator<GameContext>.Instance.dispatcher.SendMessage(eventKey, args);
+        args.stringParameter = "+";
+        ServiceLocator<GameContext>.Instance.EventManager.FireEvent(eventKey, args);
     }
 
     virtual internal void OnLessClicked() {
-        CurrentValue += StepDown;
+        CurrentValue -= StepDown;
 
         if (isRepeating) {
             if (CurrentValue < MinValue) {
@@ -84,8 +84,8 @@ abstract internal class ASpinner : MonoBehaviour {
         BKEventParameter args = new BKEventParameter();
         args.sender = this;
         args.type = BKEventType.Custom;
-        args.strArg = "-";
-        ServiceLocator<GameContext>.Instance.dispatcher.SendMessage(eventKey, args);
+        args.stringParameter = "-";
+        ServiceLocator<GameContext>.Instance.EventManager.FireEvent(eventKey, args);
     }
 
     protected virtual int StepUp {

@@ -74,11 +74,18 @@ abstract public class BKAEventButton : MonoBehaviour {
         if (eventKey.Equals(string.Empty))
             return;
 
-        if (ServiceLocator<GameContext>.Instance.uiManager.currentState == EBlockState.Idle || !isUIManagerRelated) {
+        if (ServiceLocator<GameContext>.Instance.panelManager.CurrentState == PopupManager.OverlayState.Idle || !isUIManagerRelated) {
 
             PerformClick();
 
         }
+    }
+
+    /// <summary>
+    /// Clicks this button from code, as the player would.
+    /// </summary>
+    public void SimulateClick() {
+        OnClick();
     }
 
     virtual protected void PerformClick() {
@@ -87,12 +94,12 @@ abstract public class BKAEventButton : MonoBehaviour {
         BKEventParameter args = new BKEventParameter();
         args.sender = this;
         args.type = type;
-        args.strArg = strArg;
+        args.stringParameter = strArg;
         args.isTriggeringByHotspot = false;
 
         if (soundToPlay != null) {
             if (soundToPlay.Length > 0) {
-                ServiceLocator<GameContext>.Instance.audioCollection.PlayOneShot(soundToPlay, 1f);
+                ServiceLocator<GameContext>.Instance.SoundManager.StartSound(soundToPlay, 1f);
             }
         }
 
@@ -104,7 +111,7 @@ abstract public class BKAEventButton : MonoBehaviour {
             return;
         }
 
-        ServiceLocator<GameContext>.Instance.dispatcher.SendMessage(eventKey, args);
+        ServiceLocator<GameContext>.Instance.EventManager.FireEvent(eventKey, args);
     }
 }
 
@@ -241,7 +248,7 @@ public class BKButton : BKAEventButton {
 
 	virtual protected void Awake() {
         _baseScale = transform.localScale;
-	    if ((behaviour == EButtonBehaviour.ClickAndRumble || behaviour == EButtonBehaviour.RumbleOnly) && ServiceLocator<GameContext>.Instance.device.isRumble) {
+	    if ((behaviour == EButtonBehaviour.ClickAndRumble || behaviour == EButtonBehaviour.RumbleOnly) && ServiceLocator<GameContext>.Instance.inputManager.isRumble) {
 	        ApplyRumbleVisuals();
 	    } else {
 	        ApplyTouchVisuals();
@@ -365,7 +372,7 @@ public class BKButton : BKAEventButton {
 	}
 
     virtual protected void Update() {
-        if (!(behaviour == EButtonBehaviour.ClickAndRumble || behaviour == EButtonBehaviour.RumbleOnly) || !ServiceLocator<GameContext>.Instance.device.isRumble) {
+        if (!(behaviour == EButtonBehaviour.ClickAndRumble || behaviour == EButtonBehaviour.RumbleOnly) || !ServiceLocator<GameContext>.Instance.inputManager.isRumble) {
             return;
         }
         
@@ -398,14 +405,14 @@ public class BKButton : BKAEventButton {
 
                         BKEventParameter args = new BKEventParameter();
                         args.sender = this;
-                        args.strArg = onRumbleDetectedStrArg;
+                        args.stringParameter = onRumbleDetectedStrArg;
                         args.type = onRumbleDetectedEventType;
 
                         if (onRumbleDetectedSoundToPlay.Length > 0) {
-                            ServiceLocator<GameContext>.Instance.audioCollection.PlayOneShot(onRumbleDetectedSoundToPlay, 1f);
+                            ServiceLocator<GameContext>.Instance.SoundManager.StartSound(onRumbleDetectedSoundToPlay, 1f);
                         }
 
-                        ServiceLocator<GameContext>.Instance.dispatcher.SendMessage(onRumbleDetectedEventKey, args);
+                        ServiceLocator<GameContext>.Instance.EventManager.FireEvent(onRumbleDetectedEventKey, args);
                     }
                 }
             }
@@ -447,14 +454,14 @@ public class BKButton : BKAEventButton {
 
                 BKEventParameter args = new BKEventParameter();
                 args.sender = this;
-                args.strArg = onRumbleDetectedStrArg;
+                args.stringParameter = onRumbleDetectedStrArg;
                 args.type = onRumbleDetectedEventType;
 
                 if (onRumbleDetectedSoundToPlay.Length > 0) {
-                    ServiceLocator<GameContext>.Instance.audioCollection.PlayOneShot(onRumbleDetectedSoundToPlay, 1f);
+                    ServiceLocator<GameContext>.Instance.SoundManager.StartSound(onRumbleDetectedSoundToPlay, 1f);
                 }
 
-                ServiceLocator<GameContext>.Instance.dispatcher.SendMessage(onRumbleDetectedEventKey, args);
+                ServiceLocator<GameContext>.Instance.EventManager.FireEvent(onRumbleDetectedEventKey, args);
 
             }
 

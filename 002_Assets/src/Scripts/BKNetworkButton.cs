@@ -4,7 +4,7 @@ using Core;
 internal class BKNetworkButton : BKButton {
 
     override protected void PerformClick() {
-        if (!ServiceLocator<GameContext>.Instance.networkManager.isOnline) {
+        if (!ServiceLocator<GameContext>.Instance.Connectivity.HasNetwork) {
             NoNetworkPopup.ShowPopup();
             return;
         }

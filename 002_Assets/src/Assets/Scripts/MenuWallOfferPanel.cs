@@ -24,13 +24,13 @@ class MenuWallOfferPanel : BKMenuPanel
         }
 
         GameObject lastAchievement = null;
-        achievements = new OfferWidget[ServiceLocator<GameContext>.Instance.mAchievementDb.GetAchievements().Keys.Count];
+        achievements = new OfferWidget[ServiceLocator<GameContext>.Instance.AchievementManager.GetAchievements().Keys.Count];
         int i = 0;
-        foreach (EAchievementKey key in ServiceLocator<GameContext>.Instance.mAchievementDb.GetAchievements().Keys)
+        foreach (EAchievementKey key in ServiceLocator<GameContext>.Instance.AchievementManager.GetAchievements().Keys)
         {
             // get db entry, if applicable
             GameObject go = null;
-            if (ServiceLocator<GameContext>.Instance.mAchievementDb.GetAchievementEntry(key) is AccumulationStageAchievement)
+            if (ServiceLocator<GameContext>.Instance.AchievementManager.GetAchievementEntry(key) is AccumulationStageAchievement)
             {
                 go = Instantiate(achievementIncrementalPrefabs) as GameObject;
             }

@@ -22,23 +22,23 @@ abstract class AFitFlapGameState : AGameState
 
     
     #region Enter
-    internal override void OnEnter()
+    internal override void EnterState()
     {
-        base.OnEnter();
+        base.EnterState();
 
         IsHomeButtonShown = false;
 
-        CommonPanel = ServiceLocator<GameContext>.Instance.PanelManager.GetPanel("GameCommonPanel") as GameCommonPanel;
-        PlayPanel = ServiceLocator<GameContext>.Instance.PanelManager.GetPanel("GamePlayPanel") as GamePlayPanel;
-        Provider = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.ProfileHolder).GetValue() as PlayerProfile;
+        CommonPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameCommonPanel") as GameCommonPanel;
+        PlayPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GamePlayPanel") as GamePlayPanel;
+        Provider = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
 
         GameMode = _gameMode as FitFlapGameMode;
 
         Session = ServiceLocator<GameContext>.Instance.Session;
 
-        if (ServiceLocator<GameContext>.Instance.MotionDevice.ShowCalibration)
+        if (ServiceLocator<GameContext>.Instance.inputManager.ShowCalibration)
         {
-            CalibrationPanel = ServiceLocator<GameContext>.Instance.PanelManager.GetPanel("CalibrationPanel") as GameCalibrationPanel;
+            CalibrationPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameCalibrationPanel") as GameCalibrationPanel;
         }
 
         if (GameMode.previewCamera != null)
@@ -72,21 +72,21 @@ abstract class AFitFlapGameState : AGameState
             CommonPanel.HideScoreGroups();
         }
         
-        Character = ServiceLocator<GameContext>.Instance.CharacterDatabase.GetCharacterData();
+        Character = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter();
     }
 
     protected override void RegisterForEvents()
     {
         base.RegisterForEvents();
 
-        ServiceLocator<GameContext>.Instance.Events.RegisterListener("Home", new EventBus.EventCallback(OnHomePressed));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("Home", new EventBus.EventCallback(OnHomePressed));
     }
     
     protected override void UnregisterForEvents()
     {
         base.UnregisterForEvents();
 
-        ServiceLocator<GameContext>.Instance.Events.UnregisterListener("Home", new EventBus.EventCallback(OnHomePressed));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("Home", new EventBus.EventCallback(OnHomePressed));
     }
 
     internal virtual void OnGameReady()
@@ -113,7 +113,7 @@ abstract class AFitFlapGameState : AGameState
 
     internal virtual void OnFlapsChanged(int _Score)
     {
-        CommonPanel.SetFlapsCount(ServiceLocator<GameContext>.Instance.Persistence.GetCurrentValue(Currencies.CurrencyKind.Coins.ToString()) + _Score);
+        CommonPanel.SetFlapsCount(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()) + _Score);
     }
     
     internal virtual void OnDistanceChanged(float _Score)
@@ -143,7 +143,7 @@ abstract class AFitFlapGameState : AGameState
     internal void ExitToMenu()
     {
         _gameMode.ExitState.GameModeName = "MenuGameMode";
-        ExitTransition(_gameMode.ExitState.StateId);
+        GoToState(_gameMode.ExitState.StateId);
     }
 
     #endregion
@@ -189,7 +189,7 @@ class FitFlapCalibrationState : BKCalibrationState
 
         myGameMode = _gameMode as FitFlapGameMode;
 
-        CommonPanel = ServiceLocator<GameContext>.Instance.PanelManager.GetPanel("GameCommonPanel") as GameCommonPanel;
+        CommonPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameCommonPanel") as GameCommonPanel;
 
         if (myGameMode.previewCamera != null)
         {
@@ -238,15 +238,15 @@ class FitFlapCalibrationState : BKCalibrationState
     {
         if (stepValidated)
         {
-            ExitTransition(OutState.StateId);
+            GoToState(OutState.StateId);
         }
 
         return base.UpdateState();
     }
 
-    internal override void Exit()
+    internal override void ExitState()
     {
-        base.Exit();
+        base.ExitState();
 
 		MotionSkeleton.setMode(MotionSkeleton.Mode.CALIBRATION_SUCCESS);
     }
@@ -255,14 +255,14 @@ class FitFlapCalibrationState : BKCalibrationState
     {
         base.RegisterForEvents();
 
-        ServiceLocator<GameContext>.Instance.Events.RegisterListener("Home", new EventBus.EventCallback(OnHomePressed));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("Home", new EventBus.EventCallback(OnHomePressed));
     }
     
     protected override void UnregisterForEvents()
     {
         base.UnregisterForEvents();
 
-        ServiceLocator<GameContext>.Instance.Events.UnregisterListener("Home", new EventBus.EventCallback(OnHomePressed));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("Home", new EventBus.EventCallback(OnHomePressed));
     }
 
     internal virtual void OnHomePressed(BKEventParameter _Param)
@@ -273,7 +273,7 @@ class FitFlapCalibrationState : BKCalibrationState
     internal void ExitToMenu()
     {
         _gameMode.ExitState.GameModeName = "MenuGameMode";
-        ExitTransition(_gameMode.ExitState.StateId);
+        GoToState(_gameMode.ExitState.StateId);
     }
     
     internal virtual void OnGameReady()
@@ -304,19 +304,19 @@ class FitFlapCalibrationState : BKCalibrationState
     {
         if (!flapStarted)
         {
-            if (ServiceLocator<GameContext>.Instance.MotionDevice.GetInput(EInputAction.Calibration) > flapThresholdUp)
+            if (ServiceLocator<GameContext>.Instance.inputManager.GetActionValue(EInputAction.Calibration) > flapThresholdUp)
             {
 				flapStarted = true;
             }
         }
         else
         {
-            if (ServiceLocator<GameContext>.Instance.MotionDevice.GetInput(EInputAction.Calibration) < flapThresholdDown)
+            if (ServiceLocator<GameContext>.Instance.inputManager.GetActionValue(EInputAction.Calibration) < flapThresholdDown)
             {
                 failTimer = 0;
                 wonFlapCount++;
                 flapStarted = false;
-                if (wonFlapCount <= steps[1].targetValue)
+                if (wonFlapCount <= steps[stepIndex].targetValue)
                 {
                     FlapPanel.ShowFlapCount(wonFlapCount);
                 }

@@ -8,9 +8,9 @@ class MenuWeightGainPopup : BKMenuPanel
     
     internal void SetWeightGains(string characterName, float expectedWeight, float initialWeight, float actualWeight, float originalWeight)
     {
-        characterWeightGainsWidget.SetWeightGainManaged(characterName);
-        characterWeightGainsWidget.SetWeight(initialWeight, expectedWeight * 1000);
-        characterWeightGainsWidget.SetWeightDetails(actualWeight, actualWeight + expectedWeight, originalWeight);
+        characterWeightGainsWidget.SetSprite(characterName);
+        characterWeightGainsWidget.SetLabels(initialWeight, expectedWeight * 1000);
+        characterWeightGainsWidget.SetGauges(actualWeight, actualWeight + expectedWeight, originalWeight);
     }
 
     internal void SetWelcomeMessage(string msg)

@@ -12,9 +12,9 @@ class NoNetworkPopup : BKPopup
         if (!isFlagSet)
         {
             PopupRequest dataChanged = new PopupRequest();
-            dataChanged.mPopupName = "NoNetworkPopup";
-            ServiceLocator<GameContext>.Instance.mObserver.notifyDataChanged(dataChanged);
-            isFlagSet = false;
+            dataChanged.PopupToOpen = "NoNetworkPopup";
+            ServiceLocator<GameContext>.Instance.Popups.RequirePopup(dataChanged);
+            isFlagSet = true;
         }
     }
 }

@@ -109,7 +109,7 @@ class CharacterData : AUnlockable
         // if we buy it - it is unlocked!
         IsLocked = false;
 
-        PlayerProfile p_account = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.AccountDatasManager).GetCurrentDatas() as PlayerProfile;
+        PlayerProfile p_account = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
         CharacterRecord p_gamePackage;
         p_account.GamesPackages.TryGetValue(SaveKey, out p_gamePackage);
         if (p_gamePackage == null)
@@ -176,6 +176,17 @@ class CharacterData : AUnlockable
         get
         {
             return this.maxBoost + ServiceLocator<GameContext>.Instance.FitFlapGameDatasManager.BoostBonus;
+        }
+    }
+
+    /// <summary>
+    /// Distance at which the flight starts, after the boost of the run up.
+    /// </summary>
+    internal float initialScore
+    {
+        get
+        {
+            return this.CurrentBoost;
         }
     }
 

@@ -85,6 +85,8 @@ public class MotionSkeleton
 		MODE_DEBUG				= 4,
 		DIFF_HOTSPOTS_FREEZE	= 8,
 		DIFF_HOTSPOTS_SIMPLE	= 16,
+		CALIBRATION_FLAP_COUNT	= 32,
+		CALIBRATION_SUCCESS		= 64,
 	};
 
 	static GCHandle m_LowPixelsHandle;

@@ -24,9 +24,9 @@ class FitFlapContinueState : AFitFlapGameState
         get { return 7; }
     }
 	
-	internal override void OnEnter ()
+	internal override void EnterState ()
 	{
-		base.OnEnter();
+		base.EnterState();
 
         if (GameMode.AvatarControl != null)
         {
@@ -42,7 +42,7 @@ class FitFlapContinueState : AFitFlapGameState
         rescue = false;
 		dieAnim = false;
         deathTimer = 0f;
-        panel = ServiceLocator<GameContext>.Instance.uiManager.GetCurrentWindow("GameContinuePanel") as GameContinuePanel;
+        panel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameContinuePanel") as GameContinuePanel;
 
         if (_gameMode.myMode == 2)
         {
@@ -54,7 +54,7 @@ class FitFlapContinueState : AFitFlapGameState
         }
 
         if (continueCost > 
-            ServiceLocator<GameContext>.Instance.wallet.GetAmount(Currencies.CurrencyKind.Coins.ToString()) + GameMode.Coins)
+            ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()) + GameMode.Coins)
         {
             panel.SetReviveRequirement(continueCost);
         }
@@ -65,7 +65,7 @@ class FitFlapContinueState : AFitFlapGameState
 		
 	}
 
-	internal override int Update ()
+	internal override int UpdateState ()
 	{
 		if (dieAnim == true)
 		{
@@ -79,7 +79,7 @@ class FitFlapContinueState : AFitFlapGameState
 		
 		if (rescue == true)
 		{
-            int id = ServiceLocator<GameContext>.Instance.audioManager.PlaySound("SFX_Revive", 1);
+            int id = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Revive", 1);
 			
 			return 5;
 		}
@@ -93,14 +93,14 @@ class FitFlapContinueState : AFitFlapGameState
 		}
 		else
 		{
-			return base.Update();	
+			return base.UpdateState();	
 		}
 		
 	}
 	
-	internal override void Exit ()
+	internal override void ExitState ()
 	{
-		base.Exit ();
+		base.ExitState ();
 		
 		if (GameMode.AvatarControl != null)
 		{
@@ -117,34 +117,34 @@ class FitFlapContinueState : AFitFlapGameState
 	{
 		base.RegisterForEvents();
 		
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener(BKEventType.Continue, OnContinuePressed);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("Timeout", OnContinueTimeout);
-        ServiceLocator<GameContext>.Instance.dispatcher.AddListener("Skip", OnSkip);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.Continue, OnContinuePressed);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("Timeout", OnContinueTimeout);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("Skip", OnSkip);
 	}
 	
 	protected override void UnregisterForEvents()
 	{
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener(BKEventType.Continue, OnContinuePressed);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("Timeout", OnContinueTimeout);
-        ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("Skip", OnSkip);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.Continue, OnContinuePressed);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("Timeout", OnContinueTimeout);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("Skip", OnSkip);
 	}	
 	
 	internal void OnContinuePressed(BKEventParameter a)
 	{
 		currentTryCount++;
 		rescue = true;
-        if (continueCost >= ServiceLocator<GameContext>.Instance.wallet.GetAmount(Currencies.CurrencyKind.Coins.ToString()))
+        if (continueCost >= ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()))
         {
-            GameMode.Coins -= (continueCost - ServiceLocator<GameContext>.Instance.wallet.GetAmount(Currencies.CurrencyKind.Coins.ToString()));
-            bool spentAll = ServiceLocator<GameContext>.Instance.wallet.Spend(Currencies.CurrencyKind.Coins.ToString(), ServiceLocator<GameContext>.Instance.wallet.GetAmount(Currencies.CurrencyKind.Coins.ToString()));
+            GameMode.Coins -= (continueCost - ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()));
+            bool spentAll = ServiceLocator<GameContext>.Instance.StoreDatasManager.Spend(Currencies.CurrencyKind.Coins.ToString(), ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()));
         }
         else
         {
-            bool spentCost = ServiceLocator<GameContext>.Instance.wallet.Spend(Currencies.CurrencyKind.Coins.ToString(), continueCost);
+            bool spentCost = ServiceLocator<GameContext>.Instance.StoreDatasManager.Spend(Currencies.CurrencyKind.Coins.ToString(), continueCost);
         }
         OnFlapsChanged(GameMode.Coins);
-        ServiceLocator<GameContext>.Instance.profile.Save();
+        ServiceLocator<GameContext>.Instance.Profiles.Save();
 		
 		if (GameMode.GatesManager != null)
 		{
@@ -175,7 +175,7 @@ class FitFlapContinueState : AFitFlapGameState
 			}
 		}
 		
-		FlurryController.SendEventLog("Dry_reviving_x" + currentTryCount);
+		FlurryController.LogDryEvent("Dry_reviving_x" + currentTryCount);
 		
 	}
 	

@@ -37,21 +37,21 @@ class FitFlapFlapDetectionState : AFitFlapGameState
 		get { return 1; }
 	}
 
-	internal override void OnEnter ()
+	internal override void EnterState ()
 	{
-		base.OnEnter();
-        movingPanel = ServiceLocator<GameContext>.Instance.uiManager.GetCurrentWindow("GameActivityEvaluationPanel") as GameActivityEvaluationPanel;
+		base.EnterState();
+        movingPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameActivityEvaluationPanel") as GameActivityEvaluationPanel;
 
         if (GameMode.AvatarControl != null)
         {
             GameMode.AvatarControl.ResetZero(-1f * MonoBehaviourSingleton<ScreenForegroundBounds>.Instance.ScreenHeightWithMargin / 2f);
             bool boostSwitch = GameMode.AvatarControl.Animator.SwitchBoost(false);
             bool magnetSwitch = GameMode.AvatarControl.Animator.SwitchMagnet(false);
-            GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.playerScript.GetOwnedMotion(Provider.motionKey).life;
+            GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints;
             
             if (GameMode.AvatarControl.Animator != null)
             {
-                GameMode.AvatarControl.Animator.ModifyWeight(Character.playerWeight);
+                GameMode.AvatarControl.Animator.ModifyWeight(Character.WeightRatio);
                 GameMode.AvatarControl.Animator.Visible(true);
 				bool boostStartsToFlap;
 				bool boostStartsToGlide;
@@ -77,7 +77,7 @@ class FitFlapFlapDetectionState : AFitFlapGameState
         ResetScript();
 	}
 	
-	internal override int Update ()
+	internal override int UpdateState ()
 	{
 		if (GameMode.CameraAnimator != null)
 		{
@@ -121,13 +121,13 @@ class FitFlapFlapDetectionState : AFitFlapGameState
 			}
 		}
 		
-		return base.Update ();
+		return base.UpdateState ();
 	}
 	
-	internal override void Exit ()
+	internal override void ExitState ()
 	{
-        base.Exit();
-        ServiceLocator<GameContext>.Instance.profile.Save();
+        base.ExitState();
+        ServiceLocator<GameContext>.Instance.Profiles.Save();
 	    datesOfFlap.Clear();
 	}
 
@@ -154,7 +154,7 @@ class FitFlapFlapDetectionState : AFitFlapGameState
 		}
 		else
 		{
-			int id = ServiceLocator<GameContext>.Instance.audioManager.PlaySound("SFX_Flap", 1);
+			int id = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Flap", 1);
 			
 			flapCooldownTimer = flapDetectionCooldownDuration;
 	        LinkedListNode<DateTime> information = datesOfFlap.AddLast(DateTime.Now);

@@ -17,12 +17,13 @@ class FitFlapGameplayState : AFitFlapGameState
 	
 	#region BK state methods
 	
-	internal override void OnEnter ()
+	internal override void EnterState ()
 	{
 
-		base.OnEnter();
+		base.EnterState();
 
-        PlayPanel.lifeWidget.SetCurrentLifeNumber(ServiceLocator<GameContext>.Instance.playerScript.GetOwnedMotion(Provider.motionKey).life, false);
+        playerSurvivalTime = 0;
+        PlayPanel.lifeWidget.SetCurrentLifeNumber(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints, false);
 		
 		if (_gameMode.previousState != 3)
 		{
@@ -72,19 +73,19 @@ class FitFlapGameplayState : AFitFlapGameState
 			}
 		}
 
-        BonusLifeFloatingText = ServiceLocator<GameContext>.Instance.uiManager.manager.uiFloatingTextManager.config.additionalPrefabs[2];
+        BonusLifeFloatingText = ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.config.additionalPrefabs[2];
         
         GameMode.NewRecord = false;
 	}
 	
-	internal override int Update ()
+	internal override int UpdateState ()
 	{
 		if (GameMode.AvatarControl != null)
 		{
 			if (GameMode.AvatarControl.State == AvatarControl.AvatarState.Dead)
 			{
 				if(playerSurvivalTime < 15)
-					ServiceLocator<GameContext>.Instance.achievementManager.UnlockAchievement(EAchievementKey.Leeroy);
+					ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.Leeroy);
 
 				if (OutState != null)
 				{
@@ -159,14 +160,14 @@ class FitFlapGameplayState : AFitFlapGameState
 					GameMode.UIParallax.MoveParallax();
 					GameMode.Score += Mathf.Abs(GameMode.UIParallax.ScrollingSpeed.x) * Time.deltaTime;
 					OnDistanceChanged(GameMode.Score);
-					GameMode.timeCycle.NoticeProgress(Mathf.Clamp(GameMode.Score - Character.initialScore, 0f, float.MaxValue));
+					GameMode.timeCycle.SetDistance(Mathf.Clamp(GameMode.Score - Character.initialScore, 0f, float.MaxValue));
 				}
 				// Update coin intervals
 				GameMode.CoinsManager.Generator.UpdateCoinScoreInterval(GameMode.Score);
                 		
 				GameMode.CoinsManager.AddAndRemoveCoins();
 				GameMode.CoinsManager.MoveCollectibles();
-				PlayPanel.UpdatePanel();
+				PlayPanel.UpdateCheatingPanel();
 			}
 		}
 		
@@ -183,18 +184,18 @@ class FitFlapGameplayState : AFitFlapGameState
 		}
 		
 		playerSurvivalTime += Time.deltaTime;
-		return base.Update ();
+		return base.UpdateState ();
 	}
 	
-	internal override void Exit ()
+	internal override void ExitState ()
 	{
 		
-		base.Exit ();
+		base.ExitState ();
 
 
         if (GameMode.Coins > 500)
         {
-            ServiceLocator<GameContext>.Instance.achievementManager.UnlockAchievement(EAchievementKey.CollectCoinAmount);
+            ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.CollectCoinAmount);
         }
 
 		if (GameMode.CameraAnimator != null)
@@ -212,7 +213,7 @@ class FitFlapGameplayState : AFitFlapGameState
 		{
 			if(anticheat != null)
 			{
-				anticheat.enabled = true;
+				anticheat.enabled = false;
 			}
 		}
 	}
@@ -228,32 +229,32 @@ class FitFlapGameplayState : AFitFlapGameState
 	{
 		base.RegisterForEvents();
 		
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("HealthChanged", OnHealthChanged);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("CollisionWithObstacle", OnObstacleCollision);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("CollisionWithCollectible", OnCollectibleCollision);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("ZeroHealth", OnZeroHealth);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("CoinOutOfBounds", OnCoinOutOfBounds);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("AddGate", OnAddGate);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("ChangeVerticalPosition", OnChangeVerticalPosition);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("ChangeVerticalSpeed", OnChangeVerticalSpeed);
-		ServiceLocator<GameContext>.Instance.dispatcher.AddListener("Cheat", OnCheat);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("HealthChanged", OnHealthChanged);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("CollisionWithObstacle", OnObstacleCollision);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("CollisionWithCollectible", OnCollectibleCollision);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("ZeroHealth", OnZeroHealth);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("CoinOutOfBounds", OnCoinOutOfBounds);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("AddGate", OnAddGate);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("ChangeVerticalPosition", OnChangeVerticalPosition);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("ChangeVerticalSpeed", OnChangeVerticalSpeed);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("Cheat", OnCheat);
 
-        ServiceLocator<GameContext>.Instance.dispatcher.AddListener("CastTap", OnCastTap);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("CastTap", OnCastTap);
 	}
 	
 	protected override void UnregisterForEvents()
 	{
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("HealthChanged", OnHealthChanged);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("CollisionWithObstacle", OnObstacleCollision);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("CollisionWithCollectible", OnCollectibleCollision);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("ZeroHealth", OnZeroHealth);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("CoinOutOfBounds", OnCoinOutOfBounds);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("AddGate", OnAddGate);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("ChangeVerticalPosition", OnChangeVerticalPosition);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("ChangeVerticalSpeed", OnChangeVerticalSpeed);
-		ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("Cheat", OnCheat);
-        ServiceLocator<GameContext>.Instance.dispatcher.RemoveListener("CastTap", OnCastTap);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("HealthChanged", OnHealthChanged);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("CollisionWithObstacle", OnObstacleCollision);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("CollisionWithCollectible", OnCollectibleCollision);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("ZeroHealth", OnZeroHealth);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("CoinOutOfBounds", OnCoinOutOfBounds);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("AddGate", OnAddGate);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("ChangeVerticalPosition", OnChangeVerticalPosition);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("ChangeVerticalSpeed", OnChangeVerticalSpeed);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("Cheat", OnCheat);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("CastTap", OnCastTap);
 	}
 	
 	internal void OnCastTap(BKEventParameter a)
@@ -263,12 +264,12 @@ class FitFlapGameplayState : AFitFlapGameState
 	
 	internal void OnHealthChanged(BKEventParameter a)
 	{
-        PlayPanel.lifeWidget.SetCurrentLifeNumber(Mathf.RoundToInt(float.Parse(a.StringParameter) * ServiceLocator<GameContext>.Instance.playerScript.GetOwnedMotion(Provider.motionKey).life), true);
+        PlayPanel.lifeWidget.SetCurrentLifeNumber(Mathf.RoundToInt(float.Parse(a.stringParameter) * ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints), true);
 	}
 	
 	internal void OnObstacleCollision(BKEventParameter a)
 	{
-		Obstacle obstacle = (Obstacle)a.OtherParameter;
+		Obstacle obstacle = (Obstacle)a.sender;
 		if (obstacle != null)
 		{
 			if (GameMode.AvatarControl.InvincibleState == AvatarControl.eInvincibility.None)
@@ -280,8 +281,8 @@ class FitFlapGameplayState : AFitFlapGameState
                 GameMode.AvatarControl.Stats.Health -= (1.0f / (float)GameMode.AvatarControl.LifeNumber);
 				
 				Vector3 hudPosition = PlayPanel.lifeWidget.CurrentLifePosition;
-                int id = ServiceLocator<GameContext>.Instance.uiManager.manager.uiFloatingTextManager.AddFloatingText(string.Empty, hudPosition, BonusLifeFloatingText);
-				ServiceLocator<GameContext>.Instance.uiManager.manager.uiFloatingTextManager.GetTextWithID(id).transform.position = hudPosition;
+                int id = ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.AddFloatingText(string.Empty, hudPosition, BonusLifeFloatingText);
+				ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.GetTextWithID(id).transform.position = hudPosition;
 				
 				if (GameMode.AvatarControl.Animator != null)
 				{
@@ -298,12 +299,12 @@ class FitFlapGameplayState : AFitFlapGameState
 					{
 						if (obstacle.Matter == Obstacle.EMatter.Wood)
                         {
-							ServiceLocator<GameContext>.Instance.achievementManager.UnlockAchievement(EAchievementKey.WoodCollision, UnityEngine.Random.Range(0.9f, 1.1f));
+							ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.WoodCollision, 1);
 							GameMode.AvatarControl.SoundAnimator.HitWood();
 						}
 						else if (obstacle.Matter == Obstacle.EMatter.Rock)
                         {
-							ServiceLocator<GameContext>.Instance.achievementManager.UnlockAchievement(EAchievementKey.RockCollision, UnityEngine.Random.Range(0.9f, 1.1f));
+							ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.RockCollision, 1);
 							GameMode.AvatarControl.SoundAnimator.HitRock();
 						}
 					}
@@ -314,7 +315,7 @@ class FitFlapGameplayState : AFitFlapGameState
 	
 	internal void OnCollectibleCollision(BKEventParameter a)
 	{
-		ACollectibles collectible = (ACollectibles)a.OtherParameter;
+		ACollectibles collectible = (ACollectibles)a.sender;
 		if (collectible != null)
 		{
 			switch(collectible.Type)
@@ -337,7 +338,7 @@ class FitFlapGameplayState : AFitFlapGameState
 				
 				OnFlapsChanged(GameMode.Coins);
 				
-				ServiceLocator<GameContext>.Instance.achievementManager.UnlockAchievement(EAchievementKey.CollectCoinsBags, 1);
+				ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.CollectCoinsBags, 1);
 				GameMode.AvatarControl.Animator.CollideWithCoin();
 				GameMode.AvatarControl.SoundAnimator.CollectMoneyBag();
 				
@@ -349,9 +350,9 @@ class FitFlapGameplayState : AFitFlapGameState
 			case CollectibleType.Bottle:
 				Bottle bottle = collectible as Bottle;
 				Vector3 hudPosition = PlayPanel.lifeWidget.CurrentLifePosition;
-                int id = ServiceLocator<GameContext>.Instance.uiManager.manager.uiFloatingTextManager.AddFloatingText(string.Empty, hudPosition, BonusLifeFT);
+                int id = ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.AddFloatingText(string.Empty, hudPosition, BonusLifeFT);
 				
-				ServiceLocator<GameContext>.Instance.uiManager.manager.uiFloatingTextManager.GetTextWithID(id).transform.position = hudPosition;
+				ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.GetTextWithID(id).transform.position = hudPosition;
                 GameMode.AvatarControl.Stats.Health += ( (float)bottle.life / (float)GameMode.AvatarControl.LifeNumber);
 				GameMode.sessionStats.bonusRestored += bottle.life;
 				
@@ -399,15 +400,15 @@ class FitFlapGameplayState : AFitFlapGameState
 	
 	internal void OnAddGate(BKEventParameter a)
 	{
-		Gate gate = (Gate)a.OtherParameter;
-		float distance = float.Parse(a.StringParameter);
+		Gate gate = (Gate)a.sender;
+		float distance = float.Parse(a.stringParameter);
 
 		GameMode.CoinsManager.TryToAddCoins(gate, distance);
 	}
 	
 	internal void OnChangeVerticalPosition(BKEventParameter a)
 	{
-		float value = float.Parse(a.StringParameter);
+		float value = float.Parse(a.stringParameter);
 		bool additionalParameter = false;
 		GameMode.AvatarControl.Animator.ChangeYHeight(value, out additionalParameter);
 		
@@ -425,7 +426,7 @@ class FitFlapGameplayState : AFitFlapGameState
 	
 	internal void OnChangeVerticalSpeed(BKEventParameter a)
 	{
-		float value = float.Parse(a.StringParameter);
+		float value = float.Parse(a.stringParameter);
 		bool additionalParameter = false;
 		bool boostSwitchOff = false;
 		
@@ -456,7 +457,7 @@ class FitFlapGameplayState : AFitFlapGameState
 	
 	internal void OnCheat(BKEventParameter a)
 	{
-		PlayPanel.PlayDebugPanel();
+		PlayPanel.ShowCheatingPanel();
 		
 		if (GameMode.AvatarControl != null)
 		{
@@ -473,10 +474,10 @@ class FitFlapGameplayState : AFitFlapGameState
 	{
         Vector3 position = CommonPanel.flapsFtLocator.position;
 
-        GameObject coinsFTPrefab = ServiceLocator<GameContext>.Instance.uiManager.manager.uiFloatingTextManager.config.additionalPrefabs[3];
-        Camera cam = ServiceLocator<GameContext>.Instance.uiManager.gameCamera;
+        GameObject coinsFTPrefab = ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.config.additionalPrefabs[3];
+        Camera cam = ServiceLocator<GameContext>.Instance.panelManager.gameCamera;
 
-        ServiceLocator<GameContext>.Instance.uiManager.manager.uiFloatingTextManager.AddFloatingText("+" + value.ToString(), position, coinsFTPrefab, cam);
+        ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.AddFloatingText("+" + value.ToString(), position, coinsFTPrefab, cam);
 		
 	}
 	

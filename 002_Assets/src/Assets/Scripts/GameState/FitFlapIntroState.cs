@@ -20,27 +20,27 @@ internal class FitFlapIntroState : AFitFlapGameState
         get { return (int)FitFlapGameStates.Intro; }
     }
 
-    internal override void OnEnter()
+    internal override void EnterState()
     {
-        base.OnEnter();
+        base.EnterState();
 
         GameMode.timeCycle.OnSceneLight(0f);
         GameMode.ResetLight();
-		CommonPanel.SetCoinCount(ServiceLocator<GameContext>.Instance.MoneyStore.GetCoins(Currencies.CurrencyKind.Coins.ToString()));
+		CommonPanel.SetFlapsCount(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()));
 		CommonPanel.SetAnimation(0);
         
         // Find My GameIntroPanel
-        _GameGameIntroPanel = ServiceLocator<GameContext>.Instance.PopupPanel.PanelForTag("GameIntroPanel") as GameIntroPanel;
-        _characterData = ServiceLocator<GameContext>.Instance.CharacterList.GetCharacter();
+        _GameGameIntroPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameIntroPanel") as GameIntroPanel;
+        _characterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter();
         _GameGameIntroPanel.SetBoostDistance(_characterData.CurrentBoost, _characterData.MaxBoostWithBonus);
 		
         // life
-        PlayPanel.lifeWidget.SetData(ServiceLocator<GameContext>.Instance.CharacterList.GetCharacter(Provider.CharacterIndex).TotalHitpoints, false);
+        PlayPanel.lifeWidget.SetData(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints, false);
 		
         if (GameMode.AvatarControl != null)
         {
             GameMode.AvatarControl.ResetZero();
-            GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.CharacterList.GetCharacter(Provider.CharacterIndex).TotalHitpoints;
+            GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints;
             if (GameMode.AvatarControl.Animator != null)
             {
                 // put avatar in flying posture
@@ -79,7 +79,7 @@ internal class FitFlapIntroState : AFitFlapGameState
         if (GameMode.UIParallax != null)
         {
             // Compute the speed of the UIParallax during the intro depending on the boost distance
-            GameMode.UIParallax.ScrollingSpeed.x = -5f + Character.CurrentBoost / 1000 * -30f;
+            GameMode.UIParallax.ScrollingSpeed.x = -5f + Character.CurrentBoost / 1000f * -30f;
         }
 
         if (GameMode.CameraAnimator != null)
@@ -144,9 +144,9 @@ internal class FitFlapIntroState : AFitFlapGameState
         return base.UpdateState();
     }
 
-    internal override void StateEnding()
+    internal override void ExitState()
     {
-        base.StateEnding();
+        base.ExitState();
 
         // AvatarControl
         if (GameMode.AvatarControl != null)
@@ -176,12 +176,12 @@ internal class FitFlapIntroState : AFitFlapGameState
     protected override void RegisterForEvents()
     {
         base.RegisterForEvents();
-        ServiceLocator<GameContext>.Instance.Events.Register("ReachedBoostDistance", new EventBus.EventCallback(OnBoostDistanceReached));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("ReachedBoostDistance", new EventBus.EventCallback(OnBoostDistanceReached));
     }
     protected override void UnregisterForEvents()
     {
         base.UnregisterForEvents();
-        ServiceLocator<GameContext>.Instance.Events.Unregister("ReachedBoostDistance", new EventBus.EventCallback(OnBoostDistanceReached));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("ReachedBoostDistance", new EventBus.EventCallback(OnBoostDistanceReached));
     }
     
     internal void OnBoostDistanceReached(BKEventParameter evParams)

@@ -8,7 +8,7 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
     internal string WebsiteUrl = "http://www.studio.example/";
     private GameLeaderboardPanel _panel;
     private int _adShowed;
-    private bool HasBeenSaved { get { return (object)_lastScore == GameMode.newScore; } }
+    private bool HasBeenSaved { get { return _lastScore != null && (object)_lastScore == GameMode.newScore; } }
 	private FitFlapScoreData _lastScore;
     public FitFlapLeaderboardState() : base()
     {
@@ -19,12 +19,12 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
         get { return (int)FitFlapGameStates.Leaderboard; }
     }
 
-    internal override void OnEnter()
+    internal override void EnterState()
     {
-        base.OnEnter();
+        base.EnterState();
         _spentLifeNumberToRevive = false;
         _back = false;
-        _panel = ServiceLocator<GameContext>.Instance.PopupPanel.PanelForTag("GameLeaderboardPanel") as GameLeaderboardPanel;
+        _panel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameLeaderboardPanel") as GameLeaderboardPanel;
 
 
         if (!HasBeenSaved)
@@ -46,9 +46,9 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
         }
     }
 
-    internal override void StateEnding()
+    internal override void ExitState()
     {
-        base.StateEnding();
+        base.ExitState();
 
 		ServiceLocator<GameContext>.Instance.LeaderBoardStorage.ClearPictures();
     }
@@ -60,7 +60,7 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
         {
             _panel.EnablePhotoSharing();
 			
-            if (ServiceLocator<GameContext>.Instance.AppInfo.gameFits)
+            if (ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
             {
                 return (int)FitFlapGameStates.Calibration;
             }
@@ -80,13 +80,13 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
     protected override void RegisterForEvents()
     {
         base.RegisterForEvents();
-        ServiceLocator<GameContext>.Instance.Events.Register(BKEventType.Back, new EventBus.EventCallback(OnBackClick));
-        ServiceLocator<GameContext>.Instance.Events.Register(BKEventType.PlayAgain, new EventBus.EventCallback(OnPlayAgainClick));
-        ServiceLocator<GameContext>.Instance.Events.Register("SelectPhoto", new EventBus.EventCallback(OnSelectPhoto));
-        ServiceLocator<GameContext>.Instance.Events.Register("InviteFriendFB", new EventBus.EventCallback(OnInviteFriendFB));
-        ServiceLocator<GameContext>.Instance.Events.Register("SharePhotoFB", new EventBus.EventCallback(OnShareClick));
-        ServiceLocator<GameContext>.Instance.Events.Register("PhotoSharingConfirm", new EventBus.EventCallback(OnPhotoSharingConfirm));
-        ServiceLocator<GameContext>.Instance.Events.Register("PhotoSharingDeny", new EventBus.EventCallback(OnPhotoSharingDeny));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.Back, new EventBus.EventCallback(OnBackClick));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.PlayAgain, new EventBus.EventCallback(OnPlayAgainClick));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("SelectPhoto", new EventBus.EventCallback(OnSelectPhoto));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("InviteFriendFB", new EventBus.EventCallback(OnInviteFriendFB));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("SharePhotoFB", new EventBus.EventCallback(OnShareClick));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("PhotoSharingConfirm", new EventBus.EventCallback(OnPhotoSharingConfirm));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("PhotoSharingDeny", new EventBus.EventCallback(OnPhotoSharingDeny));
     }
     
     private void HandleonFBPictureDownloadSucceeded(Texture image, string id)
@@ -96,13 +96,13 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
     protected override void UnregisterForEvents()
     {
         base.UnregisterForEvents();
-        ServiceLocator<GameContext>.Instance.Events.Unregister(BKEventType.Back, new EventBus.EventCallback(OnBackClick));
-        ServiceLocator<GameContext>.Instance.Events.Unregister(BKEventType.PlayAgain, new EventBus.EventCallback(OnPlayAgainClick));
-        ServiceLocator<GameContext>.Instance.Events.Unregister("SelectPhoto", new EventBus.EventCallback(OnSelectPhoto));
-        ServiceLocator<GameContext>.Instance.Events.Unregister("InviteFriendFB", new EventBus.EventCallback(OnInviteFriendFB));
-        ServiceLocator<GameContext>.Instance.Events.Unregister("SharePhotoFB", new EventBus.EventCallback(OnShareClick));
-        ServiceLocator<GameContext>.Instance.Events.Unregister("PhotoSharingConfirm", new EventBus.EventCallback(OnPhotoSharingConfirm));
-        ServiceLocator<GameContext>.Instance.Events.Unregister("PhotoSharingDeny", new EventBus.EventCallback(OnPhotoSharingDeny));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.Back, new EventBus.EventCallback(OnBackClick));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.PlayAgain, new EventBus.EventCallback(OnPlayAgainClick));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("SelectPhoto", new EventBus.EventCallback(OnSelectPhoto));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("InviteFriendFB", new EventBus.EventCallback(OnInviteFriendFB));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("SharePhotoFB", new EventBus.EventCallback(OnShareClick));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("PhotoSharingConfirm", new EventBus.EventCallback(OnPhotoSharingConfirm));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("PhotoSharingDeny", new EventBus.EventCallback(OnPhotoSharingDeny));
     }
 
     internal void OnBackClick(BKEventParameter evParams)
@@ -132,7 +132,7 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
 
     internal void OnSelectPhoto(BKEventParameter evParams)
     {
-        _adShowed = int.Parse(evParams.strParam);
+        _adShowed = int.Parse(evParams.stringParameter);
         _panel.SelectPhoto(_adShowed);
     }
 
@@ -150,63 +150,63 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
 
     internal void OnPhotoSharingDeny(BKEventParameter args)
     {
-        ServiceLocator<GameContext>.Instance.PopupPanel.HidePopup("GamePhotoSharingPopup");
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("GamePhotoSharingPopup");
         _panel.EnablePhotoSharing();
         _panel.playAgainButton.enabled = true;
     }
 
     private void OnPostPhotoFailed()
     {
-        ServiceLocator<GameContext>.Instance.PopupPanel.HidePopup("LoadingPopup");
-        ServiceLocator<GameContext>.Instance.PopupPanel.HidePopup("GamePhotoSharingPopup");
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("LoadingPopup");
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("GamePhotoSharingPopup");
     }
 
     private void OnPostPhotoSucceeded()
     {
-        ServiceLocator<GameContext>.Instance.PopupPanel.HidePopup("LoadingPopup");
-        ServiceLocator<GameContext>.Instance.PopupPanel.HidePopup("GamePhotoSharingPopup");
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("LoadingPopup");
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("GamePhotoSharingPopup");
 
-        var achiPhoto = ServiceLocator<GameContext>.Instance.AchievementManager.ForceAchievementSuccess(EAchievementKey.ShareFacebookPhoto);
+        var achiPhoto = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.ShareFacebookPhoto);
     }
 
     private bool HandleScore()
     {
         // save score
         var score = new FitFlapScoreData();
-        score.coinsCount = GameMode.Coins;
-        score.value = GameMode.Score;
-        score.animationTrainerIndex = Provider.CharacterIndex;
+        score.Coins = GameMode.Coins;
+        score.mDistance = GameMode.Score;
+        score.LifeIndex = Provider.CharacterIndex;
         score.profileIndex = Provider.ProfileIndex;
 
         // Record Score
-        var fitFlapPlayerProfiles = ServiceLocator<GameContext>.Instance.PlayerProfiles.GetCurrent() as PlayerProfile;
-        var characterData = ServiceLocator<GameContext>.Instance.CharacterList.GetCharacter();
-        GameMode.calorieInformation.OverallCalories = Mathf.FloorToInt((float)GameMode.iteratorInt);
-        GameMode.calorieInformation.OverallFlaps = Mathf.FloorToInt(GameMode.calorieInformation.OverallCalories*GameMode.calToFlapsMultiplier);
-        GameMode.calorieInformation.currentCalories = GameMode.calorieInformation.OverallCalories;
-        GameMode.calorieInformation.currentCalToFlapMultiplier = GameMode.calToFlapsMultiplier;
-        float progress = characterData.WeightToRatio(characterData.CurrentWeight - GameMode.calorieInformation.currentCalories / 1000f);
-        fitFlapPlayerProfiles.playerAchievementInfo[fitFlapPlayerProfiles.activeAchievementID].goalProgression = progress;
+        var fitFlapPlayerProfiles = ServiceLocator<GameContext>.Instance.Profiles.GetValue() as PlayerProfile;
+        var characterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter();
+        GameMode.HandicapScore.OverallCalories = Mathf.FloorToInt((float)GameMode.CaloriesEarned);
+        GameMode.HandicapScore.OverallFlaps = Mathf.FloorToInt(GameMode.HandicapScore.OverallCalories*GameMode.calToFlapsMultiplier);
+        GameMode.HandicapScore.CaloriesReal = GameMode.HandicapScore.OverallCalories;
+        GameMode.HandicapScore.currentCalToFlapMultiplier = GameMode.calToFlapsMultiplier;
+        float progress = characterData.WeightToRatio(characterData.CurrentWeight - GameMode.HandicapScore.CaloriesReal / 1000f);
+        fitFlapPlayerProfiles.allFitFlapBestWeights[fitFlapPlayerProfiles.CharacterIndex].bestWeight = progress;
         characterData.Tier = characterData.CurrentBoost;
         characterData.WeightRatio = progress;
-        bool isNewHighScore = score.value - characterData.CurrentBoost > GameMode.distanceToValidateTodayGame;
+        bool isNewHighScore = score.mDistance - characterData.CurrentBoost > GameMode.distanceToValidateTodayGame;
         if (isNewHighScore)
         {
-            if (ServiceLocator<GameContext>.Instance.AppInfo.gameFits)
+            if (ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
             {
-                if (System.DateTime.Now > fitFlapPlayerProfiles.playerAchievementInfo[fitFlapPlayerProfiles.activeAchievementID].achievementDate)
+                if (System.DateTime.Now > fitFlapPlayerProfiles.allFitFlapBestWeights[fitFlapPlayerProfiles.CharacterIndex].achievedLocalTime)
                 {
-                    fitFlapPlayerProfiles.playerAchievementInfo[fitFlapPlayerProfiles.activeAchievementID].achievementDate = System.DateTime.Now;
+                    fitFlapPlayerProfiles.allFitFlapBestWeights[fitFlapPlayerProfiles.CharacterIndex].achievedLocalTime = System.DateTime.Now;
                 }
             }
         }
 
-        if (ServiceLocator<GameContext>.Instance.AppInfo.gameFits)
+        if (ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
         {
-            if (ServiceLocator<GameContext>.Instance.AppInfo.inputMethod == CameraMode.Camera && !GameMode.hasLoggedCaloriesToday)
+            if (ServiceLocator<GameContext>.Instance.ModeInfo.inputMethod == CameraMode.Camera && !GameMode.hasLoggedCaloriesToday)
             {
                 GameMode.hasLoggedCaloriesToday = true;
-                bool achievedCaloriesBurned = ServiceLocator<GameContext>.Instance.AchievementManager.AddAndTestConditionSuccess(EAchievementKey.FlapScoreAchievement, score.value);
+                bool achievedCaloriesBurned = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.FlapScoreAchievement, score.mDistance);
             }  
         }
         else
@@ -214,38 +214,38 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
             if (!GameMode.hasLoggedCaloriesToday)
             {
                 GameMode.hasLoggedCaloriesToday = true;
-                ServiceLocator<GameContext>.Instance.AchievementManager.AddAndTestConditionSuccess(EAchievementKey.TouchScoreAchievement, score.value);
+                ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.TouchScoreAchievement, score.mDistance);
             }  
         }
   
         
         
         // save score;
-        ServiceLocator<GameContext>.Instance.CharacterList.SaveProfiles();
+        ServiceLocator<GameContext>.Instance.PlayerCharacter.SaveCurrentCharacter();
 
-        GameMode.calorieInformation.isSaved = ServiceLocator<GameContext>.Instance.LeaderBoard.SaveScore(_gameMode.LeaderboardKey, string.Empty, ServiceLocator<GameContext>.Instance.PlayerProfiles.CurrentProfileIdx, score);
+        GameMode.HandicapScore.isBestWeight = ServiceLocator<GameContext>.Instance.LeaderBoardStorage.SaveScore(_gameMode.GameModeId, string.Empty, ServiceLocator<GameContext>.Instance.Profiles.CurrentProfileIdx, score);
 
-        ServiceLocator<GameContext>.Instance.MoneyStore.AddCoins(Currencies.CurrencyKind.Coins.ToString(), score.coinsCount);
+        ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), score.Coins);
 
-        if (GameMode.calorieInformation.isSaved)
+        if (GameMode.HandicapScore.isBestWeight)
         {
             GameMode.lastScore = score;
         }
 
-        ServiceLocator<GameContext>.Instance.PlayerProfiles.SaveProfiles();
+        ServiceLocator<GameContext>.Instance.Profiles.Save();
 
-        ServiceLocator<GameContext>.Instance.LeaderBoard.ClearPictures();
+        ServiceLocator<GameContext>.Instance.LeaderBoardStorage.ClearPictures();
         GameMode.newScore = score;
 
-        return GameMode.calorieInformation.isSaved;
+        return GameMode.HandicapScore.isBestWeight;
     }
 
 	
 	private void HandleScores()
     {
         var newScore = new FitFlapScoreData();
-		newScore.coinsCount = GameMode.Coins;
-		newScore.value = GameMode.Score;
+		newScore.Coins = GameMode.Coins;
+		newScore.mDistance = GameMode.Score;
 
 		HandleLocalScore(newScore);
     }

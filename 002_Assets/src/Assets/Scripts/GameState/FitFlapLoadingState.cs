@@ -17,12 +17,12 @@ internal class FitFlapLoadingState : BKLoadingState
         return base.UpdateState();
     }
 
-    internal override void StateEnding()
+    internal override void ExitState()
     {
-        base.StateEnding();
+        base.ExitState();
 
         _gameMode.LoadAvatar();
-        ServiceLocator<GameContext>.Instance.PopupPanel.LoadingPanel.Hide();
+        ServiceLocator<GameContext>.Instance.panelManager.ddolOverlay.Dismiss();
     }
 
     protected override void RegisterForEvents()

@@ -15,15 +15,15 @@ internal class FitFlapOutroState : AFitFlapGameState
         get { return (int)FitFlapGameStates.Outro; }
     }
 
-    internal override void OnEnter()
+    internal override void EnterState()
     {
-        base.OnEnter();
+        base.EnterState();
 
         if (GameMode.CameraAnimator != null)
         {
             GameMode.CameraAnimator.PlayOutro = true;
         }
-        if (!ServiceLocator<GameContext>.Instance.AppInfo.gameFits)
+        if (!ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
         {    
             if(GameMode.AvatarControl != null && GameMode.AvatarControl.SoundAnimator != null)
                 GameMode.AvatarControl.SoundAnimator.Stun();
@@ -49,9 +49,9 @@ internal class FitFlapOutroState : AFitFlapGameState
         return base.UpdateState();
     }
 
-    internal override void StateEnding()
+    internal override void ExitState()
     {
-        base.StateEnding();
+        base.ExitState();
 
         OutroFinished = false;
         if (GameMode.CameraAnimator != null)
@@ -59,7 +59,7 @@ internal class FitFlapOutroState : AFitFlapGameState
             GameMode.CameraAnimator.PlayOutro = false;
         }
 
-        if (!ServiceLocator<GameContext>.Instance.AppInfo.gameFits)
+        if (!ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
         {                       
             if (GameMode.AvatarControl != null)
             {
@@ -74,13 +74,13 @@ internal class FitFlapOutroState : AFitFlapGameState
     protected override void RegisterForEvents()
     {
         base.RegisterForEvents();
-        ServiceLocator<GameContext>.Instance.Events.Register("EndOfCameraOutroAnimation", new EventBus.EventCallback(OnOutroAnimationEnded));
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("EndOfCameraOutroAnimation", new EventBus.EventCallback(OnOutroAnimationEnded));
     }
 
     protected override void UnregisterForEvents()
     {
         base.UnregisterForEvents();
-        ServiceLocator<GameContext>.Instance.Events.Unregister("EndOfCameraOutroAnimation", new EventBus.EventCallback(OnOutroAnimationEnded));
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("EndOfCameraOutroAnimation", new EventBus.EventCallback(OnOutroAnimationEnded));
     }
 
     internal void OnOutroAnimationEnded(BKEventParameter evParams)

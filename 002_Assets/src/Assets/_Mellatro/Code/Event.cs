@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public enum BKEventType
 {
+    None = -1,
     Custom = 0,
     TogglePause,
     Back,

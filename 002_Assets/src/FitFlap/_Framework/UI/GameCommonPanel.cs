@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Globalization;
+using Core;
 
 class GameCommonPanel : BKPanel
 {
@@ -87,5 +88,37 @@ class GameCommonPanel : BKPanel
         distanceScaleTweener.PlayForward();
         distanceColorTweener.ResetToBeginning();
         distanceColorTweener.PlayForward();
+    }
+
+    /// <summary>
+    /// Plays the panel's tweens of the given group (0: the default group).
+    /// </summary>
+    internal void SetAnimation(int iGroup)
+    {
+        foreach (UITweener tweener in GetComponentsInChildren<UITweener>())
+        {
+            if (tweener.tweenGroup == iGroup)
+            {
+                tweener.ResetToBeginning();
+                tweener.PlayForward();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Back to the look of a new run: shown, distance 0.
+    /// </summary>
+    internal override void Reset()
+    {
+        base.Reset();
+        SetDistance(0);
+    }
+
+    /// <summary>
+    /// Closes the store if it was opened over the game.
+    /// </summary>
+    internal void CloseStore()
+    {
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("StorePanel");
     }
 }

@@ -31,8 +31,11 @@ class GameLeaderboardPanel : BKPanel
                     photos[i].ShowPhotoFrame(5 + (2 * (photos.Length - 1 - i)));
                     photos[i].loopTweener.enabled = false;
                 }
-                photos[iIndex].ShowPhotoFrame(5 + 2 * photos.Length);
-                photos[iIndex].ShowPhotoFrame();
+                if (iIndex >= 0)
+                {
+                    photos[iIndex].ShowPhotoFrame(5 + 2 * photos.Length);
+                    photos[iIndex].ShowPhotoFrame();
+                }
             }
         }	
 	}

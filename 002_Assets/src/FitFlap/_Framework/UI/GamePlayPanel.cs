@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using Core;
 
 class GamePlayPanel : BKPanel
 {
@@ -45,6 +46,15 @@ class GamePlayPanel : BKPanel
 			}
 			time = 0;
 		}
+	}
+	
+	/// <summary>
+	/// Brings the HUD of the flight in: shown, no cheating warning.
+	/// </summary>
+	internal void PlayMovingPanel()
+	{
+		ServiceLocator<GameContext>.Instance.panelManager.ShowPanel(name);
+		HideCheatingPanel();
 	}
 	
 	internal void UpdateCheatingPanel()

@@ -88,12 +88,13 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         _fitFlapMenuGameMode = _gameMode as FitFlapMenuGameMode;
 
-        _menuSelectionPanel = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuASelectionPanel") as MenuSelectionPanel;
-        commonPanel = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuCommonPanel") as MenuCommonPanel;
-        _menuAvatarSelectionPanel = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuAvatarSelectionPanel") as MenuAvatarSelectionPanel;
-        _menuAvatarSelectionPanel.carousel.SetSelectedCharacter(ServiceLocator<GameContext>.Instance.PlayerDataManager.GetPlayersIdentifiers(), flapSettings.AvatarName);
+        _menuSelectionPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuASelectionPanel") as MenuSelectionPanel;
+        commonPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuCommonPanel") as MenuCommonPanel;
+        _menuAvatarSelectionPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuAvatarSelectionPanel") as MenuAvatarSelectionPanel;
+        _menuTutoPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuTutorialPanel") as MenuTutoPanel;
+        _menuAvatarSelectionPanel.carousel.SetSelectedCharacter(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetPlayersIdentifiers(), flapSettings.AvatarName);
 
-        _playerProfile = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.ProfileHolder).GetValue() as PlayerProfile;
+        _playerProfile = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
 
         _currentCharacter = flapSettings.AvatarName;
 
@@ -101,7 +102,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         commonPanel.ShowPanel();
 
-        if (ServiceLocator<GameContext>.Instance.PlayerDataManager.GetAllPlayersIdentifiers().Count > 1)
+        if (ServiceLocator<GameContext>.Instance.PlayerCharacter.GetPlayersIdentifiers().Count > 1)
         {
             _menuSelectionPanel.ShowRightArrow();
             _menuSelectionPanel.ShowLeftArrow();
@@ -114,7 +115,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         UpdateAvatarInfos();
 
-        CharacterData data = ServiceLocator<GameContext>.Instance.PlayerDataManager.GetData(flapSettings.AvatarName);
+        CharacterData data = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(flapSettings.AvatarName);
 
         if (data.gameSpriteName == "Pig")
         {
@@ -126,7 +127,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         int achievementCount = 0;
 
-        foreach (BasicAchievement ba in ServiceLocator<GameContext>.Instance.AchievementManager.GetAchievementList().Values)
+        foreach (BasicAchievement ba in ServiceLocator<GameContext>.Instance.AchievementManager.GetAchievements().Values)
         {
             if (ba.IsClaimable())
             {
@@ -140,8 +141,9 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         {
             OnMoreGame(null);
             commonPanel.moreGamesWidget.SimulateClick();
+            _fitFlapMenuGameMode.nextAction = MenuItem.None;
         }
-        else if (!ServiceLocator<GameContext>.Instance.PlayerDataManager.GetData(flapSettings.AvatarName).IsLocked)
+        else if (!ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(flapSettings.AvatarName).IsLocked)
         {
             switch (_fitFlapMenuGameMode.nextAction)
             {
@@ -180,16 +182,16 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         }
     }
 
-    internal override int UpdateState2()
+    internal override int UpdateState()
     {
-        return base.UpdateState2();
+        return base.UpdateState();
     }
 
-    internal override void OnLeave()
+    internal override void ExitState()
     {
-        base.OnLeave();
+        base.ExitState();
 
-        ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.ProfileHolder).Save();
+        ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
 
         _menuSelectionPanel.SetText(false, string.Empty);
     }
@@ -243,9 +245,9 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
     internal void OnFreeFlapsAdViewRequestReceived(BKEventParameter a_parameter)
     {
-        if (ServiceLocator<GameContext>.Instance.GameNetworkInfo.IsReachable)
+        if (ServiceLocator<GameContext>.Instance.Connectivity.HasNetwork)
         {
-            FlurryController.FlurryLogEvent("Menu_FreeFlaps_video");
+            FlurryController.LogDryEvent("Menu_FreeFlaps_video");
         }
         else
         {
@@ -260,8 +262,8 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         ServiceLocator<GameContext>.Instance.EventManager.FireEvent(BKEventType.HidePanel, bkEventParameter);
 
-        BKPanel menuContentPurchasePopup = ServiceLocator<GameContext>.Instance.GUISystem.ShowPanel("MenuContentPurchasePopup");
-        MenuContentPurchasePopup menuContentPurchase = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuContentPurchasePopup") as MenuContentPurchasePopup;
+        BKPanel menuContentPurchasePopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MenuContentPurchasePopup");
+        MenuContentPurchasePopup menuContentPurchase = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuContentPurchasePopup") as MenuContentPurchasePopup;
 
         menuContentPurchase.PurchaseContent("instantfit");
     }
@@ -273,7 +275,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         ServiceLocator<GameContext>.Instance.EventManager.FireEvent(BKEventType.HidePanel, bkEventParameter);
 
-        FlurryController.FlurryLogEvent("WelcomeBack_paying_video");
+        FlurryController.LogDryEvent("WelcomeBack_paying_video");
     }
 
     internal void OnCheatFlap(BKEventParameter a_parameter)
@@ -281,36 +283,36 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         int flapCheat = 0;
 
         bool canCheat = int.TryParse(a_parameter.stringParameter, out flapCheat);
-        ServiceLocator<GameContext>.Instance.PackageManager.UnlockPackage(Currencies.CurrencyKind.Coins.ToString(), flapCheat);
+        ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), flapCheat);
     }
 
     internal void OnSweatContinue(BKEventParameter a_parameter)
     {
         _gameMode.ExitState.GameModeName = "SweatGameMode";
-        GoToState(2011);
+        GoToState(_gameMode.ExitState.StateId);
     }
 
     internal void OnGoSweatFromPopup(BKEventParameter a_parameter)
     {
-        ServiceLocator<GameContext>.Instance.GUISystem.HidePanel("MenuWeightGainPopup");
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("MenuWeightGainPopup");
         GoSweat(null);
     }
 
     internal void GoSweat(BKEventParameter a_parameter)
     {
-        ServiceLocator<GameContext>.Instance.GUISystem.HidePanel("MenuModeSelectionPopup");
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("MenuModeSelectionPopup");
 
         flapSettings.AvatarName = _currentCharacter;
 
         if (flapSettings.IsSweatUnlockedForPlayer())
         {
             _gameMode.ExitState.GameModeName = "SweatGameMode";
-            GoToState(2011);
+            GoToState(_gameMode.ExitState.StateId);
         }
         else
         {
-            ServiceLocator<GameContext>.Instance.GUISystem.ShowPanel("SweatPayToReplayPopup");
-            SweatPayToReplayPopup sweatPayToReplayPopup = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("SweatPayToReplayPopup") as SweatPayToReplayPopup;
+            ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("SweatPayToReplayPopup");
+            SweatPayToReplayPopup sweatPayToReplayPopup = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("SweatPayToReplayPopup") as SweatPayToReplayPopup;
             sweatPayToReplayPopup.SetMessage(Localization.Get("COMMON_SWEATROOM_DESC"));
         }
     }
@@ -360,7 +362,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
     internal void UpdateAvatarInfos()
     {
         flapSettings.AvatarName = _currentCharacter;
-        _characterData = ServiceLocator<GameContext>.Instance.PlayerDataManager.GetData(_currentCharacter);
+        _characterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(_currentCharacter);
 
         _menuSelectionPanel.SetText(Localization.Get(_characterData.nameLocalizationKey));
 
@@ -397,16 +399,16 @@ class MenuAvatarSelectionState : AFitFlapMenuState
             {
                 flapSettings.AvatarName = _currentCharacter;
 
-                MenuModeSelectionPopup menuModeSelectionPopup = ServiceLocator<GameContext>.Instance.GUISystem.ShowPanel("MenuModeSelectionPopup") as MenuModeSelectionPopup;
-                menuModeSelectionPopup.ShowSweatZone(ServiceLocator<GameContext>.Instance.PackageManager.GetPackage("noads"));
+                MenuModeSelectionPopup menuModeSelectionPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MenuModeSelectionPopup") as MenuModeSelectionPopup;
+                menuModeSelectionPopup.ShowSweatZone(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage("noads"));
             }
         }
     }
 
     internal void OnPayToPlayRequestFromSweatPopup(BKEventParameter a_parameter)
     {
-        ServiceLocator<GameContext>.Instance.GUISystem.HidePanel("SweatPayToReplayPopup");
-        FlurryController.FlurryLogEvent("sweat_paying_video");
+        ServiceLocator<GameContext>.Instance.panelManager.HidePanel("SweatPayToReplayPopup");
+        FlurryController.LogDryEvent("sweat_paying_video");
     }
 
     internal void OnStoreRedirection(BKEventParameter a_parameter)
@@ -417,7 +419,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         }
         else
         {
-            (ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuWallOfferPanel") as MenuWallOfferPanel).SelectSecondTab();
+            (ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuWallOfferPanel") as MenuWallOfferPanel).SelectSecondTab();
             WallOfferRequested = true;
         }
     }
@@ -434,13 +436,13 @@ class MenuAvatarSelectionState : AFitFlapMenuState
             else
             {
                 _gameMode.ExitState.GameModeName = "MotionGameMode";
-                GoToState(2011);
+                GoToState(_gameMode.ExitState.StateId);
             }
         }
         else if (a_parameter.stringParameter.Equals("Touch"))
         {
             _gameMode.ExitState.GameModeName = "TouchGameMode";
-            GoToState(2011);
+            GoToState(_gameMode.ExitState.StateId);
         }
         else if (a_parameter.stringParameter.Equals("Dance"))
         {
@@ -454,7 +456,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         if (_menuTutoPanel == null)
         {
-            _menuTutoPanel = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuTutorialPanel") as MenuTutoPanel;
+            _menuTutoPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuTutorialPanel") as MenuTutoPanel;
         }
 
         _menuTutoPanel.ShowPanel();
@@ -468,7 +470,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         {
             flapSettings.CurrentlyUnlockedMedal = EMedal.Bronze;
             _gameMode.ExitState.GameModeName = "MotionGameMode";
-            GoToState(2011);
+            GoToState(_gameMode.ExitState.StateId);
         }
     }
 
@@ -486,7 +488,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
     internal void UpdateBubble()
     {
-        ServiceLocator<GameContext>.Instance.PlayerDataManager.Update();
+        ServiceLocator<GameContext>.Instance.PlayerCharacter.Update();
 
         System.DateTime now = System.DateTime.Now;
 
@@ -511,14 +513,14 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
             if (FirstCoinsAmmount > 0)
             {
-                ServiceLocator<GameContext>.Instance.PackageManager.UnlockPackage(Currencies.CurrencyKind.Coins.ToString(), FirstCoinsAmmount);
+                ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), FirstCoinsAmmount);
             }
 
-            ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.ProfileHolder).Save();
+            ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
         }
         else
         {
-            CharacterData currentCharacterData = ServiceLocator<GameContext>.Instance.PlayerDataManager.GetData();
+            CharacterData currentCharacterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter();
 
             foreach (KeyValuePair<string, CharacterRecord> weightGainMessageData in _playerProfile.MapGainWeightMessageData)
             {
@@ -529,7 +531,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
                     if (timeToGainWeight.TotalHours > _fitFlapMenuGameMode.hoursNeedToGainWeight)
                     {
-                        CharacterData weightGainMessageDataCharacterData = ServiceLocator<GameContext>.Instance.PlayerDataManager.GetData(weightGainMessageData.Key);
+                        CharacterData weightGainMessageDataCharacterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(weightGainMessageData.Key);
 
                         weightGainInGrams = weightGainMessageDataCharacterData.CurrentBoost;
 
@@ -550,12 +552,12 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
                     if (currentAvatarWeightHasChanged)
                     {
-                        BKPanel popup = ServiceLocator<GameContext>.Instance.GUISystem.ShowPanel("MenuWeightGainPopup");
-                        MenuWeightGainPopup weightGainPopup = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuWeightGainPopup") as MenuWeightGainPopup;
+                        BKPanel popup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MenuWeightGainPopup");
+                        MenuWeightGainPopup weightGainPopup = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuWeightGainPopup") as MenuWeightGainPopup;
 
                         weightGainPopup.SetWeightGains(currentCharacterData.gameSpriteName, currentCharacterData.WeightScale, weightGainInGrams * -1f, currentCharacterData.CurrentWeight - currentCharacterData.minWeight - currentCharacterData.WeightScale, currentCharacterData.maxWeight - currentCharacterData.minWeight);
 
-                        weightGainPopup.SetWelcomeMessage(string.Format(Localization.Get("MENU_WELCOME_BACK_MSG_{0}_{1}"), (int)timeToGainWeight.TotalHours));
+                        weightGainPopup.SetWelcomeMessage(string.Format(Localization.Get("MENU_WELCOME_BACK_MSG_{0}_{1}"), (int)timeToGainWeight.TotalHours, Localization.Get(currentCharacterData.nameLocalizationKey)));
 
                         int bonusBoostLengthInCm = (int)(_fitFlapMenuGameMode.fitBonus * 1000f);
 

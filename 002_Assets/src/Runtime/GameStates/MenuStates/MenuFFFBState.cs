@@ -21,7 +21,7 @@ class MenuFFFBState : AFitFlapMenuState
     {
         base.EnterState();
 
-        FlurryController.FlurryLogEvent("Dry_entering_facebook");
+        FlurryController.LogDryEvent("Dry_entering_facebook");
     }
 
     protected override void RegisterForEvents()

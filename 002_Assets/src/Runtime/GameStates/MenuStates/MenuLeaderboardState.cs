@@ -38,7 +38,7 @@ partial class MenuLeaderboardState : AFitFlapMenuState
     {
         base.EnterState();
 
-        _leaderboardPanel = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuLeaderboardPanel") as MenuLeaderboardPanel;
+        _leaderboardPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuLeaderboardPanel") as MenuLeaderboardPanel;
         
 
         if (!_hasInitializedLocalScores)
@@ -64,7 +64,7 @@ partial class MenuLeaderboardState : AFitFlapMenuState
                 break;
         }
 
-        FlurryController.FlurryLogEvent("Dry_entering_leaderboards");
+        FlurryController.LogDryEvent("Dry_entering_leaderboards");
     }
 
     protected override void RegisterForEvents()

@@ -9,7 +9,7 @@ class MenuTutorialState : AFitFlapMenuState
     {
         base.EnterState();
 
-        FlurryController.FlurryLogEvent("Dry_entering_tutorial");
+        FlurryController.LogDryEvent("Dry_entering_tutorial");
     }
 
     internal override int panelIndex

@@ -35,25 +35,25 @@ class MenuWallOfferState : AFitFlapMenuState
         commonPanel.nextStepButton.SetActive(false);
         commonPanel.previousStepButton.SetActive(false);
 
-        _menuWallOfferPanel = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuWallOfferPanel") as MenuWallOfferPanel;
-        _playerProfile = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.ProfileHolder).GetValue() as PlayerProfile;
+        _menuWallOfferPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuWallOfferPanel") as MenuWallOfferPanel;
+        _playerProfile = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
 
         if (_playerProfile.IsFirstLaunch)
         {
-            FlurryController.FlurryLogEvent("Dry_entering_store");
+            FlurryController.LogDryEvent("Dry_entering_store");
 
             _playerProfile.IsFirstLaunch = false;
             _menuWallOfferPanel.SelectSecondTab();
         }
         else
         {
-            FlurryController.FlurryLogEvent("Dry_entering_achievements");
+            FlurryController.LogDryEvent("Dry_entering_achievements");
         }
     }
 
-    internal override void OnLeave()
+    internal override void ExitState()
     {
-        base.OnLeave();
+        base.ExitState();
 
         ((FitFlapMenuGameMode)(gameMode)).ActionMode();
     }
@@ -87,7 +87,7 @@ class MenuWallOfferState : AFitFlapMenuState
     private void OnActionButtonPressed(BKEventParameter a_args)
     {
         EAchievementKey key = (EAchievementKey)Enum.Parse(typeof(EAchievementKey), a_args.stringParameter);
-        BasicAchievement achievement = ServiceLocator<GameContext>.Instance.AchievementManager.GetAchievement(key);
+        BasicAchievement achievement = ServiceLocator<GameContext>.Instance.AchievementManager.GetAchievementEntry(key);
 
         ((FitFlapMenuGameMode)gameMode).nextAction = achievement.action;
 
@@ -102,11 +102,11 @@ class MenuWallOfferState : AFitFlapMenuState
                 break;
             case MenuItem.PlayFlap:
                 _gameMode.ExitState.GameModeName = "MotionGameMode";
-                GoToState(_gameMode.ExitState.NextStateIDX);
+                GoToState(_gameMode.ExitState.StateId);
                 break;
             case MenuItem.PlayTap:
                 _gameMode.ExitState.GameModeName = "TouchGameMode";
-                GoToState(_gameMode.ExitState.NextStateIDX);
+                GoToState(_gameMode.ExitState.StateId);
                 break;
             case MenuItem.Play:
                 GoToState(3002);
@@ -136,10 +136,10 @@ class MenuWallOfferState : AFitFlapMenuState
         EAchievementKey achievementKey = (EAchievementKey)Enum.Parse(typeof(EAchievementKey), a_args.stringParameter);
         ServiceLocator<GameContext>.Instance.AchievementManager.ClaimAchievement(achievementKey);
 
-        FlurryController.FlurryLogEvent("Dry_achievements_claim_" + achievementKey.ToString());
+        FlurryController.LogDryEvent("Dry_achievements_claim_" + achievementKey.ToString());
 
-        MenuCommonPanel menuCommonPanel = ServiceLocator<GameContext>.Instance.GUISystem.GetPanel("MenuCommonPanel") as MenuCommonPanel;
-        menuCommonPanel.SetAchievementCount();
+        MenuCommonPanel menuCommonPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuCommonPanel") as MenuCommonPanel;
+        menuCommonPanel.UpdateAchievementCount(ServiceLocator<GameContext>.Instance.AchievementManager.GetClaimableCount());
     }
 
     private void FBLoginRequest()

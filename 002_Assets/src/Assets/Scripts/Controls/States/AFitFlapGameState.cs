@@ -73,18 +73,18 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	/// <summary>
 	/// 	Enter the level
 	/// </summary>
-	internal override void OnEnter() {
-		base.OnEnter ();
+	internal override void EnterState() {
+		base.EnterState ();
 
 		oNetworkLoadingPopup2 = null;
 		oNetworkLoadingPopup = null;
 		
-		bitoNoAds = ServiceLocator<GameContext>.Instance.Store.IsPurchased("noads");
+		bitoNoAds = ServiceLocator<GameContext>.Instance.StoreDatasManager.IsAssetUnlocked("noads");
 		adsPending = false;
 		resultShown = false;
 		replayRequested = false;
 		
-		m_oGameResultPanel = ServiceLocator<GameContext>.Instance.Gui.FindWidget("GameResultPanel") as GameResultPanel;
+		m_oGameResultPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameResultPanel") as GameResultPanel;
 		
 		PreparePanel();
 		
@@ -155,8 +155,8 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	/// <summary>
 	/// 	Leave this state.
 	/// </summary>
-	internal override void OnExit() {
-		base.OnExit();
+	internal override void ExitState() {
+		base.ExitState();
 		
 		ServiceLocator<GameContext>.Instance.FacebookController.StopAllRegisteredStreams();
 	}
@@ -194,18 +194,18 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	protected override void RegisterForEvents()
 	{
 		base.RegisterForEvents();
-		ServiceLocator<GameContext>.Instance.Events.Register(BKEventType.PlayAgain, OnPlayAgain);
-		ServiceLocator<GameContext>.Instance.Events.Register("SelectPhoto", OnSelectPhoto);
-		ServiceLocator<GameContext>.Instance.Events.Register("InviteFriendFB", OnInviteFriendFB);
-		ServiceLocator<GameContext>.Instance.Events.Register("SharePhotoFB", OnShareClick);
-		ServiceLocator<GameContext>.Instance.Events.Register("PhotoSharingConfirm", OnPhotoSharingConfirm);
-		ServiceLocator<GameContext>.Instance.Events.Register("PhotoSharingDeny", OnPhotoSharingDeny);
-		ServiceLocator<GameContext>.Instance.Events.Register("FacebookDualPressed", OnFacebookDualPressed);
-		ServiceLocator<GameContext>.Instance.Events.Register("HelpUsExpires", OnHelpUsExpires);
-		ServiceLocator<GameContext>.Instance.Events.Register("Timeout", OnTimeout);
-		ServiceLocator<GameContext>.Instance.Events.Register("DoubleFlaps", OnDoubleFlaps);
-		ServiceLocator<GameContext>.Instance.Events.Register("DoubleLooseWeight", OnDoubleLooseWeight);
-        ServiceLocator<GameContext>.Instance.Events.Register("BuyWithRealMoney", OnBuyWithRealMoney);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.PlayAgain, OnPlayAgain);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("SelectPhoto", OnSelectPhoto);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("InviteFriendFB", OnInviteFriendFB);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("SharePhotoFB", OnShareClick);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("PhotoSharingConfirm", OnPhotoSharingConfirm);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("PhotoSharingDeny", OnPhotoSharingDeny);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("FacebookDualPressed", OnFacebookDualPressed);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("HelpUsExpires", OnHelpUsExpires);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("Timeout", OnTimeout);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("DoubleFlaps", OnDoubleFlaps);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("DoubleLooseWeight", OnDoubleLooseWeight);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("BuyWithRealMoney", OnBuyWithRealMoney);
 	}
 	
 	/// <summary>
@@ -214,23 +214,23 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	protected override void UnregisterForEvents()
 	{
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.Events.Unregister(BKEventType.PlayAgain, OnPlayAgain);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("SelectPhoto", OnSelectPhoto);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("InviteFriendFB", OnInviteFriendFB);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("SharePhotoFB", OnShareClick);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("PhotoSharingConfirm", OnPhotoSharingConfirm);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("PhotoSharingDeny", OnPhotoSharingDeny);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("FacebookDualPressed", OnFacebookDualPressed);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("HelpUsExpires", OnHelpUsExpires);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("Timeout", OnTimeout);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("DoubleFlaps", OnDoubleFlaps);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("DoubleLooseWeight", OnDoubleLooseWeight);
-        ServiceLocator<GameContext>.Instance.Events.Unregister("BuyWithRealMoney", OnBuyWithRealMoney);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.PlayAgain, OnPlayAgain);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("SelectPhoto", OnSelectPhoto);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("InviteFriendFB", OnInviteFriendFB);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("SharePhotoFB", OnShareClick);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("PhotoSharingConfirm", OnPhotoSharingConfirm);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("PhotoSharingDeny", OnPhotoSharingDeny);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("FacebookDualPressed", OnFacebookDualPressed);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("HelpUsExpires", OnHelpUsExpires);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("Timeout", OnTimeout);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("DoubleFlaps", OnDoubleFlaps);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("DoubleLooseWeight", OnDoubleLooseWeight);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("BuyWithRealMoney", OnBuyWithRealMoney);
 	}
 	
 	internal void OnDoubleFlaps(BKEventParameter bkEvent)
 	{
-		ServiceLocator<GameContext>.Instance.Store.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), GameMode.Coins);
+		ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), GameMode.Coins);
 		
 		m_oGameResultPanel.SetFlapsDoubleActive(true);
 		
@@ -240,13 +240,13 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	internal void OnDoubleLooseWeight(BKEventParameter bkEvent)
 	{
 		CharacterData aCharacterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter();
-		if (aCharacterData.CurrentWeight - aCharacterData.minWeight < GameMode.HandicapScore.CaloriesReal / 1000)
+		if (aCharacterData.CurrentWeight - aCharacterData.minWeight < GameMode.HandicapScore.CaloriesReal / 1000.0f)
 		{
 			GameMode.HandicapScore.CaloriesReal = (int)((aCharacterData.CurrentWeight - aCharacterData.minWeight) * 1000.0f);
 		}
 		
 		float aPreviousWeight = aCharacterData.WeightToRatio(aCharacterData.CurrentWeight - GameMode.HandicapScore.CaloriesReal / 1000.0f);
-		((PlayerProfile)((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue()).allFitFlapBestWeights[ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter().SaveKey].bestWeight = aPreviousWeight;
+		((PlayerProfile)((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue()).allFitFlapBestWeights[Provider.CharacterIndex].bestWeight = aPreviousWeight;
 		aCharacterData.Tier = aCharacterData.CurrentBoost;
 		aCharacterData.WeightRatio = aPreviousWeight;
 		
@@ -288,7 +288,7 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		CommonPanel.Reset();
 		replayRequested = true;
 		
-		FlurryController.LogEvent("replay_" + ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacterName());
+		FlurryController.LogDryEvent("replay_" + ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacterName());
 	}
 	
 	internal void OnTimeout(BKEventParameter aEventParameter)
@@ -298,7 +298,7 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	
 	internal void OnSelectPhoto(BKEventParameter aEventParameter)
 	{
-		headPickPhoto = Int32.Parse(aEventParameter.Data);
+		headPickPhoto = Int32.Parse(aEventParameter.stringParameter);
 		m_oGameResultPanel.SelectPhoto(headPickPhoto);
 	}
 	internal void ShowHelpUsPopup()
@@ -343,34 +343,34 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	
 	internal void OnPhotoSharingDeny(BKEventParameter a_args)
 	{
-		ServiceLocator<GameContext>.Instance.Gui.HideGUIElementByName("GamePhotoSharingPopup");
+		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("GamePhotoSharingPopup");
 		m_oGameResultPanel.EnablePhotoSharing();
 		m_oGameResultPanel.playAgainButton.enabled = true;
 	}
 	
 	private void OnPostPhotoFailed()
 	{
-		ServiceLocator<GameContext>.Instance.Gui.HideGUIElementByName("MenuLoadingPopup");
-		ServiceLocator<GameContext>.Instance.Gui.HideGUIElementByName("GamePhotoSharingPopup");
+		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("MenuLoadingPopup");
+		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("GamePhotoSharingPopup");
 	}
 	
 	private void OnPostPhotoSucceeded()
 	{
 		m_oGameResultPanel.HideFlapsRewardFX();
-		bool abRetrieve = ServiceLocator<GameContext>.Instance.AchievementManager.AddAchievementProgress(EAchievementKey.ShareFacebookPhoto);
-		ServiceLocator<GameContext>.Instance.Gui.HideGUIElementByName("MenuLoadingPopup");
-		ServiceLocator<GameContext>.Instance.Gui.HideGUIElementByName("GamePhotoSharingPopup");
+		bool abRetrieve = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.ShareFacebookPhoto);
+		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("MenuLoadingPopup");
+		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("GamePhotoSharingPopup");
 		
 		if (bitoSharingDone)
 		{
 			m_oGameResultPanel.ShowFlapsReward(nbBonusFacebookShareFlaps, GameMode.Coins + nbBonusFacebookShareFlaps, true);
 			((PlayerProfile)((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue()).lastShareBonusDate = DateTime.Now;
-			ServiceLocator<GameContext>.Instance.Store.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), nbBonusFacebookShareFlaps);
+			ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), nbBonusFacebookShareFlaps);
 		}
 		else
 		{
 			m_oGameResultPanel.ShowFlapsReward(nbFacebookShareFlaps, GameMode.Coins + nbFacebookShareFlaps, true);
-			ServiceLocator<GameContext>.Instance.Store.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), nbFacebookShareFlaps);
+			ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), nbFacebookShareFlaps);
 		}
 		
         ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
@@ -396,18 +396,18 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		
 		newScore.Coins = GameMode.Coins;
 		newScore.mDistance = GameMode.Score;
-		newScore.LifeIndex = Provider.LifeIndex;
-		newScore.PlayerIndex = Provider.PlayerIndex;
+		newScore.LifeIndex = Provider.CharacterIndex;
+		newScore.profileIndex = Provider.ProfileIndex;
 		
 		PlayerProfile aProfile = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
 		CharacterData aCharacterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter ();
 		
 		bool abCanLoseWeight = aCharacterData.minWeight != aCharacterData.CurrentWeight;
 		
-		GameMode.HandicapScore.Calories = GameMode.CaloriesEarned;
-		GameMode.HandicapScore.Flaps = Mathf.FloorToInt(GameMode.HandicapScore.Calories * GameMode.calToFlapsMultiplier); 
+		GameMode.HandicapScore.OverallCalories = GameMode.CaloriesEarned;
+		GameMode.HandicapScore.OverallFlaps = Mathf.FloorToInt(GameMode.HandicapScore.OverallCalories * GameMode.calToFlapsMultiplier); 
 		
-		GameMode.HandicapScore.CaloriesReal = GameMode.HandicapScore.Calories;
+		GameMode.HandicapScore.CaloriesReal = GameMode.HandicapScore.OverallCalories;
 		
 		if (bitoNoAds)
 		{
@@ -417,15 +417,15 @@ internal partial class FitFlapResultState : AFitFlapGameState
 			}
 		}
 		
-		if (aCharacterData.CurrentWeight - aCharacterData.minWeight < GameMode.HandicapScore.CaloriesReal / 1000)
+		if (aCharacterData.CurrentWeight - aCharacterData.minWeight < GameMode.HandicapScore.CaloriesReal / 1000.0f)
 		{
 			GameMode.HandicapScore.CaloriesReal = (int)((aCharacterData.CurrentWeight - aCharacterData.minWeight) * 1000.0f);
 		}
 		
-		GameMode.HandicapScore.FlapsMultiplier = GameMode.calToFlapsMultiplier;
+		GameMode.HandicapScore.currentCalToFlapMultiplier = GameMode.calToFlapsMultiplier;
 		
 		float aPreviousWeight = aCharacterData.WeightToRatio(aCharacterData.CurrentWeight - GameMode.HandicapScore.CaloriesReal / 1000.0f);
-		aProfile.allFitFlapBestWeights[aProfile.idxLifeSelected].bestWeight = aPreviousWeight;
+		aProfile.allFitFlapBestWeights[aProfile.CharacterIndex].bestWeight = aPreviousWeight;
 		aCharacterData.Tier = aCharacterData.CurrentBoost;
 		aCharacterData.WeightRatio = aPreviousWeight;
 		
@@ -435,35 +435,35 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		{
 			if (ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
 			{
-				if (System.DateTime.Now > aProfile.allFitFlapBestWeights[aProfile.idxLifeSelected].achievedLocalTime)
-					aProfile.allFitFlapBestWeights[aProfile.idxLifeSelected].achievedLocalTime = System.DateTime.Now;
+				if (System.DateTime.Now > aProfile.allFitFlapBestWeights[aProfile.CharacterIndex].achievedLocalTime)
+					aProfile.allFitFlapBestWeights[aProfile.CharacterIndex].achievedLocalTime = System.DateTime.Now;
 			}
 		}
 		
 		if (ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus) { 
-			if (ServiceLocator<GameContext>.Instance.ModeInfo.FlapMode == CameraMode.Camera &&
-				!GameMode.alreadyTouchedForWin) {
+			if (ServiceLocator<GameContext>.Instance.ModeInfo.inputMethod == CameraMode.Camera &&
+				!GameMode.hasLoggedCaloriesToday) {
 				
-				GameMode.alreadyTouchedForWin = true;
-				ServiceLocator<GameContext>.Instance.AchievementManager.AddAchievementProgress(EAchievementKey.FlapScoreAchievement, newScore.mDistance);
+				GameMode.hasLoggedCaloriesToday = true;
+				ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.FlapScoreAchievement, newScore.mDistance);
 			}
 		} else {
-			if (!GameMode.alreadyTouchedForWin) {
-				GameMode.alreadyTouchedForWin= true;
-				bool abDontCare = ServiceLocator<GameContext>.Instance.AchievementManager.AddAchievementProgress(EAchievementKey.TouchScoreAchievement, newScore.mDistance);
+			if (!GameMode.hasLoggedCaloriesToday) {
+				GameMode.hasLoggedCaloriesToday= true;
+				bool abDontCare = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.TouchScoreAchievement, newScore.mDistance);
 			}
 		}
 		// Save the character and update the leaderboard with the new score.
 		ServiceLocator<GameContext>.Instance.PlayerCharacter.SaveCurrentCharacter();
-		GameMode.HandicapScore.isBestWeight = ServiceLocator<GameContext>.Instance.LeaderboardDataCollection.UpdateMode(_gameMode.ModeId, string.Empty, ServiceLocator<GameContext>.Instance.Profiles.CurrentProfileIdx, newScore);
-		ServiceLocator<GameContext>.Instance.Store.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), newScore.Coins);
+		GameMode.HandicapScore.isBestWeight = ServiceLocator<GameContext>.Instance.LeaderBoardStorage.SaveScore(_gameMode.GameModeId, string.Empty, ServiceLocator<GameContext>.Instance.Profiles.CurrentProfileIdx, newScore);
+		ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), newScore.Coins);
 
         if (GameMode.HandicapScore.isBestWeight)
         {
             GameMode.newScore = newScore;
         }
 		((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
-		ServiceLocator<GameContext>.Instance.LeaderboardDataCollection.Save();
+		ServiceLocator<GameContext>.Instance.LeaderBoardStorage.Save();
 		GameMode.newScoreHistory = newScore;
 		
 		// Fill up the score text with the proper format and assigns
@@ -515,15 +515,15 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	
 	private void OnBuyWithRealMoney(BKEventParameter arg0)
 	{
-		Package package = ServiceLocator<GameContext>.Instance.Store.GetPackage(arg0.Data);
+		Package package = ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage(arg0.stringParameter);
 		
-		if (ServiceLocator<GameContext>.Instance.Connectivity.HasNetwork && ServiceLocator<GameContext>.Instance.Store.IsReady && package.productData != null)
+		if (ServiceLocator<GameContext>.Instance.Connectivity.HasNetwork && ServiceLocator<GameContext>.Instance.StoreDatasManager.IsReady && package.productData != null)
 		{
 			if(package.status == Package.EPackageStatus.Purchasable)
 			{
 				if(oNetworkLoadingPopup == null)
 				{
-					oNetworkLoadingPopup = ServiceLocator<GameContext>.Instance.Gui.FindPopup("MenuLoadingPopup") as MenuLoadingPopup;
+					oNetworkLoadingPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MenuLoadingPopup") as MenuLoadingPopup;
 				}
 				else
 				{
@@ -532,8 +532,8 @@ internal partial class FitFlapResultState : AFitFlapGameState
 				
 				oNetworkLoadingPopup.ConfigureDescription("MENU_PURCHASE_POPUP_TITLE", "MENU_PURCHASE_POPUP_DESCRIPTION");
 				
-				coroutineTimeOut = ServiceLocator<GameContext>.Instance.GetCoroutineHost().StartCoroutine(BuyTimeOut());
-				ServiceLocator<GameContext>.Instance.Store.BuyPackage(package, Currencies.CurrencyKind.Money);
+				coroutineTimeOut = ServiceLocator<GameContext>.Instance.GetGameObjectManager().StartCoroutine(BuyTimeOut());
+				ServiceLocator<GameContext>.Instance.StoreDatasManager.BuyPackage(package, Currencies.CurrencyKind.Money);
 			}
 		}
 		else
@@ -549,32 +549,32 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	
 	private void OnRestorePurchase(BKEventParameter parameter)
 	{
-		ServiceLocator<GameContext>.Instance.Store.RestorePackages();
+		ServiceLocator<GameContext>.Instance.StoreDatasManager.RestorePurchase();
 	}
 	
 	private IEnumerator BuyTimeOut()
 	{
 		yield return new WaitForSeconds(20.0f);
 		
-		ServiceLocator<GameContext>.Instance.Gui.HideGUIElementByName("MenuLoadingPopup");
+		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("MenuLoadingPopup");
 		coroutineTimeOut = null;
 	}
 	
 	private void OnPackageBought(BKEventParameter arg0)
 	{
-		ServiceLocator<GameContext>.Instance.Events.PostEvent("WeightUpdated");
+		ServiceLocator<GameContext>.Instance.EventManager.FireEvent("WeightUpdated");
 	}
 	
 	private void StopLoadingPopUp(BKEventParameter arg0)
 	{
 		if (coroutineTimeOut != null)
 		{
-			ServiceLocator<GameContext>.Instance.GetCoroutineHost().StopCoroutine(coroutineTimeOut);
+			ServiceLocator<GameContext>.Instance.GetGameObjectManager().StopCoroutine(coroutineTimeOut);
 		}
         
 		coroutineTimeOut = null;
 		
-		ServiceLocator<GameContext>.Instance.Gui.HideGUIElementByName("MenuLoadingPopup");
+		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("MenuLoadingPopup");
 	}
 	
 	// Fermeture de la Pop up si on ferme l'app en pleine synchro
@@ -584,7 +584,7 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		{
 			if(oNetworkLoadingPopup != null)
 			{
-				ServiceLocator<GameContext>.Instance.Gui.HideGUIElementByName(oNetworkLoadingPopup.name);
+				ServiceLocator<GameContext>.Instance.panelManager.HidePanel(oNetworkLoadingPopup.name);
 			}
 		}
 	}

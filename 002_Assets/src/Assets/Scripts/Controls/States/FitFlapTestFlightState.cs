@@ -34,14 +34,15 @@ internal class FitFlapTestFlightState : AFitFlapGameState
 	/// <summary>
 	/// Init the FitFlap test flight, set the gates speed and the character speed
 	/// </summary>
-	internal override void OnEnter ()
+	internal override void EnterState ()
 	{
-		base.OnEnter();
+		base.EnterState();
+		calibrationTimer = 0.0f;
 		
 		if (GameMode.AvatarControl != null)
 		{
 			GameMode.AvatarControl.ResetZero(-1.0f * MonoBehaviourSingleton<ScreenForegroundBounds>.Instance.ScreenHeightWithMargin / 2.0f);
-			GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter(Provider.LifeIndex).TotalHitpoints;
+			GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints;
 			
 			if (GameMode.AvatarControl.Animator != null)
 			{
@@ -79,8 +80,8 @@ internal class FitFlapTestFlightState : AFitFlapGameState
 		}
 		
 		// Show the calibration thing.
-		CalibrationPanel.Show();
-		CalibrationPanel.SetProgress(CalibrationTime, CalibrationTime);
+		CalibrationPanel.ShowPanel();
+		CalibrationPanel.UpdateCountdownIfChanged(CalibrationTime, CalibrationTime);
 	}
 	
 	/// <summary>
@@ -114,15 +115,15 @@ internal class FitFlapTestFlightState : AFitFlapGameState
 			}
 		}
 
-        CalibrationPanel.SetProgress(CalibrationTime - calibrationTimer, CalibrationTime);
+        CalibrationPanel.UpdateCountdownIfChanged(CalibrationTime - calibrationTimer, CalibrationTime);
         
 		calibrationTimer += Time.deltaTime;
         return base.UpdateState();
 	}
 	
-	internal override void OnExit ()
+	internal override void ExitState ()
 	{
-		base.OnExit ();
+		base.ExitState ();
 		
 		if (GameMode.CameraAnimator != null)
 		{
@@ -135,18 +136,18 @@ internal class FitFlapTestFlightState : AFitFlapGameState
 	protected override void RegisterForEvents()
 	{
 		base.RegisterForEvents();
-		ServiceLocator<GameContext>.Instance.Events.Register("CalibrationSuccess", OnCalibrationSuccess);
-		ServiceLocator<GameContext>.Instance.Events.Register("ChangeVerticalPosition", OnChangeVerticalPosition);
-		ServiceLocator<GameContext>.Instance.Events.Register("ChangeVerticalSpeed", OnChangeVerticalSpeed);
-        ServiceLocator<GameContext>.Instance.Events.Register(BKEventType.Skip, OnCalibrationSuccess);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("CalibrationSuccess", OnCalibrationSuccess);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("ChangeVerticalPosition", OnChangeVerticalPosition);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("ChangeVerticalSpeed", OnChangeVerticalSpeed);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.Skip, OnCalibrationSuccess);
 	}
 	protected override void UnregisterForEvents()
 	{
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.Events.Unregister("CalibrationSuccess", OnCalibrationSuccess);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("ChangeVerticalPosition", OnChangeVerticalPosition);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("ChangeVerticalSpeed", OnChangeVerticalSpeed);
-        ServiceLocator<GameContext>.Instance.Events.Unregister(BKEventType.Skip, OnCalibrationSuccess);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("CalibrationSuccess", OnCalibrationSuccess);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("ChangeVerticalPosition", OnChangeVerticalPosition);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("ChangeVerticalSpeed", OnChangeVerticalSpeed);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.Skip, OnCalibrationSuccess);
 	}
 	internal void OnCalibrationSuccess (BKEventParameter bkEvent)
 	{
@@ -155,7 +156,7 @@ internal class FitFlapTestFlightState : AFitFlapGameState
 	
     internal void OnChangeVerticalPosition(BKEventParameter aBKEvent)
     {
-        var aHeight = float.Parse(aBKEvent.Data);
+        var aHeight = float.Parse(aBKEvent.stringParameter);
         bool abHighLimitReached, abLowLimitReached, abLowFlap;
         GameMode.AvatarControl.Animator.ChangeYHeight(aHeight, out abLowFlap, out abLowLimitReached, out abHighLimitReached);
 
@@ -170,31 +171,31 @@ internal class FitFlapTestFlightState : AFitFlapGameState
         
         if (aHeight > 0)
         {
-            CalibrationPanel.NotifyFlight();
+            CalibrationPanel.MarkStarted();
         }
 
         if (abLowLimitReached)
         {
-            CalibrationPanel.SetLowLimitReached(true);
-            CalibrationPanel.SetHighLimitReached(false);
+            CalibrationPanel.SetComeCloserVisible(true);
+            CalibrationPanel.SetGoBackVisible(false);
             calibrationTimer = 0.0f;
         }
         else if (abHighLimitReached)
         {
-            CalibrationPanel.SetHighLimitReached(true);
-            CalibrationPanel.SetLowLimitReached(false);
+            CalibrationPanel.SetGoBackVisible(true);
+            CalibrationPanel.SetComeCloserVisible(false);
             calibrationTimer = 0.0f;
         }
         else
         {
-            CalibrationPanel.SetLowLimitReached(false);
-            CalibrationPanel.SetHighLimitReached(false);
+            CalibrationPanel.SetComeCloserVisible(false);
+            CalibrationPanel.SetGoBackVisible(false);
         }
     }
 
     internal void OnChangeVerticalSpeed(BKEventParameter aBKEvent)
     {
-        var aVSpeed = float.Parse(aBKEvent.Data);
+        var aVSpeed = float.Parse(aBKEvent.stringParameter);
         bool abHighLimitReached, abLowLimitReached;
         GameMode.AvatarControl.Animator.ChangeVerticalSpeed(aVSpeed, out abHighLimitReached, out abLowLimitReached);
 

@@ -24,13 +24,14 @@ internal class FitFlapTutoState : AFitFlapGameState
 	/// <summary>
 	/// 	Enter the state.
 	/// </summary>
-	internal override void OnEnter ()
+	internal override void EnterState ()
 	{
-		base.OnEnter ();
+		base.EnterState ();
+		tutorialDone = false;
 		
 		GameMode.timeCycle.SetTime(0f);
 
-        GameTutorialPanel aGameTutorialPanel = (GameTutorialPanel)ServiceLocator<GameContext>.Instance.Gui.FindWidget("GameTutorialPanel");
+        GameTutorialPanel aGameTutorialPanel = (GameTutorialPanel)ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameTutorialPanel");
 		CharacterData aCharacterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter();
 		
         if(!ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
@@ -80,14 +81,14 @@ internal class FitFlapTutoState : AFitFlapGameState
 	protected override void RegisterForEvents()
 	{
 		base.RegisterForEvents();
-		ServiceLocator<GameContext>.Instance.Events.Register(BKEventType.Next, OnNext);
-		ServiceLocator<GameContext>.Instance.Events.Register("CastTap", OnCastTap);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.Next, OnNext);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("CastTap", OnCastTap);
 	}
 	protected override void UnregisterForEvents()
 	{
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.Events.Unregister(BKEventType.Next, OnNext);
-		ServiceLocator<GameContext>.Instance.Events.Unregister("CastTap", OnCastTap);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.Next, OnNext);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("CastTap", OnCastTap);
 	}
 	internal void OnNext(BKEventParameter aEventParameter)
 	{

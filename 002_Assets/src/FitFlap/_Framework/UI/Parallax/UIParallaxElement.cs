@@ -66,14 +66,14 @@ public class UIParallaxElement : MonoBehaviour
         {
             if (a_fXPosition > Layer.RightBound)
             {
-                newXPosition = Layer.LeftBound + a_fHorizontalMouvementSpeedSign * Mathf.Abs(a_fXPosition - Layer.RightBound);
+                newXPosition = Layer.LeftBound - Layer.Size.x + a_fHorizontalMouvementSpeedSign * Mathf.Abs(a_fXPosition - Layer.RightBound);
             }
         }
         else if (a_eMotion == EParallaxMotion.Left && Layer.SpeedFactor.x != 0)
         {
             if (a_fXPosition < Layer.LeftBound)
             {
-                newXPosition = Layer.RightBound + a_fHorizontalMouvementSpeedSign * Mathf.Abs(a_fXPosition - Layer.LeftBound);
+                newXPosition = Layer.RightBound + Layer.Size.x + a_fHorizontalMouvementSpeedSign * Mathf.Abs(a_fXPosition - Layer.LeftBound);
             }
         }
 
@@ -88,14 +88,14 @@ public class UIParallaxElement : MonoBehaviour
         {
             if (Layer.SpeedFactor.y != 0 && a_fYPosition > Layer.TopBound)
             {
-                newYPosition = Layer.BottomBound + a_fVerticalMouvementSpeedSign * Mathf.Abs(a_fYPosition - Layer.TopBound);
+                newYPosition = Layer.BottomBound - Layer.Size.y + a_fVerticalMouvementSpeedSign * Mathf.Abs(a_fYPosition - Layer.TopBound);
             }
         }
         else if (a_eMotion == EParallaxMotion.Down && Layer.SpeedFactor.y != 0)
         {
             if (a_fYPosition < Layer.BottomBound)
             {
-                newYPosition = Layer.TopBound + a_fVerticalMouvementSpeedSign * Mathf.Abs(a_fYPosition - Layer.BottomBound);
+                newYPosition = Layer.TopBound + Layer.Size.y + a_fVerticalMouvementSpeedSign * Mathf.Abs(a_fYPosition - Layer.BottomBound);
             }
         }
 

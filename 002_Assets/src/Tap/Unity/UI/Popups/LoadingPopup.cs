@@ -51,7 +51,7 @@ class LoadingPopup : BKPopup {
 		titleLabel.text = e.Title;
 		messageLabel.text = e.Message;
 		dismissButton.tooltipLabel.text = e.ButtonMessage;
-		dismissButton.enabled = e.LockInteractions;
+		dismissButton.enabled = !e.LockInteractions;
 	}
 	#endregion
 

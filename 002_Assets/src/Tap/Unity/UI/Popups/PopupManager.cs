@@ -25,7 +25,7 @@ namespace Core
 		private List<string> m_showingPanels;
 		private List<string> m_lockingPanels;
 		private bool m_initialized;
-		private List<string> m_pendingPanels;
+		private List<string> m_pendingPanels = new List<string>();
 		private GameObject m_root;
 		private float m_delay;
 		#endregion
@@ -56,15 +56,15 @@ namespace Core
 			m_hidingPanels = new List<string>();
 			m_showingPanels = new List<string>();
 			m_lockingPanels = new List<string>();
-			ServiceLocator<GameContext>.Instance.Events.Subscribe(BKEventType.PanelShown, new EventBus.EventCallback(RequirePopup));
-			ServiceLocator<GameContext>.Instance.Events.Subscribe(BKEventType.PanelHiden, new EventBus.EventCallback(HandlePopup));
+			ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.PanelShown, new EventBus.EventCallback(RequirePopup));
+			ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.PanelHiden, new EventBus.EventCallback(HandlePopup));
 			foreach (string popupName in m_defaultPopups)
 			{
 				RequirePopup(popupName);
 			}
 		}
 
-		internal BKLoadingScreen LoadingScreen
+		internal BKLoadingScreen ddolOverlay
 		{
 			get { return m_loadingScreen; }
 		}
@@ -83,8 +83,8 @@ namespace Core
 
 		private void OnDestroy()
 		{
-			ServiceLocator<GameContext>.Instance.Events.Unsubscribe(BKEventType.PanelShown, new EventBus.EventCallback(RequirePopup));
-			ServiceLocator<GameContext>.Instance.Events.Unsubscribe(BKEventType.PanelHiden, new EventBus.EventCallback(HandlePopup));
+			ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.PanelShown, new EventBus.EventCallback(RequirePopup));
+			ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.PanelHiden, new EventBus.EventCallback(HandlePopup));
 		}
 
 		internal void Update()
@@ -102,19 +102,19 @@ namespace Core
 			{
 				if (m_toastQueue.Count > 0)
 				{
-					PopupRequest toast = m_toastQueue.Last.Value;
+					PopupRequest toast = m_toastQueue.First.Value;
 					HandlePopup(toast);
-					m_toastQueue.RemoveLast();
+					m_toastQueue.RemoveFirst();
 				}
 			}
 
 			if (m_currentPopup == null && m_popupQueue.Count > 0)
 			{
-				PopupRequest request = m_popupQueue.Last.Value;
+				PopupRequest request = m_popupQueue.First.Value;
 				if (ServiceLocator<GameContext>.Instance.GameModes.GetCurrent<GameMode>().GetState().AllowsPopups)
 				{
 					ShowPopup(request);
-					m_popupQueue.RemoveLast();
+					m_popupQueue.RemoveFirst();
 				}
 			}
 		}

@@ -20,15 +20,15 @@ class BKGameSelectionState : BKMenuState
     protected override void RegisterForEvents()
     {
 		base.RegisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener(BKEventType.CarouselPrevious, OnCarouselPreviousPressed);
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener(BKEventType.CarouselNext, OnCarouselNextPressed);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.CarouselPrevious, OnCarouselPreviousPressed);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.CarouselNext, OnCarouselNextPressed);
     }
     
     protected override void UnregisterForEvents()
     {
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener(BKEventType.CarouselPrevious, OnCarouselPreviousPressed);
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener(BKEventType.CarouselNext, OnCarouselNextPressed);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.CarouselPrevious, OnCarouselPreviousPressed);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.CarouselNext, OnCarouselNextPressed);
     }
     #endregion Methods
     

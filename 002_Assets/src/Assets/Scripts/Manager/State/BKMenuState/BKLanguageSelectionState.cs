@@ -21,7 +21,7 @@ class BKLanguageSelectionState : BKMenuState
             if( _hasToSkip )
             {
                 _hasToSkip = false;
-                SaveData profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.dataManager).GetProfileData();
+                SaveData profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue();
                 if( !string.IsNullOrEmpty( profileData.languageKey ) )
                     return true;
                 
@@ -36,17 +36,17 @@ class BKLanguageSelectionState : BKMenuState
     protected override void RegisterForEvents()
     {
 		base.RegisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.Next, OnLanguageSelected );
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.CarouselPrevious, OnCarouselPrevious );
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.CarouselNext, OnCarouselNext );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.Next, OnLanguageSelected );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.CarouselPrevious, OnCarouselPrevious );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.CarouselNext, OnCarouselNext );
     }
     
     protected override void UnregisterForEvents()
     {
 		base.UnregisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.Next, OnLanguageSelected );
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.CarouselPrevious, OnCarouselPrevious );
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.CarouselNext, OnCarouselNext );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.Next, OnLanguageSelected );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.CarouselPrevious, OnCarouselPrevious );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.CarouselNext, OnCarouselNext );
     }
     #endregion Methods
     
@@ -54,10 +54,10 @@ class BKLanguageSelectionState : BKMenuState
 
     internal void OnLanguageSelected( BKEventParameter a )
     {
-		gotoState(OutState.StateId);
-		Localization.language = a.value;
-        SaveData profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.dataManager).GetProfileData();
-        profileData.languageKey = a.value;
+		GoToState(OutState.StateId);
+		Localization.language = a.stringParameter;
+        SaveData profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue();
+        profileData.languageKey = a.stringParameter;
     }
 
     internal void OnCarouselPrevious( BKEventParameter a )

@@ -35,7 +35,7 @@ abstract class BKMenuState : AGameState
         base.EnterState();
         backRequested = false;
         
-        gameMode = ServiceLocator<GameContext>.Instance.gameModeManager.FindGameModeOfType<BKMenuGameMode>();
+        gameMode = ServiceLocator<GameContext>.Instance.GameModes.FindGameModeOfType<BKMenuGameMode>();
         if( gameMode != null )
             gameMode.PushState( this );
     }
@@ -62,8 +62,8 @@ abstract class BKMenuState : AGameState
     protected override void RegisterForEvents()
     {
 		base.RegisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.Back, OnBackButtonPressed );
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.QuitGame, OnQuitRequested );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.Back, OnBackButtonPressed );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.QuitGame, OnQuitRequested );
     }
     
 	/// <summary>
@@ -72,8 +72,8 @@ abstract class BKMenuState : AGameState
     protected override void UnregisterForEvents()
     {
 		base.UnregisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.Back, OnBackButtonPressed );
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.QuitGame, OnQuitRequested );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.Back, OnBackButtonPressed );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.QuitGame, OnQuitRequested );
     }
     #endregion AGameState implementation
     

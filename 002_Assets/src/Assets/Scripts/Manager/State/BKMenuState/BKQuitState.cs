@@ -19,13 +19,13 @@ class BKQuitState : BKMenuState
     protected override void RegisterForEvents()
     {
 		base.RegisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.QuitGame, OnQuitRequested );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.QuitGame, OnQuitRequested );
     }
     
     protected override void UnregisterForEvents()
     {
 		base.UnregisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.QuitGame, OnQuitRequested );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.QuitGame, OnQuitRequested );
     }
     #endregion Methods
     

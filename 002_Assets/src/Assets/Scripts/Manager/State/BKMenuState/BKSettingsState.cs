@@ -34,24 +34,24 @@ class BKSettingsState : BKMenuState
     {
         base.EnterState();
         settingsPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanelInstancesOfType<FitFlapSettingsPanel>()[0];
-        profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.dataManager).GetProfileData();
+        profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue();
 		
 		settingsPanel.difficultySpinner.max = Enum.GetValues( typeof(EDifficulty) ).Length - 1;
 		settingsPanel.difficultySpinner.Value = (int)profileData.difficulty;
 		settingsPanel.difficultySpinner.SetLabel( difficultyLabel );
 		
         settingsPanel.SetMirrorIcon(profileData.mirrorPreview);
-        musicPattern = ServiceLocator<GameContext>.Instance.soundManager.PlayMusic( "MUS_Menu", true, 1f );
-        settingsPanel.musicSlider.value = ServiceLocator<GameContext>.Instance.soundManager.GetVolume( AudioCategory.Music );
-        settingsPanel.sfxSlider.value = ServiceLocator<GameContext>.Instance.soundManager.GetVolume( AudioCategory.Sfx );
+        musicPattern = ServiceLocator<GameContext>.Instance.SoundManager.PlayMusic( "MUS_Menu", true, 1f );
+        settingsPanel.musicSlider.value = ServiceLocator<GameContext>.Instance.SoundManager.GetVolume( AudioCategory.Music );
+        settingsPanel.sfxSlider.value = ServiceLocator<GameContext>.Instance.SoundManager.GetVolume( AudioCategory.Sfx );
     }
     
     internal override int  UpdateState()
     {
-        ServiceLocator<GameContext>.Instance.soundManager.ChangeVolume( AudioCategory.Music, settingsPanel.musicSlider.value );
-        ServiceLocator<GameContext>.Instance.soundManager.ChangeVolume( AudioCategory.Sfx, settingsPanel.sfxSlider.value );
-        ServiceLocator<GameContext>.Instance.soundManager.ChangeVolume( AudioCategory.Gui, settingsPanel.sfxSlider.value );
-        ServiceLocator<GameContext>.Instance.soundManager.ChangeVolume( AudioCategory.Menu, settingsPanel.sfxSlider.value );
+        ServiceLocator<GameContext>.Instance.SoundManager.ChangeVolume( AudioCategory.Music, settingsPanel.musicSlider.value );
+        ServiceLocator<GameContext>.Instance.SoundManager.ChangeVolume( AudioCategory.Sfx, settingsPanel.sfxSlider.value );
+        ServiceLocator<GameContext>.Instance.SoundManager.ChangeVolume( AudioCategory.Gui, settingsPanel.sfxSlider.value );
+        ServiceLocator<GameContext>.Instance.SoundManager.ChangeVolume( AudioCategory.Menu, settingsPanel.sfxSlider.value );
         settingsPanel.sfxLabel.text = Mathf.RoundToInt(settingsPanel.sfxSlider.value * 100).ToString() + "%";
         settingsPanel.musicLabel.text = Mathf.RoundToInt(settingsPanel.musicSlider.value * 100).ToString() + "%";
 
@@ -61,8 +61,8 @@ class BKSettingsState : BKMenuState
     internal override void ExitState()
     {
         base.ExitState();
-        ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.dataManager).SaveProfiles();
-        bool b = ServiceLocator<GameContext>.Instance.soundManager.StopMusic( musicPattern );
+        ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
+        bool b = ServiceLocator<GameContext>.Instance.SoundManager.StopMusic( musicPattern );
     }
 	
 	/// <summary>
@@ -71,10 +71,10 @@ class BKSettingsState : BKMenuState
     protected override void RegisterForEvents()
     {
 		base.RegisterForEvents();
-		ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( "ChangePreviewMode", OnPreviewModeChanged );
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener("SetDifficulty", OnDifficultyChanged);
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( "ChangeLanguage", OnLanguageChanged );
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener(BKEventType.RestorePurchase, OnRestorePurchase);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe( "ChangePreviewMode", OnPreviewModeChanged );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("SetDifficulty", OnDifficultyChanged);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( "ChangeLanguage", OnLanguageChanged );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.RestorePurchase, OnRestorePurchase);
     }
     
 	/// <summary>
@@ -83,10 +83,10 @@ class BKSettingsState : BKMenuState
     protected override void UnregisterForEvents()
     {
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( "ChangePreviewMode", OnPreviewModeChanged );
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener("SetDifficulty", OnDifficultyChanged);
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( "ChangeLanguage", OnLanguageChanged );
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener(BKEventType.RestorePurchase, OnRestorePurchase);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( "ChangePreviewMode", OnPreviewModeChanged );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("SetDifficulty", OnDifficultyChanged);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( "ChangeLanguage", OnLanguageChanged );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(BKEventType.RestorePurchase, OnRestorePurchase);
     }
     #endregion AGameState implementation
     
@@ -122,11 +122,11 @@ class BKSettingsState : BKMenuState
 	/// <param name="a">Arguments.</param>
 	internal void OnLanguageChanged( BKEventParameter a )
 	{
-		gotoState(1000);
+		GoToState(1000);
 	}
     internal void OnRestorePurchase(BKEventParameter a)
     {
-        ServiceLocator<GameContext>.Instance.storeManager.RestorePurchase();
+        ServiceLocator<GameContext>.Instance.StoreDatasManager.RestorePurchase();
     }
     #endregion Callbacks
 }

@@ -31,39 +31,39 @@ class BKStoreState : BKMenuState
     {
         base.EnterState();
         packages = new List<Package>();
-        storePanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanelInstance("StorePanel") as StorePanel;
+        storePanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("StorePanel") as StorePanel;
     
 		
-        foreach (var item in ServiceLocator<GameContext>.Instance.storeManager.listPackage)
+        foreach (var item in ServiceLocator<GameContext>.Instance.StoreDatasManager.listPackage)
         {
             packages.Add(item.Value);
         }
         
         storePanel.SetPackages(packages);
-        storePanel.ShowCurrency(Currencies.CurrencyKind.Coins, ServiceLocator<GameContext>.Instance.storeManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()).ToString());
-        storePanel.ShowCurrency(Currencies.CurrencyKind.Gems, ServiceLocator<GameContext>.Instance.storeManager.GetCredit(Currencies.CurrencyKind.Gems.ToString()).ToString());
+        storePanel.ShowCurrency(Currencies.CurrencyKind.Coins, ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()).ToString());
+        storePanel.ShowCurrency(Currencies.CurrencyKind.Gems, ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Gems.ToString()).ToString());
     }
     #endregion AGameState implementation
     protected override void RegisterForEvents()
     {
         base.RegisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener(NativeEvents.NativeEventType.NativePopupShown.ToString(), OnNativePopupShown);
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener(NativeEvents.NativeEventType.NativePopupHidden.ToString(), OnNativePopupHidden);
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener(NativeEvents.NativeEventType.PackageBought.ToString(), OnPackageBought);
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener(NativeEvents.NativeEventType.CreditChange.ToString(), OnCreditChange);
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.PackageUpdated, OnPackageUpdated );
-        ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( "Purchase", OnPurchase );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(NativeEvents.NativeEventType.NativePopupShown.ToString(), OnNativePopupShown);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(NativeEvents.NativeEventType.NativePopupHidden.ToString(), OnNativePopupHidden);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(NativeEvents.NativeEventType.PackageBought.ToString(), OnPackageBought);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe(NativeEvents.NativeEventType.CreditChange.ToString(), OnCreditChange);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.PackageUpdated, OnPackageUpdated );
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe( "Purchase", OnPurchase );
     }
     
     protected override void UnregisterForEvents()
     {
         base.UnregisterForEvents();
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener(NativeEvents.NativeEventType.NativePopupShown.ToString(), OnNativePopupShown);
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener(NativeEvents.NativeEventType.NativePopupHidden.ToString(), OnNativePopupHidden);
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener(NativeEvents.NativeEventType.PackageBought.ToString(), OnPackageBought);
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener(NativeEvents.NativeEventType.CreditChange.ToString(), OnCreditChange);
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.PackageUpdated, OnPackageUpdated );
-        ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( "Purchase", OnPurchase );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(NativeEvents.NativeEventType.NativePopupShown.ToString(), OnNativePopupShown);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(NativeEvents.NativeEventType.NativePopupHidden.ToString(), OnNativePopupHidden);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(NativeEvents.NativeEventType.PackageBought.ToString(), OnPackageBought);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(NativeEvents.NativeEventType.CreditChange.ToString(), OnCreditChange);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.PackageUpdated, OnPackageUpdated );
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( "Purchase", OnPurchase );
     }
 
     private void OnNativePopupShown(BKEventParameter a_args)
@@ -81,8 +81,8 @@ class BKStoreState : BKMenuState
 
     private void OnCreditChange(BKEventParameter a_args)
     {
-        storePanel.ShowCurrency(Currencies.CurrencyKind.Coins, ServiceLocator<GameContext>.Instance.storeManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()).ToString());
-        storePanel.ShowCurrency(Currencies.CurrencyKind.Gems, ServiceLocator<GameContext>.Instance.storeManager.GetCredit(Currencies.CurrencyKind.Gems.ToString()).ToString());
+        storePanel.ShowCurrency(Currencies.CurrencyKind.Coins, ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()).ToString());
+        storePanel.ShowCurrency(Currencies.CurrencyKind.Gems, ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Gems.ToString()).ToString());
     }
 
     private void OnPackageUpdated(BKEventParameter a_args)
@@ -92,11 +92,11 @@ class BKStoreState : BKMenuState
 	
 	private void OnPurchase( BKEventParameter a_args )
 	{
-		Package package = ServiceLocator<GameContext>.Instance.storeManager.GetPackageInfo( a_args.value );
+		Package package = ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage( a_args.stringParameter );
 		
 		if( package == null )
 			return;
 			
-		ServiceLocator<GameContext>.Instance.storeManager.BuyPackage( package, Currencies.CurrencyKind.Money );
+		ServiceLocator<GameContext>.Instance.StoreDatasManager.BuyPackage( package, Currencies.CurrencyKind.Money );
 	}
 }

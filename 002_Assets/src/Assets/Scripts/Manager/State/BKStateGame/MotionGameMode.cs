@@ -4,7 +4,7 @@ using Core;
 /// <summary>
 /// Specificities of the motion game mode.
 /// </summary>
-class MotionGameMode : GameMode
+class MotionGameMode : FitFlapGameMode
 {
 	#region Properties
     
@@ -24,9 +24,9 @@ class MotionGameMode : GameMode
 		ServiceLocator<GameContext>.Instance.inputManager.LockKinect( CameraMode.Camera, ActionPhase.Started );
 	}
 	
-    internal override void ExitState()
+    internal override void ExitMode()
     {
-        base.ExitState();
+        base.ExitMode();
 		
 		ServiceLocator<GameContext>.Instance.inputManager.UnlockKinect();
     }

@@ -6,7 +6,7 @@ class GameModeSelectionButton : CarouselButton
 	{
 		if (label) 
 		{
-			args.endPoint = label.text;
+			args.stringParameter = label.text;
 		}
 		
 		base.BroadcastEvent(args);

@@ -10,7 +10,7 @@ class LanguageSelectionButton : CarouselButton
 	//--------------------------------------------------
 	protected override void BroadcastEvent(BKEventParameter args) 
 	{
-		args.endPoint = languageCode;
+		args.stringParameter = languageCode;
 		base.BroadcastEvent(args);
 	}
 	
@@ -18,9 +18,9 @@ class LanguageSelectionButton : CarouselButton
 	{
 		if (sprite) 
 		{	
-			sprite.spriteName = data.flagSprite;
+			sprite.spriteName = data.FlagSprite;
 		}
 		
-		languageCode = data.languageCode;
+		languageCode = data.LanguageKey;
 	}
 }

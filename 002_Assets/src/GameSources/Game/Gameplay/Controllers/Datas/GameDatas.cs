@@ -18,6 +18,12 @@ namespace Core
 
         protected Dictionary<string, CharacterData> CharacterByName = new Dictionary<string, CharacterData>();
 
+        internal AudioSettings()
+        {
+            this.MusicVolumeValue = SoundManager.SavedVolume(AudioCategory.Music);
+            this.SfxVolumeValue = SoundManager.SavedVolume(AudioCategory.Sfx);
+        }
+
         internal float MasterVolume
         {
             get

@@ -105,6 +105,34 @@ class TimeCycle : MonoBehaviour
         PlayHourDependingSounds(p_distance);
     }
 
+    /// <summary>
+    /// Shows the scene at a distance of the cycle (the colours, sky and sun and moon of that time), without the sounds.
+    /// </summary>
+    /// <param name="p_distance">Distance from begining of the level.</param>
+    internal void SetTime(float p_distance)
+    {
+        this.currentDistance = p_distance;
+        this.m_normalizedDistance = this.currentDistance % distanceCycle / (distanceCycle);
+
+        LerpMaterials(this.foreGround, this.colorsCoef[0], this.m_normalizedDistance);
+        LerpMaterials(this.medGround, this.colorsCoef[1], this.m_normalizedDistance);
+        LerpMaterials(this.backGround, this.colorsCoef[2], this.m_normalizedDistance);
+        LerpTextures(this.m_normalizedDistance);
+        LerpAstres(this.m_normalizedDistance);
+    }
+
+    /// <summary>
+    /// Lights the scene for a new run from the given distance: the day count and the time-of-day sounds start over.
+    /// </summary>
+    /// <param name="p_distance">Distance from begining of the level.</param>
+    internal void OnSceneLight(float p_distance)
+    {
+        this.m_dayCount = Mathf.FloorToInt(p_distance / distanceCycle);
+        this.m_timecycles = -1;
+        this.m_CachedName = -1;
+        SetTime(p_distance);
+    }
+
     private void LerpMaterials(List<Material> p_materials, float p_colorCoef, float p_lerpCoef)
     {
         int index = Mathf.FloorToInt(p_lerpCoef * colorTints.Count);
@@ -141,7 +169,7 @@ class TimeCycle : MonoBehaviour
     {
         if (m_ff == null)
         {
-            m_ff = ServiceLocator<GameContext>.Instance.FitFlapGameDatasManager.GetCurrentLevel<FitFlapGameMode>();
+            m_ff = ServiceLocator<GameContext>.Instance.GameModes.GetCurrent<FitFlapGameMode>();
         }
 
         if (m_ff.AvatarControl.State == AvatarControl.AvatarState.Dead)
@@ -289,7 +317,7 @@ class TimeCycle : MonoBehaviour
         if ((int)currentDistance >= (distanceCycle * .7f) + (distanceCycle * m_dayCount))
         {
             m_dayCount++;
-            bool dayAchievementChangeAchieved = ServiceLocator<GameContext>.Instance.GameAchievementManager.OnEventTriggered(EAchievementKey.RisingSun, 1f);
+            bool dayAchievementChangeAchieved = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.RisingSun, 1f);
             int rooster = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Rooster", UnityEngine.Random.Range(0.9f, 1.1f));
         }
     }

@@ -41,15 +41,15 @@ internal abstract class AFitFlapMenuState : BKMenuState
     internal override void EnterState()
     {
         base.EnterState();
-        commonPanel = Core.ServiceLocator<Core.GameContext>.dej.blz.auw("MenuCommonPanel") as MenuCommonPanel;
-        flapSettings = ((Core.Holder<Core.PlayerProfile>)Core.ServiceLocator<Core.GameContext>.dej.blw).__nca358758f6d27e6cf4527293() as Core.PlayerProfile;
+        commonPanel = Core.ServiceLocator<Core.GameContext>.Instance.panelManager.GetPanel("MenuCommonPanel") as MenuCommonPanel;
+        flapSettings = ((Core.Holder<Core.PlayerProfile>)Core.ServiceLocator<Core.GameContext>.Instance.Profiles).GetValue() as Core.PlayerProfile;
         if (isUsingTelescopicMenu)
         {
-            commonPanel.telescopicBar.cjm();
+            commonPanel.telescopicBar.Open();
         }
         else
         {
-            commonPanel.telescopicBar.cjn();
+            commonPanel.telescopicBar.Close();
         }
 
         ReservedFlagOne = false;
@@ -63,10 +63,10 @@ internal abstract class AFitFlapMenuState : BKMenuState
         LeaderboardRequested = false;
         ReservedFlagTwo = false;
         ReservedFlagThree = false;
-        commonPanel.cdm(Core.ServiceLocator<Core.GameContext>.dej.bme.dlj(System.Enum.GetName(typeof(Core.Currencies.CurrencyKind), Core.Currencies.CurrencyKind.Coins)));
+        commonPanel.SetFlapsCount(Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.GetCredit(System.Enum.GetName(typeof(Core.Currencies.CurrencyKind), Core.Currencies.CurrencyKind.Coins)));
     }
 
-    internal override int UpdateState2()
+    internal override int UpdateState()
     {
         if (CreditsRequested)
         {
@@ -108,81 +108,81 @@ internal abstract class AFitFlapMenuState : BKMenuState
             return 1006;
         }
 
-        return base.UpdateState2();
+        return base.UpdateState();
     }
 
     protected override void RegisterForEvents()
     {
         base.RegisterForEvents();
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl(BKEventType.Next, OnNext);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("ShowCredits", OnShowCredits);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("CreditChange", OnCreditChange);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("ShowFacebook", OnShowFacebook);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("Settings", OnSettings);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("Help", OnHelp);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("Leaderboard", OnLeaderboard);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("MoreFlaps", OnMoreFlaps);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("Achievements", OnAchievements);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("LevelSelection", OnLevelSelection);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("AvatarSelection", OnAvatarSelection);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("Cancel", OnCancel);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("GooglePlaySignIn", OnGooglePlaySignIn);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("CloseAndMoreFlaps", OnCloseAndMoreFlaps);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("AskTuto", OnAskTutorial);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("CloseTuto", OnCloseTutorial);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("MoreGame", OnMoreGame);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl(System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.PackageBought), OnPackageBought);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl(System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.PackageBought), StopLoadingPopUp);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl(
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe(BKEventType.Next, OnNext);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("ShowCredits", OnShowCredits);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("CreditChange", OnCreditChange);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("ShowFacebook", OnShowFacebook);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("Settings", OnSettings);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("Help", OnHelp);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("Leaderboard", OnLeaderboard);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("MoreFlaps", OnMoreFlaps);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("Achievements", OnAchievements);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("LevelSelection", OnLevelSelection);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("AvatarSelection", OnAvatarSelection);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("Cancel", OnCancel);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("GooglePlaySignIn", OnGooglePlaySignIn);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("CloseAndMoreFlaps", OnCloseAndMoreFlaps);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("AskTuto", OnAskTutorial);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("CloseTuto", OnCloseTutorial);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("MoreGame", OnMoreGame);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe(System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.PackageBought), OnPackageBought);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe(System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.PackageBought), StopLoadingPopUp);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe(
             System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.NativePopupHidden),
             StopLoadingPopUp);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("RestorePurchase", OnRestorePurchase);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("BuyWithCoins", OnBuyWithCoins);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("BuyWithRealMoney", OnBuyWithRealMoney);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("NoNetwork", OnNoNetwork);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("RestorePurchase", OnRestorePurchase);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("BuyWithCoins", OnBuyWithCoins);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("BuyWithRealMoney", OnBuyWithRealMoney);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("NoNetwork", OnNoNetwork);
     }
 
     protected override void UnregisterForEvents()
     {
         base.UnregisterForEvents();
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm(BKEventType.Next, OnNext);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("ShowCredits", OnShowCredits);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("CreditChange", OnCreditChange);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("ShowFacebook", OnShowFacebook);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("Settings", OnSettings);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("Help", OnHelp);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("Leaderboard", OnLeaderboard);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("MoreFlaps", OnMoreFlaps);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("Achievements", OnAchievements);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("LevelSelection", OnLevelSelection);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("AvatarSelection", OnAvatarSelection);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("Cancel", OnCancel);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("GooglePlaySignIn", OnGooglePlaySignIn);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("CloseAndMoreFlaps", OnCloseAndMoreFlaps);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("AskTuto", OnAskTutorial);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("CloseTuto", OnCloseTutorial);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("MoreGame", OnMoreGame);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm(System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.PackageBought), OnPackageBought);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm(
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe(BKEventType.Next, OnNext);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("ShowCredits", OnShowCredits);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("CreditChange", OnCreditChange);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("ShowFacebook", OnShowFacebook);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("Settings", OnSettings);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("Help", OnHelp);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("Leaderboard", OnLeaderboard);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("MoreFlaps", OnMoreFlaps);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("Achievements", OnAchievements);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("LevelSelection", OnLevelSelection);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("AvatarSelection", OnAvatarSelection);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("Cancel", OnCancel);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("GooglePlaySignIn", OnGooglePlaySignIn);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("CloseAndMoreFlaps", OnCloseAndMoreFlaps);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("AskTuto", OnAskTutorial);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("CloseTuto", OnCloseTutorial);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("MoreGame", OnMoreGame);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe(System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.PackageBought), OnPackageBought);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe(
             System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.PackageBought),
             StopLoadingPopUp);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm(
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe(
             System.Enum.GetName(typeof(Core.NativeEvents.NativeEventType), Core.NativeEvents.NativeEventType.NativePopupHidden),
             StopLoadingPopUp);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("RestorePurchase", OnRestorePurchase);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("BuyWithCoins", OnBuyWithCoins);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("BuyWithRealMoney", OnBuyWithRealMoney);
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acm("NoNetwork", OnNoNetwork);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("RestorePurchase", OnRestorePurchase);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("BuyWithCoins", OnBuyWithCoins);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("BuyWithRealMoney", OnBuyWithRealMoney);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("NoNetwork", OnNoNetwork);
     }
 
     internal void OnMoreGame(BKEventParameter parameter)
     {
-        bool unlocked = Core.ServiceLocator<Core.GameContext>.dej.bmd.__ndbc1b4c900ffe48d575b5da5(EAchievementKey.MoreGame);
+        bool unlocked = Core.ServiceLocator<Core.GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.MoreGame);
     }
 
     internal void OnCloseAndMoreFlaps(BKEventParameter parameter)
     {
-        Core.ServiceLocator<Core.GameContext>.dej.blz.auw();
+        Core.ServiceLocator<Core.GameContext>.Instance.panelManager.DismissCurrentPopup();
         OnMoreFlaps(null);
     }
 
@@ -197,17 +197,21 @@ internal abstract class AFitFlapMenuState : BKMenuState
 
     internal virtual void OnCloseTutorial(BKEventParameter parameter)
     {
-        Core.ServiceLocator<Core.GameContext>.dej.blz.dmd("MenuTutorialPanel");
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl(BKEventType.Next);
+        Core.ServiceLocator<Core.GameContext>.Instance.panelManager.HidePanel("MenuTutorialPanel");
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.FireEvent(BKEventType.Next);
     }
 
     internal virtual void OnAskTutorial(BKEventParameter parameter)
     {
-        Core.ServiceLocator<Core.GameContext>.dej.blz.dmd("MenuModeSelectionPopup");
-        var tutorialPanel = Core.ServiceLocator<Core.GameContext>.dej.blz.dmc("MenuTutorialPanel");
+        Core.ServiceLocator<Core.GameContext>.Instance.panelManager.HidePanel("MenuModeSelectionPopup");
+        var tutorialPanel = Core.ServiceLocator<Core.GameContext>.Instance.panelManager.ShowPanel("MenuTutorialPanel");
     }
 
     internal virtual void OnNext(BKEventParameter parameter)
+    {
+    }
+
+    internal virtual void OnButtonBuyClicked(BKEventParameter parameter)
     {
     }
 
@@ -243,13 +247,13 @@ internal abstract class AFitFlapMenuState : BKMenuState
 
     internal void OnMoreFlaps(BKEventParameter parameter)
     {
-        (Core.ServiceLocator<Core.GameContext>.dej.blz.auw("MenuWallOfferPanel") as MenuWallOfferPanel).SelectSecondTab();
+        (Core.ServiceLocator<Core.GameContext>.Instance.panelManager.GetPanel("MenuWallOfferPanel") as MenuWallOfferPanel).SelectSecondTab();
         WallOfferRequested = true;
     }
 
     internal void OnAchievements(BKEventParameter parameter)
     {
-        (Core.ServiceLocator<Core.GameContext>.dej.blz.auw("MenuWallOfferPanel") as MenuWallOfferPanel).SelectFirstTab();
+        (Core.ServiceLocator<Core.GameContext>.Instance.panelManager.GetPanel("MenuWallOfferPanel") as MenuWallOfferPanel).SelectFirstTab();
         WallOfferRequested = true;
     }
 
@@ -260,39 +264,39 @@ internal abstract class AFitFlapMenuState : BKMenuState
 
     internal void OnCancel(BKEventParameter parameter)
     {
-        Core.ServiceLocator<Core.GameContext>.dej.blz.dmd(parameter.aci);
+        Core.ServiceLocator<Core.GameContext>.Instance.panelManager.HidePanel(parameter.stringParameter);
     }
 
     internal void OnCreditChange(BKEventParameter parameter)
     {
-        commonPanel.cdm(Core.ServiceLocator<Core.GameContext>.dej.bme.dlj(System.Enum.GetName(typeof(Core.Currencies.CurrencyKind), Core.Currencies.CurrencyKind.Coins)));
+        commonPanel.SetFlapsCount(Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.GetCredit(System.Enum.GetName(typeof(Core.Currencies.CurrencyKind), Core.Currencies.CurrencyKind.Coins)));
     }
 
     private void OnBuyWithCoins(BKEventParameter args)
     {
-        Package package = Core.ServiceLocator<Core.GameContext>.dej.bme.akq(args.aci);
+        Package package = Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.GetChildPackage(args.stringParameter);
         if (package.IsPurchasable(false))
         {
-            if (Core.ServiceLocator<Core.GameContext>.dej.bme.dlj(System.Enum.GetName(typeof(Core.Currencies.CurrencyKind), Core.Currencies.CurrencyKind.Coins))
+            if (Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.GetCredit(System.Enum.GetName(typeof(Core.Currencies.CurrencyKind), Core.Currencies.CurrencyKind.Coins))
                 >= package.CoinsCost)
             {
-                Core.ServiceLocator<Core.GameContext>.dej.bme.akp(package, Core.Currencies.CurrencyKind.Coins);
-                FlurryController.axp("Dry_store_buy_" + package.DefaultName);
-                commonPanel.cdp();
+                Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.BuyPackage(package, Core.Currencies.CurrencyKind.Coins);
+                FlurryController.LogDryEvent("Dry_store_buy_" + package.DefaultName);
+                commonPanel.OnCoinPurchaseDone();
             }
             else
             {
-                commonPanel.cdp();
+                commonPanel.OnCoinPurchaseDone();
             }
         }
     }
 
     private void OnBuyWithRealMoney(BKEventParameter args)
     {
-        Package package = Core.ServiceLocator<Core.GameContext>.dej.bme.akq(args.aci);
-        if (Core.ServiceLocator<Core.GameContext>.dej.bmg.dfo)
+        Package package = Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.GetChildPackage(args.stringParameter);
+        if (Core.ServiceLocator<Core.GameContext>.Instance.Connectivity.HasNetwork)
         {
-            if (Core.ServiceLocator<Core.GameContext>.dej.bme.dch)
+            if (Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.IsReady)
             {
                 if (package.productData != null)
                 {
@@ -300,16 +304,16 @@ internal abstract class AFitFlapMenuState : BKMenuState
                     {
                         if (loadingPopup == null)
                         {
-                            loadingPopup = Core.ServiceLocator<Core.GameContext>.dej.blz.dmc("MenuLoadingPopup") as MenuLoadingPopup;
+                            loadingPopup = Core.ServiceLocator<Core.GameContext>.Instance.panelManager.ShowPanel("MenuLoadingPopup") as MenuLoadingPopup;
                         }
                         else
                         {
-                            loadingPopup.ard();
+                            loadingPopup.DisableContainer();
                         }
 
-                        loadingPopup.cec("MENU_PURCHASE_POPUP_TITLE", "MENU_PURCHASE_POPUP_DESCRIPTION");
-                        buyTimeoutCoroutine = Core.ServiceLocator<Core.GameContext>.dej.dnj().StartCoroutine(BuyTimeOut());
-                        Core.ServiceLocator<Core.GameContext>.dej.bme.akp(package, Core.Currencies.CurrencyKind.Money);
+                        loadingPopup.ConfigureDescription("MENU_PURCHASE_POPUP_TITLE", "MENU_PURCHASE_POPUP_DESCRIPTION");
+                        buyTimeoutCoroutine = Core.ServiceLocator<Core.GameContext>.Instance.GetGameObjectManager().StartCoroutine(BuyTimeOut());
+                        Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.BuyPackage(package, Core.Currencies.CurrencyKind.Money);
                     }
 
                     return;
@@ -327,30 +331,30 @@ internal abstract class AFitFlapMenuState : BKMenuState
 
     private void OnRestorePurchase(BKEventParameter parameter)
     {
-        Core.ServiceLocator<Core.GameContext>.dej.bme.akv();
+        Core.ServiceLocator<Core.GameContext>.Instance.StoreDatasManager.RestorePurchase();
     }
 
     private System.Collections.IEnumerator BuyTimeOut()
     {
         yield return new WaitForSeconds(20f);
-        Core.ServiceLocator<Core.GameContext>.dej.blz.dmd("MenuLoadingPopup");
+        Core.ServiceLocator<Core.GameContext>.Instance.panelManager.HidePanel("MenuLoadingPopup");
         buyTimeoutCoroutine = null;
     }
 
     private void OnPackageBought(BKEventParameter args)
     {
-        (this.gameMode as FitFlapMenuGameMode).ccg = true;
-        Core.ServiceLocator<Core.GameContext>.dej.bmf.acl("WeightUpdated");
+        (this.gameMode as FitFlapMenuGameMode).HasBoughtPackage = true;
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.FireEvent("WeightUpdated");
     }
 
     private void StopLoadingPopUp(BKEventParameter args)
     {
         if (buyTimeoutCoroutine != null)
         {
-            Core.ServiceLocator<Core.GameContext>.dej.dnj().StopCoroutine(buyTimeoutCoroutine);
+            Core.ServiceLocator<Core.GameContext>.Instance.GetGameObjectManager().StopCoroutine(buyTimeoutCoroutine);
         }
 
         buyTimeoutCoroutine = null;
-        Core.ServiceLocator<Core.GameContext>.dej.blz.dmd("MenuLoadingPopup");
+        Core.ServiceLocator<Core.GameContext>.Instance.panelManager.HidePanel("MenuLoadingPopup");
     }
 }

@@ -146,7 +146,7 @@ public class GatesManager : MonoBehaviour
 			// decrement the Xgap (belongs to gate generated just before)
 			if (Gates.Count == 0)
 			{
-				gateRight -= fXgap;
+				gateRight -= fXgap * GatesCreator.UnitWidth;
 			}
 
             gateRight += fXgap * GatesCreator.UnitWidth;
@@ -154,9 +154,9 @@ public class GatesManager : MonoBehaviour
             Gate newGate = Creator.AddGate(gateRight, fGateCenter, fGateHeight, eGateType, iGateWidth);
 
             BKEventParameter parameters = new BKEventParameter();
-            parameters.Target = newGate;
-            parameters.Value = gateRight.ToString();
-            ServiceLocator<GameContext>.Instance.EventBroadcaster.SendBKEvent("AddGate", parameters);
+            parameters.sender = newGate;
+            parameters.stringParameter = gateRight.ToString();
+            ServiceLocator<GameContext>.Instance.EventManager.FireEvent("AddGate", parameters);
 
             gateRight += iGateWidth * GatesCreator.UnitWidth;
 

@@ -149,8 +149,8 @@ int kMarginBottom
 
 	public void OnLoadStart(string url) {
 		// load
-		param.endPoint = url;
-		ServiceLocator<GameContext>.Instance.EventManager.BroadcastEvent("WVStarting", param);
+		param.stringParameter = url;
+		ServiceLocator<GameContext>.Instance.EventManager.FireEvent("WVStarting", param);
 
 	}
 
@@ -158,15 +158,15 @@ int kMarginBottom
 		hasLoaded = true;
 		lastUrl = lastRead;
 
-		param.endPoint = lastUrl;
-		ServiceLocator<GameContext>.Instance.EventManager.BroadcastEvent("WVLoadFinish", param);
+		param.stringParameter = lastUrl;
+		ServiceLocator<GameContext>.Instance.EventManager.FireEvent("WVLoadFinish", param);
 
 	}
 	
 	public void OnLoadFail(string url) {
 		hasLoaded = false;
 
-		param.endPoint = lastUrl;
-		ServiceLocator<GameContext>.Instance.EventManager.BroadcastEvent("WVLoadFailed", param);
+		param.stringParameter = lastUrl;
+		ServiceLocator<GameContext>.Instance.EventManager.FireEvent("WVLoadFailed", param);
 	}
 }

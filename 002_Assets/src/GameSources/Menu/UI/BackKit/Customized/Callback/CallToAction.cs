@@ -86,7 +86,7 @@ class CallToAction : MonoBehaviour
     /// </summary>
     internal void Subscribe()
     {
-        ServiceLocator<GameContext>.Instance.GameEventManager.Subscribe("CallToAction", OnPopupAction);
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("CallToAction", OnPopupAction);
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ class CallToAction : MonoBehaviour
     /// </summary>
     internal void Unsubscribe()
     {
-        ServiceLocator<GameContext>.Instance.GameEventManager.Unsubscribe("CallToAction", OnPopupAction);
+        ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("CallToAction", OnPopupAction);
     }
 
     /// <summary>
@@ -108,15 +108,15 @@ class CallToAction : MonoBehaviour
             case "Rate":
                 // it's actualy the rate us popup
                 Application.OpenURL("market://details?id=com.example.fitflap");
-                PlayerProfile datas = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.AccountDatasManager).GetCurrentDatas() as PlayerProfile;
+                PlayerProfile datas = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
                 if (datas.MarketReviewed == false)
                 {
                     datas.MarketReviewed = true;
                     ServiceLocator<GameContext>.Instance.StoreDatasManager.CreateInt(Currencies.CurrencyKind.Coins.ToString(), RewardRate);
                     ServiceLocator<GameContext>.Instance.FitFlapGameDatasManager.AddFlapsInStock(RewardRate);
                 }
-                ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.AccountDatasManager).SaveData();
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 this.IsPopupShown = false;
                 FlurryController.LogDryEvent("Dry_CallToAction_Rate");
                 break;
@@ -125,49 +125,49 @@ class CallToAction : MonoBehaviour
                 break;
             case "WinFlaps":
                 FlurryController.LogDryEvent("Dry_CallToAction_WinFlaps_Event_video");
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 break;
             case "DoubleFlaps":
                 FlurryController.LogDryEvent("Dry_CallToAction_DoubleFlaps_Event_video");
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 break;
             case "DoubleLooseWeight":
                 FlurryController.LogDryEvent("Dry_CallToAction_LooseWeight_Event_video");
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 break;
             case "MotionPlus":
                 BKEventParameter unpackSound = new BKEventParameter();
                 unpackSound.stringParameter = "noads";
-                ServiceLocator<GameContext>.Instance.GameEventManager.CallEvent("BuyWithRealMoney", unpackSound);
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.EventManager.FireEvent("BuyWithRealMoney", unpackSound);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 FlurryController.LogDryEvent("Dry_CallToAction_MotionPlus");
                 break;
             case "BuyAFriend":
                 BKEventParameter param2 = new BKEventParameter();
                 param2.stringParameter = m_packageList;
-                ServiceLocator<GameContext>.Instance.GameEventManager.CallEvent("BuyWithRealMoney", param2);
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.EventManager.FireEvent("BuyWithRealMoney", param2);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 this.IsPopupShown = false;
                 FlurryController.LogDryEvent("Dry_CallToAction_BuyAFriend");
                 break;
             case "LooseWeightVideo":
                 FlurryController.LogDryEvent("Dry_CallToAction_LooseWeight_Event_video");
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 break;
             case "DancingRoomVideo":
                 FlurryController.LogDryEvent("Dry_CallToAction_Dancing_Event_video");
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 break;
             case "InstantFit":
                 BKEventParameter param3 = new BKEventParameter();
                 param3.stringParameter = "instantfit";
-                ServiceLocator<GameContext>.Instance.GameEventManager.CallEvent("BuyWithRealMoney", param3);
+                ServiceLocator<GameContext>.Instance.EventManager.FireEvent("BuyWithRealMoney", param3);
                 FlurryController.LogDryEvent("Dry_CallToAction_InstantFit");
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 this.IsPopupShown = false;
                 break;
             default:
-                ServiceLocator<GameContext>.Instance.HUDManager.ManagedHud(CurrentPopup.name);
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 this.IsPopupShown = false;
                 FlurryController.LogDryEvent("Dry_CallToAction_Skip_" + CurrentPopup.name);
                 break;
@@ -184,7 +184,7 @@ class CallToAction : MonoBehaviour
     {
         this.IsPopupShown = true;
         // if the user has the motionplus, remove it from the possible
-        if (ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage("noads") != null)
+        if (ServiceLocator<GameContext>.Instance.StoreDatasManager.IsPackageUnlocked(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage("noads")))
         {
             this.PopupChanceMotionPlus = 0f;
         }
@@ -192,7 +192,7 @@ class CallToAction : MonoBehaviour
         // let's remove the fallback popups.
         this.PopupChanceFB = 0f;
         // if the user Rated us, remove it from the possibilities.
-        PlayerProfile datas = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.AccountDatasManager).GetCurrentDatas() as PlayerProfile;
+        PlayerProfile datas = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
         if (datas.MarketReviewed)
         {
             this.PopupChanceRate = 0f;
@@ -201,14 +201,14 @@ class CallToAction : MonoBehaviour
         // if the user have all the froggies, remove the chance of buying a friend.
         if (ServiceLocator<GameContext>.Instance.StoreDatasManager.IsPackageUnlocked(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage("fish")))
         {
-            if (ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage("turtle") != null)
+            if (ServiceLocator<GameContext>.Instance.StoreDatasManager.IsPackageUnlocked(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage("turtle")))
             {
                 this.PopupChanceBuyAFriend = 0f;
             }
         }
 
         // if the user has low weight, remove the instantlooseweight chance
-        if (ServiceLocator<GameContext>.Instance.FitFlapGameDatasManager.GetWeightDatas().WeightRatio < this.WeightRatioForLooseWeight)
+        if (ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter().WeightRatio < this.WeightRatioForLooseWeight)
         {
             this.PopupChanceLooseWeight = 0f;
         }
@@ -219,33 +219,33 @@ class CallToAction : MonoBehaviour
         // we manipulate a huge range of floats to get the proportionnal chance thingie.
         if (randomNumber < this.PopupChanceFB)
         {
-            this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("FBPopup");
+            this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("FBPopup");
         }
         else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps)
         {
-            this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("DoubleFlapsPopup");
+            this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("DoubleFlapsPopup");
         }
         else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight)
         {
-            this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("DoubleLooseWeightPopup");
+            this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("DoubleLooseWeightPopup");
         }
         else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate)
         {
-            this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("RatePopup");
+            this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("RatePopup");
             ((LabelPopup)this.CurrentPopup).SetLabelValue("+ " + this.RewardRate);
         }
         else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate + this.PopupChanceMotionPlus)
         {
-            this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("MotionPlusPopup");
+            this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MotionPlusPopup");
         }
         else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate + this.PopupChanceMotionPlus + this.PopupChanceWinFlaps)
         {
-            this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("WinFlapsPopup");
+            this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("WinFlapsPopup");
             ((LabelPopup)this.CurrentPopup).SetLabelValue("+ " + this.FlapsWinWithEvent);
         }
         else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate + this.PopupChanceMotionPlus + this.PopupChanceWinFlaps + this.PopupChanceBuyAFriend)
         {
-            this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("BuyFriendPopup");
+            this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("BuyFriendPopup");
             // pick the friend you don't have.
             if (ServiceLocator<GameContext>.Instance.StoreDatasManager.IsAssetUnlocked("turtle"))
             {
@@ -279,7 +279,7 @@ class CallToAction : MonoBehaviour
         }
         else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate + this.PopupChanceMotionPlus + this.PopupChanceWinFlaps + this.PopupChanceBuyAFriend + this.PopupChanceLooseWeight)
         {
-            this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("LooseWeightPopup");
+            this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("LooseWeightPopup");
             int looseWeightVolume = (int)(this.WeightLooseBonus * 1000);
             ((MenuLoseWeight)this.CurrentPopup).SetAmountText(string.Format(Localization.Get("COMMON_INSTANT_LOOSE_WEIGHT_{0}"), looseWeightVolume.ToString()));
         }
@@ -298,7 +298,7 @@ class CallToAction : MonoBehaviour
     {
         this.IsPopupShown = true;
 
-        this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("FBPopup");
+        this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("FBPopup");
         FlurryController.LogDryEvent("Dry_CallToAction_Show_" + this.CurrentPopup.name);
 
     }
@@ -306,7 +306,7 @@ class CallToAction : MonoBehaviour
     internal void ShowMotionPlusPopup()
     {
         this.IsPopupShown = true;
-        this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("MotionPlusPopup");
+        this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MotionPlusPopup");
         FlurryController.LogDryEvent("Dry_CallToAction_Show_" + this.CurrentPopup.name);
 
     }
@@ -314,7 +314,7 @@ class CallToAction : MonoBehaviour
     internal void ShowTurtleFriendPopup()
     {
         this.IsPopupShown = true;
-        this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("BuyFriendPopup");
+        this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("BuyFriendPopup");
         ((BuyFriendPopup)CurrentPopup).SetDescriptionLocalizationKey("BuyAFriendTurtle");
         m_packageList = "turtle";
         FitFlapPackage package = ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage(m_packageList) as FitFlapPackage;
@@ -328,7 +328,7 @@ class CallToAction : MonoBehaviour
     internal void ShowFishFriendPopup()
     {
         this.IsPopupShown = true;
-        this.CurrentPopup = ServiceLocator<GameContext>.Instance.HUDManager.GetHudStackable("BuyFriendPopup");
+        this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("BuyFriendPopup");
         ((BuyFriendPopup)CurrentPopup).SetDescriptionLocalizationKey("BuyAFriendFish");
         m_packageList = "fish";
         FitFlapPackage package = ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage(m_packageList) as FitFlapPackage;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-internal class GameCalibrationPanel : BKPanel {
+internal class GameCalibrationPanel : FitFlapCalibrationPanel {
 
     // PUBLIC VARIABLES
 	public List<GameObject> DisplayBeforeMoving;

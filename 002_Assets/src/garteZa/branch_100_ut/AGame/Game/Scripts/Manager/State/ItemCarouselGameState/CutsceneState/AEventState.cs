@@ -28,11 +28,11 @@ public abstract class AEventState : AGameState
 		base.RegisterForEvents();
 		if( eventType != BKEventType.None )
 		{
-			ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( eventType, OnEventTriggered );
+			ServiceLocator<GameContext>.Instance.EventManager.Subscribe( eventType, OnEventTriggered );
 		}
 		else
 		{
-			ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( eventKey, OnEventTriggered );
+			ServiceLocator<GameContext>.Instance.EventManager.Subscribe( eventKey, OnEventTriggered );
 		}
 	}
 
@@ -44,11 +44,11 @@ public abstract class AEventState : AGameState
 		base.UnregisterForEvents();
 		if( eventType != BKEventType.None )
 		{
-			ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( eventType, OnEventTriggered );
+			ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( eventType, OnEventTriggered );
 		}
 		else
 		{
-			ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( eventKey, OnEventTriggered );
+			ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( eventKey, OnEventTriggered );
 		}
 	}
 	

@@ -103,7 +103,7 @@ class BKCalibrationState : AGameState
 	internal override void EnterState()
 	{
 		base.EnterState();
-        calibrationPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanelInstance( "CalibrationPanel" ) as BKCalibrationPanel;
+        calibrationPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel( "CalibrationPanel" ) as BKCalibrationPanel;
 
 		// Call reset script and run.
 		calibrationPanel.ResetCalibrationView();
@@ -182,8 +182,8 @@ class BKCalibrationState : AGameState
 			avgActivity = calibrationSum / sampleCount;
 
 		// Store it in save data.
-		((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.dataManager).GetProfileData().activityLevel = avgActivity;
-		((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.dataManager).SaveProfiles();
+		((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue().activityLevel = avgActivity;
+		((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
 	}
 	
 	#endregion AGameState implementation
@@ -248,7 +248,7 @@ class BKCalibrationState : AGameState
 	protected override void RegisterForEvents()
 	{
 		base.RegisterForEvents();
-		ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.Next, OnNextPressed );
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.Next, OnNextPressed );
 	}
 	
 	/// <summary>
@@ -257,7 +257,7 @@ class BKCalibrationState : AGameState
 	protected override void UnregisterForEvents()
 	{
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.Next, OnNextPressed );
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.Next, OnNextPressed );
 	}
 	
 	/// <summary>

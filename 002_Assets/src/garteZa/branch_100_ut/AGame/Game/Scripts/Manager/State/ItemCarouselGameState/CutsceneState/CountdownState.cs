@@ -64,7 +64,7 @@ public class CountdownState : AGameState
 	internal override void EnterState()
 	{
 		base.EnterState();
-		countdownLabel = ServiceLocator<GameContext>.Instance.panelManager.GetPanelInstance( "CountdownPanel" ) as CountdownLabelPanel;
+		countdownLabel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel( "CountdownPanel" ) as CountdownLabelPanel;
 		countdownElapsed = 0f;
 		hasStarted = false;
 		countDownValue = (int)(countdownDuration - countdownElapsed);
@@ -99,7 +99,7 @@ public class CountdownState : AGameState
 			countdownLabel.ShowCount( (int)(countdownDuration - countdownElapsed), lerpColor );
 			if( countDownValue != (int)(countdownDuration - countdownElapsed) )
 			{
-				int patternid = ServiceLocator<GameContext>.Instance.soundManager.PlaySound( "SFX_CountDown", 1f );
+				int patternid = ServiceLocator<GameContext>.Instance.SoundManager.StartSound( "SFX_CountDown", 1f );
 				countDownValue = (int)(countdownDuration - countdownElapsed);
 			}
 		}

@@ -65,18 +65,18 @@ class BKTipsLoadingState : BKLoadingState
 	protected override void RegisterForEvents()
 	{
 		base.RegisterForEvents();
-		ServiceLocator<GameContext>.Instance.eventManager.AddEventListener( BKEventType.Continue, OnContinue );
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe( BKEventType.Continue, OnContinue );
 	}
 
 	protected override void UnregisterForEvents()
 	{
 		base.UnregisterForEvents();
-		ServiceLocator<GameContext>.Instance.eventManager.RemoveEventListener( BKEventType.Continue, OnContinue );
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe( BKEventType.Continue, OnContinue );
 	}
 
 	private void OnContinue( BKEventParameter arg )
 	{
-		gotoState( OutState.StateId );
+		GoToState( OutState.StateId );
 	}
 	
 	#endregion AGameState implementation

@@ -43,7 +43,7 @@ class DebugGestureState : AGameState
 	internal override void EnterState()
 	{
 		base.EnterState();
-		debugPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanelInstance( "DebugPanel" ) as DebugPanel;
+		debugPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel( "DebugPanel" ) as DebugPanel;
 		for( int i = 0; i < gestures.Length; i++ )
 		{
 			gestures[i].debugDisplay = debugPanel.displays[i];

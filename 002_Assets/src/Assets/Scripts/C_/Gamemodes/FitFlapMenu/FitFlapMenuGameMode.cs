@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// The FitFlap menu: remembers the action chosen on the offers wall for the menu state that carries it out.
+/// </summary>
+class FitFlapMenuGameMode : BKMenuGameMode
+{
+    /// <summary>
+    /// Hours away from the game for an animal to gain weightGain grams.
+    /// </summary>
+    [Tooltip("Hours away from the game for an animal to gain weightGain grams.")]
+    public float hoursNeedToGainWeight = 24f;
+
+    /// <summary>
+    /// Grams an animal gains every hoursNeedToGainWeight hours away from the game.
+    /// </summary>
+    [Tooltip("Grams an animal gains every hoursNeedToGainWeight hours away from the game.")]
+    public float weightGain = 500f;
+
+    /// <summary>
+    /// Boost bonus (ratio) of the instant weight loss offered to a returning player.
+    /// </summary>
+    [Tooltip("Boost bonus (ratio) of the instant weight loss offered to a returning player.")]
+    public float fitBonus = 0.05f;
+
+    /// <summary>
+    /// The action chosen on the offers wall, for the next menu state to carry out.
+    /// </summary>
+    internal Core.MenuItem nextAction = Core.MenuItem.None;
+
+    /// <summary>
+    /// Whether a package has been bought in the menu.
+    /// </summary>
+    internal bool HasBoughtPackage;
+
+    /// <summary>
+    /// Leaving the offers wall: only the actions that another menu state carries out stay pending (play, sweat,
+    /// dance, settings, more games); the ones the wall carried out itself are done.
+    /// </summary>
+    internal void ActionMode()
+    {
+        switch (nextAction)
+        {
+            case Core.MenuItem.Play:
+            case Core.MenuItem.Sweat:
+            case Core.MenuItem.Danse:
+            case Core.MenuItem.Settings:
+            case Core.MenuItem.MoreGame:
+                break;
+            default:
+                nextAction = Core.MenuItem.None;
+                break;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Core
+{
+	/// <summary>
+	/// Base of the data that save and load themselves through TinyXmlWriter / TinyXmlReader
+	/// (SerializableTimeSpan, StoredValue, MellatroAchievementManager declare their own Load and Save).
+	/// </summary>
+	public class AchievementManagerBase
+	{
+		public AchievementManagerBase()
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Direction in which a parallax element scrolls.
+/// </summary>
+public enum EParallaxMotion
+{
+    Right,
+    Left,
+    Up,
+    Down
+}

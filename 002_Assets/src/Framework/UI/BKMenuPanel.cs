@@ -1,0 +1,6 @@
+/// <summary>
+/// A panel of the menu.
+/// </summary>
+class BKMenuPanel : BKPanel
+{
+}

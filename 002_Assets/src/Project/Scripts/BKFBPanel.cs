@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The Facebook screen of the menu.
+/// </summary>
+class BKFBPanel : BKPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A friend's entry of the Facebook leaderboard.
+/// </summary>
+class PlayerData
+{
+}

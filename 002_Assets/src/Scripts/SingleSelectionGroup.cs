@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// A selection group where exactly one widget is selected at a time (tabs).
+/// </summary>
+class SingleSelectionGroup : ASelectionGroup
+{
+    int m_selectedIndex = -1;
+
+    /// <summary>
+    /// The index of the selected widget, -1 when none is.
+    /// </summary>
+    internal int SelectedIndex
+    {
+        get { return m_selectedIndex; }
+    }
+
+    internal override void ApplySelection(int a_index)
+    {
+        if (widgets == null || a_index < 0 || a_index >= widgets.Count)
+        {
+            return;
+        }
+
+        for (int i = 0; i < widgets.Count; ++i)
+        {
+            if (i != a_index)
+            {
+                Deselect(i);
+            }
+        }
+
+        Select(a_index);
+        m_selectedIndex = a_index;
+    }
+
+    /// <summary>
+    /// Selects the widget at a_index and deselects the others.
+    /// </summary>
+    internal void OnSelectionChange(int a_index)
+    {
+        ApplySelection(a_index);
+    }
+
+    protected override void Select(int a_index)
+    {
+        widgets[a_index].IsSelected = true;
+    }
+
+    protected override void Deselect(int a_index)
+    {
+        widgets[a_index].IsSelected = false;
+    }
+}

@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Core
+{
+	/// <summary>
+	/// The GUI manager's panels and popup queue. Panels are loaded by name as their prefabs would be: a GameObject
+	/// of that name with the panel component of that name, awake and hidden until shown. Popups and toasts asked
+	/// for are shown one at a time in the order asked, popups only while the current state allows them.
+	/// </summary>
+	internal partial class PopupManager
+	{
+		#region GUI members
+		internal FitFlapBackgroundHolder fitFlapBackgroundHolder = new FitFlapBackgroundHolder();
+		internal UIManagers manager = new UIManagers();
+		internal Camera gameCamera;
+		#endregion
+
+		/// <summary>
+		/// The panel kept over the game while a game mode loads.
+		/// </summary>
+		private const string LOADING_SCREEN_NAME = "TipsLoadingScreen";
+
+		/// <summary>
+		/// How many floating-text prefabs the GUI holds.
+		/// </summary>
+		private const int FLOATING_TEXT_PREFAB_COUNT = 4;
+
+		/// <summary>
+		/// The panels whose class is not named like them.
+		/// </summary>
+		private static readonly Dictionary<string, string> s_panelClassNames = new Dictionary<string, string>()
+		{
+			{ "MenuASelectionPanel", "MenuSelectionPanel" },
+			{ "MenuTutorialPanel", "MenuTutoPanel" },
+			{ "CalibrationPanel", "FitFlapCalibrationPanel" },
+			{ "RatePopup", "LabelPopup" },
+			{ "WinFlapsPopup", "LabelPopup" },
+			{ "LooseWeightPopup", "MenuLoseWeight" },
+		};
+
+		/// <summary>
+		/// Sets the manager up once it is registered: its root object and frame updates, the loading overlay and
+		/// the default popups.
+		/// </summary>
+		internal void Initialize()
+		{
+			if (m_initialized)
+				return;
+			m_initialized = true;
+
+			m_root = new GameObject("PopupManager");
+			m_root.AddComponent<PopupManagerUpdater>().popupManager = this;
+			feedbackManager = fitFlapBackgroundHolder.feedbackBorder;
+			manager.uiFloatingTextManager = new UIFloatingTextManager(m_root.transform);
+			GameObject[] floatingTextPrefabs = new GameObject[FLOATING_TEXT_PREFAB_COUNT];
+			for (int i = 0; i < floatingTextPrefabs.Length; i++)
+			{
+				floatingTextPrefabs[i] = new GameObject("FloatingText" + i);
+				floatingTextPrefabs[i].AddComponent<UILabel>();
+				floatingTextPrefabs[i].transform.parent = m_root.transform;
+				floatingTextPrefabs[i].SetActive(false);
+			}
+			manager.uiFloatingTextManager.config.additionalPrefabs = floatingTextPrefabs;
+
+			ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.HidePanel, new EventBus.EventCallback(OnHidePanel));
+
+			m_loadingScreen = GetPanel(LOADING_SCREEN_NAME) as BKLoadingScreen;
+			foreach (string popupName in m_defaultPopups)
+			{
+				RequirePopup(popupName);
+			}
+		}
+
+		#region Panels
+
+		/// <summary>
+		/// The panel of this name, loaded (hidden) if it is not yet.
+		/// </summary>
+		internal BKPanel GetPanel(string name)
+		{
+			BKPanel panel;
+			if (m_panels.TryGetValue(name, out panel) && panel != null)
+				return panel;
+
+			string className;
+			if (!s_panelClassNames.TryGetValue(name, out className))
+				className = name;
+			Type panelClass = typeof(BKPanel).Assembly.GetType(className);
+			if (panelClass == null || panelClass.IsAbstract || !typeof(BKPanel).IsAssignableFrom(panelClass))
+				panelClass = typeof(BKPanel);
+
+			GameObject panelObject = new GameObject(name);
+			panel = panelObject.AddComponent(panelClass) as BKPanel;
+			if (panelObject.transform.parent == null)
+				panelObject.transform.parent = m_root.transform;
+			m_panels[name] = panel;
+			panelObject.SetActive(false);
+			return panel;
+		}
+
+		/// <summary>
+		/// The loaded panels that are a T; the panel named after T is loaded if there is none.
+		/// </summary>
+		internal T[] GetPanelInstancesOfType<T>() where T : BKPanel
+		{
+			List<T> panels = new List<T>();
+			foreach (BKPanel panel in m_panels.Values)
+			{
+				T found = panel as T;
+				if (found != null)
+					panels.Add(found);
+			}
+			if (panels.Count == 0)
+			{
+				T loaded = GetPanel(typeof(T).Name) as T;
+				if (loaded != null)
+					panels.Add(loaded);
+			}
+			return panels.ToArray();
+		}
+
+		/// <summary>
+		/// Shows the panel of this name (loading it if needed) and returns it.
+		/// </summary>
+		internal BKPanel ShowPanel(string name)
+		{
+			BKPanel panel = GetPanel(name);
+			m_hidingPanels.Remove(name);
+			if (!m_showingPanels.Contains(name))
+				m_showingPanels.Add(name);
+			panel.ShowPanel();
+			return panel;
+		}
+
+		/// <summary>
+		/// Hides the panel of this name if it is shown.
+		/// </summary>
+		internal void HidePanel(string name)
+		{
+			BKPanel panel;
+			if (name == null || !m_panels.TryGetValue(name, out panel) || panel == null || !panel.gameObject.activeSelf)
+				return;
+			m_showingPanels.Remove(name);
+			if (!m_hidingPanels.Contains(name))
+				m_hidingPanels.Add(name);
+			panel.Dismiss();
+		}
+
+		/// <summary>
+		/// Hides the current popup: the queued popup shown, else the panel shown last.
+		/// </summary>
+		internal void DismissCurrentPopup()
+		{
+			if (m_currentPopup != null)
+				HidePanel(m_currentPopup.name);
+			else if (m_openPanels.Count > 0)
+				HidePanel(m_openPanels[m_openPanels.Count - 1]);
+		}
+
+		/// <summary>
+		/// Loads the panels of these names.
+		/// </summary>
+		internal void LoadPanels(List<string> names)
+		{
+			foreach (string name in names)
+			{
+				GetPanel(name);
+			}
+		}
+
+		/// <summary>
+		/// Destroys every loaded panel but the loading overlay; they are loaded again when asked for.
+		/// </summary>
+		internal void UnloadAllLoadedPanels()
+		{
+			string overlayName = m_loadingScreen != null ? m_loadingScreen.name : null;
+			foreach (BKPanel panel in m_panels.Values)
+			{
+				if (panel != null && panel != m_loadingScreen)
+					UnityEngine.Object.Destroy(panel.gameObject);
+			}
+			m_panels.Clear();
+			m_popups.Clear();
+			if (m_loadingScreen != null)
+				m_panels[overlayName] = m_loadingScreen;
+			m_openPanels.RemoveAll(name => name != overlayName);
+			m_showingPanels.RemoveAll(name => name != overlayName);
+			m_hidingPanels.RemoveAll(name => name != overlayName);
+			m_lockingPanels.Clear();
+			m_currentPopup = null;
+			m_currentToast = null;
+		}
+
+		private void OnHidePanel(BKEventParameter parameter)
+		{
+			HidePanel(parameter.stringParameter);
+		}
+
+		#endregion
+
+		#region Popup queue
+
+		/// <summary>
+		/// Loads the popup of this name ahead of its use (the default popups once the manager is set up).
+		/// </summary>
+		internal void RequirePopup(string name)
+		{
+			if (!m_initialized)
+				return;
+			GetPanel(name);
+		}
+
+		/// <summary>
+		/// Takes an awakened popup in: it is known by its name and kept under the manager's root.
+		/// </summary>
+		internal void RequirePopup(BKPopup popup)
+		{
+			m_popups[popup.name] = popup;
+			m_panels[popup.name] = popup;
+			if (m_root != null)
+				popup.transform.parent = m_root.transform;
+		}
+
+		/// <summary>
+		/// A popup request is queued (toasts apart); any other parameter is the PanelShown notice of a panel.
+		/// </summary>
+		internal void RequirePopup(BKEventParameter parameter)
+		{
+			PopupRequest request = parameter as PopupRequest;
+			if (request != null)
+			{
+				if (request.PopupToOpen == null)
+				{
+					Debug.LogError("[PopupManager] popup request without popup name");
+					return;
+				}
+				if (GetPanel(request.PopupToOpen) is ToastPopup)
+					m_toastQueue.AddLast(request);
+				else
+					m_popupQueue.AddLast(request);
+				return;
+			}
+
+			string name = parameter.stringParameter;
+			m_showingPanels.Remove(name);
+			m_openPanels.Remove(name);
+			m_openPanels.Add(name);
+		}
+
+		/// <summary>
+		/// A popup request is shown now; any other parameter is the PanelHiden notice of a panel, which frees the
+		/// place of the popup or toast it was.
+		/// </summary>
+		internal void HandlePopup(BKEventParameter parameter)
+		{
+			PopupRequest request = parameter as PopupRequest;
+			if (request != null)
+			{
+				ShowPopup(request);
+				return;
+			}
+
+			string name = parameter.stringParameter;
+			m_hidingPanels.Remove(name);
+			m_showingPanels.Remove(name);
+			m_openPanels.Remove(name);
+			m_lockingPanels.Remove(name);
+			if (m_currentPopup != null && m_currentPopup.name == name)
+				m_currentPopup = null;
+			if (m_currentToast != null && m_currentToast.name == name)
+				m_currentToast = null;
+		}
+
+		/// <summary>
+		/// Shows the popup the request names, filled with the request's data.
+		/// </summary>
+		internal void ShowPopup(PopupRequest request)
+		{
+			BKPopup popup = GetPanel(request.PopupToOpen) as BKPopup;
+			if (popup == null)
+			{
+				Debug.LogError("[PopupManager] no popup named " + request.PopupToOpen);
+				return;
+			}
+			popup.ApplyData(request);
+			ToastPopup toast = popup as ToastPopup;
+			if (toast != null)
+				m_currentToast = toast;
+			else
+				m_currentPopup = popup;
+			if (request.LockInteractions && !m_lockingPanels.Contains(popup.name))
+				m_lockingPanels.Add(popup.name);
+			ShowPanel(popup.name);
+		}
+
+		/// <summary>
+		/// Shows the panels of the list and empties it.
+		/// </summary>
+		internal void ShowPopup(List<string> panelNames)
+		{
+			foreach (string name in panelNames.ToArray())
+			{
+				ShowPanel(name);
+			}
+			panelNames.Clear();
+		}
+
+		#endregion
+	}
+
+	/// <summary>
+	/// Runs the GUI manager each frame.
+	/// </summary>
+	internal class PopupManagerUpdater : MonoBehaviour
+	{
+		internal PopupManager popupManager;
+
+		void Update()
+		{
+			popupManager.Update();
+			popupManager.manager.uiFloatingTextManager.Update();
+		}
+	}
+}
