@@ -110,6 +110,11 @@ public class GameStart : MonoBehaviour
         AddState<BKGameSelectionState>(menu);
         AddState<BKStoreState>(menu);
         AddState<BKQuitState>(menu);
+        int[] panelStates = { 3002, 3002, 3007, 3009, 1006, 1000, 1001, 1004, 1005 };
+        string[] panels = { "MenuASelectionPanel", "MenuAvatarSelectionPanel", "MenuWallOfferPanel", "MenuLeaderboardPanel",
+            "FitFlapSettingsPanel", "LanguageSelectionPanel", "GameModeSelectionPanel", "BKFBPanel", "StorePanel" };
+        menu.panelStateIds.AddRange(panelStates);
+        menu.panelNames.AddRange(panels);
         context.GameModes.Register(menu, "MenuGameMode");
     }
 

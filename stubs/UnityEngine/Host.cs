@@ -228,7 +228,8 @@ namespace UnityEngine
 
         // Where a scene would have handed the component its widgets: each null serialized field of type
         // GameObject, Transform or a non-abstract component gets a blank child object named after the field
-        // (with that component), never a component type already being filled further up.
+        // (with that component), never a component type already being filled further up; a null array or list
+        // is serialized as an empty one.
         static void FillPlaceholders(Component c)
         {
             s_Filling.Add(c.GetType());
@@ -245,6 +246,10 @@ namespace UnityEngine
                         field.SetValue(c, NewChild(c, field.Name).transform);
                     else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !s_Filling.Contains(type))
                         field.SetValue(c, AddComponent(NewChild(c, field.Name), type));
+                    else if (type.IsArray)
+                        field.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                        field.SetValue(c, Activator.CreateInstance(type));
                 }
             }
             finally

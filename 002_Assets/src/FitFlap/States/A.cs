@@ -38,7 +38,7 @@ abstract class AFitFlapGameState : AGameState
 
         if (ServiceLocator<GameContext>.Instance.inputManager.ShowCalibration)
         {
-            CalibrationPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameCalibrationPanel") as GameCalibrationPanel;
+            CalibrationPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("CalibrationPanel") as GameCalibrationPanel;
         }
 
         if (GameMode.previewCamera != null)

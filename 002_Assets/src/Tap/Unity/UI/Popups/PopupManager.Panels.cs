@@ -34,7 +34,7 @@ namespace Core
 		{
 			{ "MenuASelectionPanel", "MenuSelectionPanel" },
 			{ "MenuTutorialPanel", "MenuTutoPanel" },
-			{ "CalibrationPanel", "FitFlapCalibrationPanel" },
+			{ "CalibrationPanel", "GameCalibrationPanel" },
 			{ "RatePopup", "LabelPopup" },
 			{ "WinFlapsPopup", "LabelPopup" },
 			{ "LooseWeightPopup", "MenuLoseWeight" },
@@ -92,12 +92,39 @@ namespace Core
 				panelClass = typeof(BKPanel);
 
 			GameObject panelObject = new GameObject(name);
+			panelObject.SetActive(false);
 			panel = panelObject.AddComponent(panelClass) as BKPanel;
+			m_panels[name] = panel;
+			SetPrefabData(panel);
+			panelObject.SetActive(true);
+			panelObject.SetActive(false);
 			if (panelObject.transform.parent == null)
 				panelObject.transform.parent = m_root.transform;
-			m_panels[name] = panel;
-			panelObject.SetActive(false);
 			return panel;
+		}
+
+		/// <summary>
+		/// What the panel prefabs held beyond their widgets: the prefabs they instantiate.
+		/// </summary>
+		private static void SetPrefabData(BKPanel panel)
+		{
+			MenuWallOfferPanel wall = panel as MenuWallOfferPanel;
+			if (wall != null)
+			{
+				wall.achievementPrefabs = OfferWidgetPrefab("OfferWidget");
+				wall.achievementIncrementalPrefabs = OfferWidgetPrefab("OfferWidgetIncremental");
+			}
+		}
+
+		private static GameObject OfferWidgetPrefab(string name)
+		{
+			GameObject prefab = Resources.Load<GameObject>(name);
+			if (prefab.GetComponent<OfferWidget>() == null)
+			{
+				prefab.AddComponent<OfferWidget>();
+				prefab.AddComponent<UIAnchor>();
+			}
+			return prefab;
 		}
 
 		/// <summary>

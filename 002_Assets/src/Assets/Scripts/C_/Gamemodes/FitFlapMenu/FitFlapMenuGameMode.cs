@@ -34,6 +34,15 @@ class FitFlapMenuGameMode : BKMenuGameMode
     internal bool HasBoughtPackage;
 
     /// <summary>
+    /// The menu's header (coins, menu bar, achievement badge) shows in every menu state.
+    /// </summary>
+    internal override void EnterState()
+    {
+        base.EnterState();
+        Core.ServiceLocator<Core.GameContext>.Instance.panelManager.ShowPanel("MenuCommonPanel");
+    }
+
+    /// <summary>
     /// Leaving the offers wall: only the actions that another menu state carries out stay pending (play, sweat,
     /// dance, settings, more games); the ones the wall carried out itself are done.
     /// </summary>

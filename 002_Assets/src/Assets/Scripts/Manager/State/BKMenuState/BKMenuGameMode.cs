@@ -13,10 +13,41 @@ class BKMenuGameMode : GameMode
     private List<BKMenuState> m_stateStack = new List<BKMenuState>();
 
     /// <summary>
+    /// The panels of the menu states, shown while their state is the current one: the state ids...
+    /// </summary>
+    [Tooltip("The ids of the menu states that have a panel of their own (one entry per panel).")]
+    public List<int> panelStateIds = new List<int>();
+
+    /// <summary>
+    /// ... and, at the same index, the panel names.
+    /// </summary>
+    [Tooltip("The panel shown with the state of the same index in panelStateIds.")]
+    public List<string> panelNames = new List<string>();
+
+    /// <summary>
+    /// Shows or hides the panels of a menu state.
+    /// </summary>
+    private void ShowStatePanels(BKMenuState state, bool show)
+    {
+        for (int i = 0; i < panelStateIds.Count; i++)
+        {
+            if (panelStateIds[i] == state.StateId)
+            {
+                if (show)
+                    ServiceLocator<GameContext>.Instance.panelManager.ShowPanel(panelNames[i]);
+                else
+                    ServiceLocator<GameContext>.Instance.panelManager.HidePanel(panelNames[i]);
+            }
+        }
+    }
+
+    /// <summary>
     /// A menu state is entered: on top of the stack; going to a state already in it drops the ones above.
+    /// Its panels show.
     /// </summary>
     internal void PushState(BKMenuState state)
     {
+        ShowStatePanels(state, true);
         int index = m_stateStack.IndexOf(state);
         if (index >= 0)
         {
@@ -29,10 +60,11 @@ class BKMenuGameMode : GameMode
     }
 
     /// <summary>
-    /// A menu state is left: it leaves the stack unless it may be gone back to.
+    /// A menu state is left: its panels hide; it leaves the stack unless it may be gone back to.
     /// </summary>
     internal void PopState(BKMenuState state)
     {
+        ShowStatePanels(state, false);
         if (!state.shouldStayInStack)
         {
             m_stateStack.Remove(state);
