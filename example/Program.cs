@@ -1,23 +1,27 @@
 // The host's part: adds the game's start to a GameObject, runs frames, feeds the player's input and prints what
 // the player would see. Commands on standard input, one a line:
-//   wait SECONDS | click KEY [ARG] | tap | flap [N] | body X | network on|off | screen | quit
+//   wait SECONDS | click KEY [ARG] | slide SLIDER VALUE | tap | flap [N] | body X | network on|off | screen | quit
 using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Core;
+using Kogarasi.WebView;
 
 static class Program
 {
     const float Frame = 1f / 30f;
     static string s_mode;
+    static string s_splash;
+    static int s_played;
     static AGameState s_state;
 
     static void Main()
     {
         new GameObject("Game").AddComponent<GameStart>();
         Step();
-        Console.WriteLine("FitFlap: type wait SECONDS, click KEY [ARG], tap, flap [N], body X, network on|off, screen, quit");
+        ServiceLocator<GameContext>.Instance.EventManager.Subscribe("WVLoadFinish", page => Console.WriteLine("[web view] loaded " + page.stringParameter));
+        Console.WriteLine("FitFlap: type wait SECONDS, click KEY [ARG], slide SLIDER VALUE, tap, flap [N], body X, network on|off, screen, quit");
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -66,6 +70,9 @@ static class Program
                     ServiceLocator<GameContext>.Instance.Connectivity.HasNetwork = words.Length > 1 && words[1] == "on";
                     Console.WriteLine("network " + (ServiceLocator<GameContext>.Instance.Connectivity.HasNetwork ? "on" : "off"));
                     break;
+                case "slide":
+                    Slide(words.Length > 1 ? words[1] : string.Empty, words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 1f);
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
@@ -74,6 +81,11 @@ static class Program
                 default:
                     Console.WriteLine("unknown command: " + words[0]);
                     break;
+            }
+            if (Application.QuitRequested)
+            {
+                Console.WriteLine("the game has quit");
+                return;
             }
         }
     }
@@ -97,6 +109,21 @@ static class Program
         Step();
     }
 
+    /// <summary>
+    /// The shown slider of that name is dragged to the value (0..1), as a player would drag it.
+    /// </summary>
+    static void Slide(string name, float value)
+    {
+        UISlider slider = UnityEngine.Object.FindObjectsOfType<UISlider>().FirstOrDefault(s => s.name == name && s.gameObject.activeInHierarchy);
+        if (slider == null)
+        {
+            Console.WriteLine("no slider " + name + " shown");
+            return;
+        }
+        slider.value = value;
+        Step();
+    }
+
     static void Step()
     {
         Host.Step(Frame);
@@ -114,11 +141,37 @@ static class Program
             s_state = state;
             Console.WriteLine("[state] " + (state != null ? state.StateId + " " + state.GetType().Name : "none"));
         }
+        for (; s_played < AudioSource.Played.Count; s_played++)
+        {
+            Console.WriteLine("[sound] " + AudioSource.Played[s_played]);
+        }
+        GameObject splashes = GameObject.Find("Splashscreens");
+        Transform splash = splashes != null ? splashes.transform.Cast<Transform>().FirstOrDefault(child => child.gameObject.activeSelf) : null;
+        if ((splash != null ? splash.name : null) != s_splash)
+        {
+            s_splash = splash != null ? splash.name : null;
+            Console.WriteLine("[splash] " + (s_splash ?? "none"));
+        }
     }
 
     static void PrintScreen()
     {
         Console.WriteLine("mode " + s_mode + ", state " + (s_state != null ? s_state.StateId + " " + s_state.GetType().Name : "none"));
+        string[] playing = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(source => source.isPlaying && source.clip != null)
+            .Select(source => source.clip.name + " (volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture) + ")").ToArray();
+        if (playing.Length > 0)
+        {
+            Console.WriteLine("  playing " + string.Join(", ", playing));
+        }
+        if (MotionSkeleton.isActive())
+        {
+            Texture2D preview = MotionSkeleton.GetPreviewTexture();
+            Console.WriteLine("  camera on, preview " + (preview != null ? preview.width + "x" + preview.height : "none"));
+        }
+        foreach (WebViewBehavior webView in UnityEngine.Object.FindObjectsOfType<WebViewBehavior>().Where(view => view.Visible))
+        {
+            Console.WriteLine("  web view " + webView.Url);
+        }
         GameObject root = GameObject.Find("PopupManager");
         if (root == null)
         {

@@ -42,13 +42,16 @@ public class MoveFromPointToPoint : MonoBehaviour
 
     }
 
-    private Vector3 velocity = Vector3.zero;
+    private Dictionary<Transform, Vector3> velocities = new Dictionary<Transform, Vector3>();
 
     public void MoveToPoint()
     {
         foreach (Transform t in ObjectsToMove)
         {
+            Vector3 velocity;
+            velocities.TryGetValue(t, out velocity);
             t.position = Vector3.SmoothDamp(t.position, Points[TargetPoint].position, ref velocity, SmoothTime, MaxSpeed);
+            velocities[t] = velocity;
         }
     }
 
@@ -59,8 +62,8 @@ public class MoveFromPointToPoint : MonoBehaviour
         foreach (Transform t in ObjectsToMove)
         {
             t.position = SuperSmoothLerp(t.position, previousTargetPosition, Points[TargetPoint].position, Time.deltaTime, SuperSmoothSpeedFactor);
-            previousTargetPosition = Points[TargetPoint].position;
         }
+        previousTargetPosition = Points[TargetPoint].position;
     }
 
     //Special Lerp for Update / FixedUpdate instead of LateUpdate (when available)

@@ -12,7 +12,7 @@ public class SerializableTimeSpan : Core.AchievementManagerBase {
 	public SerializableTimeSpan() {}
 	
 	public SerializableTimeSpan(TimeSpan pTimeSpan) {
-		_hours = pTimeSpan.Hours;
+		_hours = (int)pTimeSpan.TotalHours;
 		_minutes = pTimeSpan.Minutes;
 		_seconds = pTimeSpan.Seconds;
 	}
@@ -55,7 +55,7 @@ public class SerializableTimeSpan : Core.AchievementManagerBase {
 	}
 	
 	public void SetTime(TimeSpan pTimeSpan) {
-		_hours = pTimeSpan.Hours;
+		_hours = (int)pTimeSpan.TotalHours;
 		_minutes = pTimeSpan.Minutes;
 		_seconds = pTimeSpan.Seconds;
 	}

@@ -25,7 +25,7 @@ class Splashscreens : MonoBehaviour {
 	internal void ShowNextSplash(){
 		Splashs[m_splashIndex].SetActive(false);
 		m_splashIndex--;
-		if(m_splashIndex > 0){
+		if(m_splashIndex >= 0){
 			Splashs[m_splashIndex].SetActive(true);
 		}else {
 			Destroy(gameObject);

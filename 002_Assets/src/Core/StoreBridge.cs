@@ -1,25 +1,19 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace Core
 {
 	/// <summary>
-	/// Billing stand-in: takes the place of the native in-app purchase bridge (Google Play billing) that
-	/// PurchaseService talks to. It is kept in the game because its product list is made of the game's
-	/// InAppProductData. It connects at once and lists the products asked for (price unknown), but answers every
-	/// purchase unpaid (PurchaseErrored) and restores nothing. Only a test's own call to SimulatePurchaseForTest
-	/// may make a product owned.
+	/// The bridge between PurchaseService and the native in-app billing plug-in (BillingPlugin): connects to it,
+	/// lists the products asked for as the game's InAppProductData (price unknown until the store gives it), and
+	/// reports the plug-in's answers to purchases (PurchaseSucceeded / PurchaseErrored) and restores (each owned
+	/// product as PurchaseSucceeded, then Restored).
 	/// </summary>
 	internal class StoreBridge
 	{
 		internal delegate void Callback();
 		internal delegate void StringCallback(string productID);
 		internal delegate void ErrorCallback(string productID, string error);
-
-		#region Private members
-		private static StoreBridge s_lastBridge;
-		#endregion
 
 		internal event Action<List<InAppProductData>> ProductListReceived;
 		internal event Callback Connected;
@@ -32,17 +26,16 @@ namespace Core
 
 		internal bool IsInitialized { get; private set; }
 
-		internal StoreBridge()
-		{
-			s_lastBridge = this;
-		}
-
 		internal void Connect()
 		{
-			IsInitialized = true;
-			if (Connected != null)
+			IsInitialized = BillingPlugin.Connect();
+			if (IsInitialized && Connected != null)
 			{
 				Connected();
+			}
+			else if (!IsInitialized && InitializeFailed != null)
+			{
+				InitializeFailed();
 			}
 		}
 
@@ -61,30 +54,32 @@ namespace Core
 
 		internal void Purchase(string productID)
 		{
-			Debug.Log("[StoreBridge] purchase of " + productID + " not paid (billing stand-in)");
-			if (PurchaseErrored != null)
+			string error;
+			if (BillingPlugin.Purchase(productID, out error))
 			{
-				PurchaseErrored(productID, "not paid");
+				if (PurchaseSucceeded != null)
+				{
+					PurchaseSucceeded(productID);
+				}
+			}
+			else if (PurchaseErrored != null)
+			{
+				PurchaseErrored(productID, error);
 			}
 		}
 
 		internal void RestorePurchases()
 		{
-			Debug.Log("[StoreBridge] restore: nothing was bought (billing stand-in)");
+			foreach (string productID in BillingPlugin.GetOwnedProducts())
+			{
+				if (PurchaseSucceeded != null)
+				{
+					PurchaseSucceeded(productID);
+				}
+			}
 			if (Restored != null)
 			{
 				Restored();
-			}
-		}
-
-		/// <summary>
-		/// For tests only: the last created bridge reports the product as bought.
-		/// </summary>
-		internal static void SimulatePurchaseForTest(string productID)
-		{
-			if (s_lastBridge != null && s_lastBridge.PurchaseSucceeded != null)
-			{
-				s_lastBridge.PurchaseSucceeded(productID);
 			}
 		}
 	}

@@ -17,4 +17,10 @@ class NoNetworkPopup : BKPopup
             isFlagSet = true;
         }
     }
+
+    // Once hidden, the popup may be asked for again.
+    void OnDisable()
+    {
+        isFlagSet = false;
+    }
 }

@@ -88,7 +88,6 @@ class FitFlapContinueState : AFitFlapGameState
 		{
             currentTryCount = 0;
 			
-			OnContinueTimeout(null);
 			return OutState.StateId;
 		}
 		else
@@ -201,6 +200,7 @@ class FitFlapContinueState : AFitFlapGameState
 	
 	internal void OnSkip(BKEventParameter a)
 	{
+		OnContinueTimeout(a);
 	}
 	
 	#endregion

@@ -152,7 +152,7 @@ class FitFlapFlapDetectionState : AFitFlapGameState
 		{
 			flapCooldownTimer -= Time.deltaTime;
 		}
-		else
+		else if (ServiceLocator<GameContext>.Instance.inputManager.GetActionValue(EInputAction.Flap) >= flapValueToReach)
 		{
 			int id = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Flap", 1);
 			

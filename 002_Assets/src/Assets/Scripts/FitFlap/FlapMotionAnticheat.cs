@@ -10,6 +10,9 @@ class FlapMotionAnticheat : MonoBehaviour
     [Tooltip("Body activity (MotionSkeleton global activity) under which a flap is a cheat")]
     public float MinimumActivity = 0.05f;
 
+    [Tooltip("Vertical speed command over which the avatar flaps (as AvatarAnimator.FlapThreshold)")]
+    public float FlapThreshold = 0.1f;
+
     [Tooltip("Seconds between two cheat warnings")]
     public float WarningCooldown = 3.0f;
 
@@ -44,7 +47,7 @@ class FlapMotionAnticheat : MonoBehaviour
     {
         float fValue;
         if (!ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus || m_fCooldown > 0.0f
-            || !float.TryParse(a_rParameter.stringParameter, out fValue) || fValue <= 0.0f)
+            || !float.TryParse(a_rParameter.stringParameter, out fValue) || fValue <= FlapThreshold)
         {
             return;
         }

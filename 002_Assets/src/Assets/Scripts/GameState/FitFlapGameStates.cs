@@ -8,6 +8,6 @@ internal enum FitFlapGameStates
     Outro = 6,
     GameOver = 8,
     Leaderboard = 9,
-    MainMenu = 10,
+    MainMenu = 2011,
     Loading = 2009
 }

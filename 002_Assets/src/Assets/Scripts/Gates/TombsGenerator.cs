@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Random = System.Random;
 using Core;
@@ -16,12 +17,14 @@ public class TombsGenerator : MonoBehaviour
 	public Material TombMaterial;
 	
 	private int generationToken = 0;
+	// the previous best runs of the mode, best first: a tomb stands at each one's distance
+	private List<LeaderboardRowData> runs = new List<LeaderboardRowData>();
 	
 	public float NextTombScorePosition
         {
             get
             {
-                return -1;
+                return generationToken < runs.Count ? runs[runs.Count - 1 - generationToken].distance : -1;
             }
         }
     
@@ -34,6 +37,7 @@ public class TombsGenerator : MonoBehaviour
         if (Continue == false)
         {
             generationToken = 0;
+            runs = ServiceLocator<GameContext>.Instance.LeaderBoardStorage.GetRows(ServiceLocator<GameContext>.Instance.GameModes.GetCurrent<GameMode>().GameModeId);
         }
         else
         {
@@ -45,17 +49,19 @@ public class TombsGenerator : MonoBehaviour
 	/// 		Generates a tomb.
 	/// </summary>
 	/// <description>
-	/// 		Returns empty values: no tomb is generated.
+	/// 		The nearest previous run not placed yet: its distance, its player's name, on the ground.
 	/// </description>
 	public void GenerateValuesNextTomb(out Material a_rPictureMaterial, out string a_sID,
 						   out float a_fYTombPosition, out float a_fXTombPosition,
 						   out string a_sName)
     {
-        a_fYTombPosition = 0.0f;
-        a_fXTombPosition = 0.0f;
+        LeaderboardRowData run = runs[runs.Count - 1 - generationToken];
+        generationToken++;
+        a_fYTombPosition = MonoBehaviourSingleton<ScreenForegroundBounds>.Instance.BottomBound;
+        a_fXTombPosition = run.distance;
 
-		a_rPictureMaterial = null;
-		a_sID = string.Empty;
-		a_sName = string.Empty;
+		a_rPictureMaterial = TombMaterial;
+		a_sID = run.rank.ToString();
+		a_sName = run.name;
     }
 }

@@ -29,6 +29,7 @@ class GameContinuePanel : BKPanel
     internal void ResetRevivePanel()
     {
         reviveButton.Recover();
+        reviveButton.StartCounter(true);
         tweenAlpha.ResetToBeginning();
     }
 

@@ -380,7 +380,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         }
     }
 
-    internal override void OnButtonBuyClicked(BKEventParameter a_parameter)
+    internal override void OnNext(BKEventParameter a_parameter)
     {
         if (_characterData != null)
         {

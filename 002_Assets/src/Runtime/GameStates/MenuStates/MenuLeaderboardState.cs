@@ -45,7 +45,6 @@ partial class MenuLeaderboardState : AFitFlapMenuState
         {
             SetLocalScores(EGameModeType.Motion);
             SetLocalScores(EGameModeType.Touch);
-            _hasInitializedLocalScores = true;
         }
 
         switch (_selectedType)

@@ -51,6 +51,13 @@ class MenuWallOfferState : AFitFlapMenuState
         }
     }
 
+    internal override int UpdateState()
+    {
+        // Here "Achievements" and "MoreFlaps" only change the tab: the wall is not requested again.
+        WallOfferRequested = false;
+        return base.UpdateState();
+    }
+
     internal override void ExitState()
     {
         base.ExitState();
@@ -82,6 +89,7 @@ class MenuWallOfferState : AFitFlapMenuState
 
     private void OnStorePressed(BKEventParameter a_args)
     {
+        GoToState(1005);
     }
 
     private void OnActionButtonPressed(BKEventParameter a_args)

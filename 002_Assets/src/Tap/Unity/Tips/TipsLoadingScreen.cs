@@ -12,7 +12,10 @@ class TipsLoadingScreen : BKLoadingScreen {
 	
 	protected override void Awake(){
 		base.Awake ();
+	}
 
+	// The overlay is kept from one loading to the next: the tip is the one of the game mode being loaded.
+	void OnEnable(){
 		if(tutoSprite != null) {
 			tutoSprite.spriteName = Localization.Get("HUD_" + BKLoadingScreen.ModeInfo.CurrentGameMode.ToUpper() + "_TUTO_SPRITE");
 		}

@@ -206,6 +206,11 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("DoubleFlaps", OnDoubleFlaps);
 		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("DoubleLooseWeight", OnDoubleLooseWeight);
         ServiceLocator<GameContext>.Instance.EventManager.Subscribe("BuyWithRealMoney", OnBuyWithRealMoney);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe(NativeEvents.NativeEventType.PackageBought.ToString(), OnPackageBought);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe(NativeEvents.NativeEventType.PackageBought.ToString(), StopLoadingPopUp);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe(NativeEvents.NativeEventType.NativePopupHidden.ToString(), StopLoadingPopUp);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("RestorePurchase", OnRestorePurchase);
+		ServiceLocator<GameContext>.Instance.EventManager.Subscribe("NoNetwork", OnNoNetwork);
 	}
 	
 	/// <summary>
@@ -226,6 +231,11 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("DoubleFlaps", OnDoubleFlaps);
 		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("DoubleLooseWeight", OnDoubleLooseWeight);
         ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("BuyWithRealMoney", OnBuyWithRealMoney);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(NativeEvents.NativeEventType.PackageBought.ToString(), OnPackageBought);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(NativeEvents.NativeEventType.PackageBought.ToString(), StopLoadingPopUp);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe(NativeEvents.NativeEventType.NativePopupHidden.ToString(), StopLoadingPopUp);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("RestorePurchase", OnRestorePurchase);
+		ServiceLocator<GameContext>.Instance.EventManager.Unsubscribe("NoNetwork", OnNoNetwork);
 	}
 	
 	internal void OnDoubleFlaps(BKEventParameter bkEvent)

@@ -10,7 +10,7 @@ class AvatarFlyMotion : MonoBehaviour
     public float Gravity = 20.0f;
 
     [Tooltip("Upward speed a full flap gives, world units per second")]
-    public float FlapVelocity = 6.0f;
+    public float FlapVelocity = 7.5f;
 
     [Tooltip("Highest falling speed, world units per second")]
     public float MaxFallVelocity = 12.0f;

@@ -38,6 +38,7 @@ namespace Core
 			{ "RatePopup", "LabelPopup" },
 			{ "WinFlapsPopup", "LabelPopup" },
 			{ "LooseWeightPopup", "MenuLoseWeight" },
+			{ "CountdownPanel", "CountdownLabelPanel" },
 		};
 
 		/// <summary>
@@ -108,12 +109,142 @@ namespace Core
 		/// </summary>
 		private static void SetPrefabData(BKPanel panel)
 		{
+			SetMenuScreensPrefabData(panel);
+			SetAroundGamePrefabData(panel);
 			MenuWallOfferPanel wall = panel as MenuWallOfferPanel;
 			if (wall != null)
 			{
 				wall.achievementPrefabs = OfferWidgetPrefab("OfferWidget");
 				wall.achievementIncrementalPrefabs = OfferWidgetPrefab("OfferWidgetIncremental");
 			}
+			GameLeaderboardPanel leaderboard = panel as GameLeaderboardPanel;
+			if (leaderboard != null)
+			{
+				leaderboard.rows = LeaderboardRows(leaderboard.transform);
+			}
+			GameResultPanel result = panel as GameResultPanel;
+			if (result != null)
+			{
+				result.rows = LeaderboardRows(result.transform);
+			}
+			GamePlayPanel play = panel as GamePlayPanel;
+			if (play != null)
+			{
+				play.CheatingLocalizationKeys = new List<string> { "HUD_CHEATING_1", "HUD_CHEATING_2" };
+				play.cheatingLabel.transform.parent = play.cheatObject.transform;
+				play.cheatObject.SetActive(false);
+			}
+			MenuSelectionPanel selection = panel as MenuSelectionPanel;
+			if (selection != null)
+			{
+				ButtonCaption(selection.playButton, "MENU_PLAY");
+				ButtonCaption(selection.buyButton, "MENU_BUY");
+			}
+		}
+
+		/// <summary>
+		/// What the prefabs held around the game: the settings' web pages (terms of service for each platform, the
+		/// studio's other games) shown with their tabs, and its Upsight announcement; the Upsight ads anchor of the
+		/// wall's store tab; the free-flaps video button of the avatar screen; the carousels' drag zone; the flight's
+		/// buttons that the player also presses by moving in their zone of the camera picture (home, revive, play again).
+		/// </summary>
+		private static void SetAroundGamePrefabData(BKPanel panel)
+		{
+			if (panel is CarouselBase)
+			{
+				GameObject inputObject = new GameObject("InputPanel");
+				inputObject.transform.parent = panel.transform;
+				inputObject.AddComponent<CarouselInputPanel>();
+			}
+			GameCommonPanel common = panel as GameCommonPanel;
+			if (common != null)
+			{
+				RumbleButton(common.homeButton.AddComponent<BKButton>(), "Home", new Vector3(0.1f, 0.9f, 0f));
+			}
+			GameContinuePanel continuePanel = panel as GameContinuePanel;
+			if (continuePanel != null)
+			{
+				RumbleButton(continuePanel.reviveButton.button, BKEventType.Continue.ToString(), new Vector3(0.9f, 0.9f, 0f));
+			}
+			GameResultPanel resultPanel = panel as GameResultPanel;
+			if (resultPanel != null)
+			{
+				RumbleButton(resultPanel.playAgainButton.button, BKEventType.PlayAgain.ToString(), new Vector3(0.9f, 0.9f, 0f));
+			}
+			FitFlapSettingsPanel settings = panel as FitFlapSettingsPanel;
+			if (settings != null)
+			{
+				BKWebViewPanel tos = TabPage<BKWebViewPanel>(settings.tosButton, "TosWebView");
+				tos.links = new List<Link>();
+				foreach (LinkPlatform platform in new LinkPlatform[] { LinkPlatform.Any, LinkPlatform.Apple, LinkPlatform.Android })
+				{
+					Link link = new Link();
+					link.platform = platform;
+					link.URL = "http://www.studio.example/fitflap/terms" + (platform == LinkPlatform.Any ? string.Empty : "-" + platform.ToString().ToLower());
+					tos.links.Add(link);
+				}
+				TabPage<MellatroWebView>(settings.tabs.widgets.Find(tab => tab.eventKey == "MoreGamesSelected"), "MoreGamesWebView").Url = "http://www.studio.example/";
+				settings.gameObject.AddComponent<PlayHavenAnnoucement>().placementID = "settings_announcement";
+			}
+			MenuWallOfferPanel wall = panel as MenuWallOfferPanel;
+			if (wall != null)
+			{
+				TabPage<UpsightAdsAnchor>(wall.tabs.widgets[1], "AdsAnchor").zoneID = "more_flaps";
+			}
+			MenuSelectionPanel selection = panel as MenuSelectionPanel;
+			if (selection != null)
+			{
+				GameObject freeFlapsObject = new GameObject("FreeFlapsButton");
+				freeFlapsObject.transform.parent = selection.freeFlapsLabel.transform;
+				freeFlapsObject.AddComponent<BKAdsButton>().eventKey = "FreeFlaps";
+			}
+		}
+
+		/// <summary>
+		/// A button clicked or, with the camera, charged by movement in its zone centred at the picture position.
+		/// </summary>
+		private static void RumbleButton(BKButton button, string eventKey, Vector3 picturePosition)
+		{
+			button.behaviour = BKButton.EButtonBehaviour.ClickAndRumble;
+			button.eventKey = eventKey;
+			button.transform.position = picturePosition;
+		}
+
+		/// <summary>
+		/// A page shown while its tab is selected: hidden until then, under the tab.
+		/// </summary>
+		private static T TabPage<T>(ATwoStateWidget tab, string name) where T : MonoBehaviour
+		{
+			GameObject pageObject = new GameObject(name);
+			pageObject.SetActive(false);
+			pageObject.transform.parent = tab.transform;
+			tab.gameObjectsToActivate.Add(pageObject);
+			return pageObject.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// The caption of a button: a label under it with the text of the localization key.
+		/// </summary>
+		private static void ButtonCaption(BKButton button, string key)
+		{
+			GameObject captionObject = new GameObject(button.name + "Label");
+			captionObject.transform.parent = button.transform;
+			captionObject.AddComponent<UILabel>().text = Localization.Get(key);
+		}
+
+		/// <summary>
+		/// The rows of a post-run leaderboard: the mode's three best runs.
+		/// </summary>
+		private static GameLeaderboardRow[] LeaderboardRows(Transform parent)
+		{
+			GameLeaderboardRow[] rows = new GameLeaderboardRow[3];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				GameObject rowObject = new GameObject("Row" + (i + 1));
+				rowObject.transform.parent = parent;
+				rows[i] = rowObject.AddComponent<GameLeaderboardRow>();
+			}
+			return rows;
 		}
 
 		private static GameObject OfferWidgetPrefab(string name)
@@ -125,6 +256,115 @@ namespace Core
 				prefab.AddComponent<UIAnchor>();
 			}
 			return prefab;
+		}
+
+		/// <summary>
+		/// What the menu screens' prefabs held: the carousels' buttons, the wall's tabs and store offers, the
+		/// settings' tabs, and their sliders and mirror toggle wired to the events the settings states listen to.
+		/// </summary>
+		private static void SetMenuScreensPrefabData(BKPanel panel)
+		{
+			if (panel is LanguageSelectionPanel)
+				CarouselButtons<LanguageSelectionButton>((CarouselBase)panel, BKEventType.Next.ToString());
+			if (panel is GameModeSelectionPanel)
+				CarouselButtons<GameModeSelectionButton>((CarouselBase)panel, string.Empty);
+			StorePanel store = panel as StorePanel;
+			if (store != null)
+			{
+				CarouselButtons<StoreSelectionButton>(store, "Purchase");
+				store.tweenScale = store.statusLabel.gameObject.AddComponent<TweenScale>();
+			}
+			MenuWallOfferPanel wall = panel as MenuWallOfferPanel;
+			if (wall != null)
+			{
+				GameObject storeTab = new GameObject("StoreTab");
+				storeTab.transform.parent = wall.transform;
+				wall.RestorePurchaseButton.transform.parent = storeTab.transform;
+				wall.RestorePurchaseButton.AddComponent<BKButton>().eventKey = "RestorePurchase";
+				foreach (KeyValuePair<string, Package> entry in ServiceLocator<GameContext>.Instance.StoreDatasManager.listPackage)
+				{
+					if (entry.Value.IsPurchasableVisible)
+						StoreOffer(storeTab.transform, entry.Value);
+				}
+				Tab(wall.tabs, "AchievementsTab", string.Empty).gameObjectsToActivate.Add(wall.scrollAchievements.gameObject);
+				Tab(wall.tabs, "StoreTab", string.Empty).gameObjectsToActivate.Add(storeTab);
+				wall.tabs.widgets[0].defaultState = true;
+			}
+			BKSettingsPanel settings = panel as BKSettingsPanel;
+			if (settings != null)
+			{
+				SliderEvent(settings.musicSlider, "VolumeMusChanged");
+				SliderEvent(settings.sfxSlider, "VolumeSfxChanged");
+				settings.mirrorToggle.eventKey = "ChangePreviewMode";
+			}
+			FitFlapSettingsPanel fitFlapSettings = panel as FitFlapSettingsPanel;
+			if (fitFlapSettings != null)
+			{
+				Tab(fitFlapSettings.tabs, "SettingsTab", "SettingsSelected").defaultState = true;
+				fitFlapSettings.tosButton.transform.parent = fitFlapSettings.tabs.transform;
+				fitFlapSettings.tosButton.eventKey = "TosSelected";
+				fitFlapSettings.tabs.widgets.Add(fitFlapSettings.tosButton);
+				Tab(fitFlapSettings.tabs, "MoreGamesTab", "MoreGamesSelected");
+				Tab(fitFlapSettings.tabs, "CreditsTab", "CreditsSelected");
+			}
+		}
+
+		/// <summary>
+		/// Three buttons of a carousel (the selected element in the middle), sending the event key.
+		/// </summary>
+		private static void CarouselButtons<T>(CarouselBase carousel, string eventKey) where T : CarouselButton
+		{
+			carousel.Buttons = new CarouselButton[3];
+			for (int i = 0; i < carousel.Buttons.Length; i++)
+			{
+				GameObject buttonObject = new GameObject(typeof(T).Name + i);
+				buttonObject.transform.parent = carousel.transform;
+				carousel.Buttons[i] = buttonObject.AddComponent<T>();
+				carousel.Buttons[i].eventKey = eventKey;
+			}
+		}
+
+		/// <summary>
+		/// A tab added to a selection group, sending the event key when clicked.
+		/// </summary>
+		private static SelectableWidget Tab(SingleSelectionGroup group, string name, string eventKey)
+		{
+			GameObject tabObject = new GameObject(name);
+			tabObject.transform.parent = group.transform;
+			SelectableWidget tab = tabObject.AddComponent<SelectableWidget>();
+			tab.eventKey = eventKey;
+			group.widgets.Add(tab);
+			return tab;
+		}
+
+		/// <summary>
+		/// An offer of the wall's store tab: the package's name and price on a button that buys it with coins, or
+		/// with real money when it has no coin price.
+		/// </summary>
+		private static void StoreOffer(Transform storeTab, Package package)
+		{
+			bool withCoins = package.CoinsCost > 0;
+			GameObject offerObject = new GameObject("Offer_" + package.PackageName);
+			offerObject.transform.parent = storeTab;
+			BKButton button = offerObject.AddComponent<BKButton>();
+			button.eventKey = withCoins ? "BuyWithCoins" : "BuyWithRealMoney";
+			button.strArg = package.PackageName;
+			GameObject labelObject = new GameObject("priceLabel");
+			labelObject.transform.parent = offerObject.transform;
+			labelObject.AddComponent<UILabel>().text = package.DefaultName + " " + (withCoins ? package.CoinsCost.ToString() : package.StorePrice);
+		}
+
+		/// <summary>
+		/// A slider sending the event key, with itself as sender, when it is moved.
+		/// </summary>
+		private static void SliderEvent(UISlider slider, string eventKey)
+		{
+			slider.onChange.Add(new EventDelegate(delegate
+			{
+				BKEventParameter parameter = new BKEventParameter();
+				parameter.sender = slider;
+				ServiceLocator<GameContext>.Instance.EventManager.FireEvent(eventKey, parameter);
+			}));
 		}
 
 		/// <summary>

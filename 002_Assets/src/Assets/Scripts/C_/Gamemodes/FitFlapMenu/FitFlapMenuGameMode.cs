@@ -24,6 +24,12 @@ class FitFlapMenuGameMode : BKMenuGameMode
     public float fitBonus = 0.05f;
 
     /// <summary>
+    /// The call-to-action popups offered when the menu starts.
+    /// </summary>
+    [Tooltip("The call-to-action popups offered when the menu starts.")]
+    public CallToAction callToAction;
+
+    /// <summary>
     /// The action chosen on the offers wall, for the next menu state to carry out.
     /// </summary>
     internal Core.MenuItem nextAction = Core.MenuItem.None;
@@ -34,12 +40,42 @@ class FitFlapMenuGameMode : BKMenuGameMode
     internal bool HasBoughtPackage;
 
     /// <summary>
-    /// The menu's header (coins, menu bar, achievement badge) shows in every menu state.
+    /// Whether the call to action has still to offer its popup in this visit of the menu.
+    /// </summary>
+    private bool m_callToActionPending;
+
+    /// <summary>
+    /// The menu's header (coins, menu bar, achievement badge) shows in every menu state; the call to action listens
+    /// to its popups' buttons.
     /// </summary>
     internal override void EnterState()
     {
         base.EnterState();
         Core.ServiceLocator<Core.GameContext>.Instance.panelManager.ShowPanel("MenuCommonPanel");
+        callToAction.Subscribe();
+        m_callToActionPending = true;
+    }
+
+    /// <summary>
+    /// The call to action may offer its popup at the first frame of the menu, once the game's data are registered.
+    /// </summary>
+    protected override void Update()
+    {
+        base.Update();
+        if (m_callToActionPending)
+        {
+            m_callToActionPending = false;
+            callToAction.ShowRandomPopup();
+        }
+    }
+
+    /// <summary>
+    /// Leaving the menu: the call to action no longer listens.
+    /// </summary>
+    internal override void ExitMode()
+    {
+        base.ExitMode();
+        callToAction.Unsubscribe();
     }
 
     /// <summary>

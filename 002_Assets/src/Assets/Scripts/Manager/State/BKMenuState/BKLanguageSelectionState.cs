@@ -22,7 +22,7 @@ class BKLanguageSelectionState : BKMenuState
             {
                 _hasToSkip = false;
                 SaveData profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue();
-                if( !string.IsNullOrEmpty( profileData.languageKey ) )
+                if( string.IsNullOrEmpty( profileData.languageKey ) )
                     return true;
                 
             }

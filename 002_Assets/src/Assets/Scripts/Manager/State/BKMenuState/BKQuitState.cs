@@ -16,6 +16,15 @@ class BKQuitState : BKMenuState
 
     #region Methods
     
+    /// <summary>
+    /// Quitting has been asked (QuitGame, or Back with no state to go back to): the game quits.
+    /// </summary>
+    internal override void EnterState()
+    {
+        base.EnterState();
+        OnQuitRequested(null);
+    }
+    
     protected override void RegisterForEvents()
     {
 		base.RegisterForEvents();
@@ -33,7 +42,7 @@ class BKQuitState : BKMenuState
     
     internal override void OnQuitRequested( BKEventParameter a )
     {
-        System.Diagnostics.Process.GetCurrentProcess().Kill();
+        Application.Quit();
     }
     
     #endregion Callbacks

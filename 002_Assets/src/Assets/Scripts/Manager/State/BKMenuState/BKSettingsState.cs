@@ -16,7 +16,7 @@ class BKSettingsState : BKMenuState
 	{
 		get
 		{
-			return "MENU_DIFFICULTY_"+profileData.difficulty.ToString().ToUpper();
+			return Localization.Get( "MENU_DIFFICULTY_"+profileData.difficulty.ToString().ToUpper() );
 		}
 	}
 

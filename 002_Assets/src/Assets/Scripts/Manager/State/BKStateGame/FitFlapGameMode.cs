@@ -46,6 +46,16 @@ class FitFlapGameMode : GameMode
 
     #endregion
 
+    #region Panels
+
+    [Tooltip("The ids of the flight states that have a panel of their own (one entry per panel)")]
+    public int[] panelStateIds;
+
+    [Tooltip("The panel shown with the state of the same index in panelStateIds")]
+    public string[] panelNames;
+
+    #endregion
+
     #region Tuning
 
     [Tooltip("Calories burnt per second of flight")]
@@ -76,7 +86,7 @@ class FitFlapGameMode : GameMode
     internal CalorieInformation HandicapScore = new CalorieInformation();
 
     /// <summary>
-    /// Whether the day's calories were already logged (for the calorie achievements).
+    /// Whether the run's distance was already logged to the score achievements (once per run).
     /// </summary>
     internal bool hasLoggedCaloriesToday = false;
 
@@ -213,6 +223,11 @@ class FitFlapGameMode : GameMode
 
     #region GameMode implementation
 
+    internal override int GameModeId
+    {
+        get { return 2; }
+    }
+
     internal override void EnterState()
     {
         StartRun();
@@ -237,11 +252,27 @@ class FitFlapGameMode : GameMode
         AvatarControl.Animator.ModifyWeight(character.WeightRatio);
     }
 
+    /// <summary>
+    /// The flight's panels hide with it.
+    /// </summary>
+    internal override void ExitMode()
+    {
+        base.ExitMode();
+        foreach (string panel in panelNames)
+        {
+            ServiceLocator<GameContext>.Instance.panelManager.HidePanel(panel);
+        }
+    }
+
     protected override void Update()
     {
         AGameState previous = GetState();
         base.Update();
         AGameState current = GetState();
+        if (current != previous)
+        {
+            ShowStatePanels(previous, current);
+        }
         if (current != previous && current != null && current.StateId == (int)FitFlapGameStates.Intro)
         {
             StartRun();
@@ -249,6 +280,37 @@ class FitFlapGameMode : GameMode
     }
 
     #endregion
+
+    /// <summary>
+    /// The panels of the state left hide, but for those of the state entered, which show.
+    /// </summary>
+    private void ShowStatePanels(AGameState previous, AGameState current)
+    {
+        int currentId = current != null ? current.StateId : -1;
+        for (int i = 0; i < panelStateIds.Length; i++)
+        {
+            if (panelStateIds[i] == currentId)
+            {
+                ServiceLocator<GameContext>.Instance.panelManager.ShowPanel(panelNames[i]);
+            }
+            else if (previous != null && panelStateIds[i] == previous.StateId && !IsStatePanel(currentId, panelNames[i]))
+            {
+                ServiceLocator<GameContext>.Instance.panelManager.HidePanel(panelNames[i]);
+            }
+        }
+    }
+
+    private bool IsStatePanel(int stateId, string panel)
+    {
+        for (int i = 0; i < panelStateIds.Length; i++)
+        {
+            if (panelStateIds[i] == stateId && panelNames[i] == panel)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 
     /// <summary>
     /// The figures of a new run.
@@ -259,7 +321,9 @@ class FitFlapGameMode : GameMode
         Score = 0.0f;
         activityTime = 0.0f;
         m_bNewRecord = false;
+        hasLoggedCaloriesToday = false;
         sessionStats = new SessionStats();
         HandicapScore = new CalorieInformation();
+        newScore = null;
     }
 }

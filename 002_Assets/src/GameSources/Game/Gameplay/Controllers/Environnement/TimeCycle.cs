@@ -133,6 +133,23 @@ class TimeCycle : MonoBehaviour
         SetTime(p_distance);
     }
 
+    /// <summary>
+    /// The flight is left: its time-of-day loops stop with it.
+    /// </summary>
+    private void OnDisable()
+    {
+        if (this.m_isInstin != -1)
+        {
+            ServiceLocator<GameContext>.Instance.SoundManager.StopSound(this.m_isInstin, true);
+            this.m_isInstin = -1;
+        }
+        if (this.m_insectSoundPlayer != -1)
+        {
+            ServiceLocator<GameContext>.Instance.SoundManager.StopSound(this.m_insectSoundPlayer, true);
+            this.m_insectSoundPlayer = -1;
+        }
+    }
+
     private void LerpMaterials(List<Material> p_materials, float p_colorCoef, float p_lerpCoef)
     {
         int index = Mathf.FloorToInt(p_lerpCoef * colorTints.Count);

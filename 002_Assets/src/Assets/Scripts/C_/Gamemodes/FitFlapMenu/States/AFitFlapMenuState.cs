@@ -211,10 +211,6 @@ internal abstract class AFitFlapMenuState : BKMenuState
     {
     }
 
-    internal virtual void OnButtonBuyClicked(BKEventParameter parameter)
-    {
-    }
-
     internal void OnShowCredits(BKEventParameter parameter)
     {
         CreditsRequested = true;

@@ -51,6 +51,7 @@ internal class FitFlapSettingsState : BKMenuState
     internal override void ExitState()
     {
         base.ExitState();
+        playerProfile.FlapStrength = 0.5f + settingsPanel.flapStrengthSlider.value * 0.5f;
         ((Core.Holder<Core.PlayerProfile>)Core.ServiceLocator<Core.GameContext>.Instance.Profiles).Save();
     }
 
@@ -67,6 +68,7 @@ internal class FitFlapSettingsState : BKMenuState
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("SettingsSelected", OnSettingsSelected);
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("VolumeMusChanged", OnMusicVolumeChanged);
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("VolumeSfxChanged", OnSfxVolumeChanged);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("ChangePreviewMode", OnToggleFlapSetting);
     }
 
     protected override void UnregisterForEvents()
@@ -82,6 +84,7 @@ internal class FitFlapSettingsState : BKMenuState
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("SettingsSelected", OnSettingsSelected);
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("VolumeMusChanged", OnMusicVolumeChanged);
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("VolumeSfxChanged", OnSfxVolumeChanged);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("ChangePreviewMode", OnToggleFlapSetting);
     }
 
     internal void OnMusicVolumeChanged(BKEventParameter parameter)

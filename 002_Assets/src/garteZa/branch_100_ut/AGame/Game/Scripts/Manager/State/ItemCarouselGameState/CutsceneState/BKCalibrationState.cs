@@ -434,7 +434,7 @@ class BKCalibrationState : AGameState
 			calibrationPanel.SetCurrentCalibrationZone( steps[stepIndex] );
 		}
 		// End
-		return ( stepIndex == steps.Length - 1 );
+		return ( stepIndex == steps.Length );
 	}
 	#endregion Methods
 }

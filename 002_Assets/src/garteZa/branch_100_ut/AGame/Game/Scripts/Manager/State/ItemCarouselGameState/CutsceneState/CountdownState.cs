@@ -67,7 +67,7 @@ public class CountdownState : AGameState
 		countdownLabel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel( "CountdownPanel" ) as CountdownLabelPanel;
 		countdownElapsed = 0f;
 		hasStarted = false;
-		countDownValue = (int)(countdownDuration - countdownElapsed);
+		countDownValue = UnityEngine.Mathf.CeilToInt(countdownDuration - countdownElapsed);
 	}
 	
 	/// <summary>
@@ -96,16 +96,17 @@ public class CountdownState : AGameState
 			                                                     colorLerp[ ( colorFadeId + 1 ) % colorLerp.Length ],
 			                                                     lerpTime );
 
-			countdownLabel.ShowCount( (int)(countdownDuration - countdownElapsed), lerpColor );
-			if( countDownValue != (int)(countdownDuration - countdownElapsed) )
+			countdownLabel.ShowCount( UnityEngine.Mathf.CeilToInt(countdownDuration - countdownElapsed), lerpColor );
+			if( countDownValue != UnityEngine.Mathf.CeilToInt(countdownDuration - countdownElapsed) )
 			{
 				int patternid = ServiceLocator<GameContext>.Instance.SoundManager.StartSound( "SFX_CountDown", 1f );
-				countDownValue = (int)(countdownDuration - countdownElapsed);
+				countDownValue = UnityEngine.Mathf.CeilToInt(countdownDuration - countdownElapsed);
 			}
 		}
 		else if( !hasStarted )
 		{
 			hasStarted = true;
+			countdownLabel.ShowCount( 0, colorLerp[ 0 ] );
 			OnStart();
 		}
 		return base.UpdateState();
