@@ -20,7 +20,8 @@ static class Game
     }
 
     /// <summary>
-    /// A new game on a new save folder; keepSaves starts it again on the previous one (a second run).
+    /// A new game on a new save folder; keepSaves starts it again on the previous one (a second run). Random
+    /// draws are seeded, so that a run (the menu's random offers among them) is the same each time.
     /// </summary>
     internal static void Start(bool keepSaves = false)
     {
@@ -29,6 +30,7 @@ static class Game
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "fitflap-tests", Guid.NewGuid().ToString("N"));
         }
+        UnityEngine.Random.InitState(7);
         new GameObject("Game").AddComponent<GameStart>();
         Step();
     }
