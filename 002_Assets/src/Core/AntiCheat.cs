@@ -1,3 +1,4 @@
+// Stand-in for the anti-cheat reporting service: a reported crash is logged to the console.
 using UnityEngine;
 
 namespace Core

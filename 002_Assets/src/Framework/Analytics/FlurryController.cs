@@ -1,3 +1,4 @@
+// Stand-in for the Flurry analytics wrapper: events are logged to the console, nothing is sent.
 using UnityEngine;
 
 /// <summary>

@@ -1,3 +1,4 @@
+// Stand-in for the Facebook SDK wrapper: nobody is signed in, so there are no friends and no pictures.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -66,6 +66,7 @@ namespace Core
 			manager.uiFloatingTextManager.config.additionalPrefabs = floatingTextPrefabs;
 
 			ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.HidePanel, new EventBus.EventCallback(OnHidePanel));
+			ServiceLocator<GameContext>.Instance.EventManager.Subscribe(BKEventType.DismissCurrentPopup, parameter => DismissCurrentPopup());
 
 			m_loadingScreen = GetPanel(LOADING_SCREEN_NAME) as BKLoadingScreen;
 			foreach (string popupName in m_defaultPopups)
