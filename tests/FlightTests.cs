@@ -234,23 +234,6 @@ public class FlightTests
         }
     }
 
-    [Fact]
-    public void APreviousRunsTombStandsAtItsDistance()
-    {
-        FitFlapScoreData run = new FitFlapScoreData();
-        run.mDistance = 40f;
-        FitFlapGameMode level = Fly(before: l => Game.Context.LeaderBoardStorage.SaveScore(l.GameModeId, string.Empty, 0, run));
-        Invincible(level);
-        Assert.Empty(level.TombsManager.GetComponentsInChildren<Tomb>());
-        while (level.Score < 40f)
-        {
-            Game.Step();
-        }
-        Tomb tomb = level.TombsManager.GetComponentsInChildren<Tomb>().Single();
-        Assert.InRange(tomb.transform.position.x - level.AvatarControl.transform.position.x, -0.5f, 0.5f);
-        Assert.Equal(Localization.Get("CHAR_PIG"), tomb.Name);
-    }
-
     [Theory]
     [InlineData("MotionGameMode", true)]
     [InlineData("TouchGameMode", false)]

@@ -275,7 +275,7 @@ namespace UnityEngine
             List<FieldInfo> fields = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(DeclaredInstance))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                    if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                         fields.Add(f);
             return s_SerializedFields[type] = fields.ToArray();
         }

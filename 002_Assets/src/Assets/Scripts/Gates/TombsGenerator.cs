@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Random = System.Random;
 using Core;
@@ -17,14 +16,12 @@ public class TombsGenerator : MonoBehaviour
 	public Material TombMaterial;
 	
 	private int generationToken = 0;
-	// the previous best runs of the mode, best first: a tomb stands at each one's distance
-	private List<LeaderboardRowData> runs = new List<LeaderboardRowData>();
 	
 	public float NextTombScorePosition
         {
             get
             {
-                return generationToken < runs.Count ? runs[runs.Count - 1 - generationToken].distance : -1;
+                return -1;
             }
         }
     
@@ -37,7 +34,6 @@ public class TombsGenerator : MonoBehaviour
         if (Continue == false)
         {
             generationToken = 0;
-            runs = ServiceLocator<GameContext>.Instance.LeaderBoardStorage.GetRows(ServiceLocator<GameContext>.Instance.GameModes.GetCurrent<GameMode>().GameModeId);
         }
         else
         {
@@ -49,19 +45,17 @@ public class TombsGenerator : MonoBehaviour
 	/// 		Generates a tomb.
 	/// </summary>
 	/// <description>
-	/// 		The nearest previous run not placed yet: its distance, its player's name, on the ground.
+	/// 		Returns empty values: no tomb is generated.
 	/// </description>
 	public void GenerateValuesNextTomb(out Material a_rPictureMaterial, out string a_sID,
 						   out float a_fYTombPosition, out float a_fXTombPosition,
 						   out string a_sName)
     {
-        LeaderboardRowData run = runs[runs.Count - 1 - generationToken];
-        generationToken++;
-        a_fYTombPosition = MonoBehaviourSingleton<ScreenForegroundBounds>.Instance.BottomBound;
-        a_fXTombPosition = run.distance;
+        a_fYTombPosition = 0.0f;
+        a_fXTombPosition = 0.0f;
 
-		a_rPictureMaterial = TombMaterial;
-		a_sID = run.rank.ToString();
-		a_sName = run.name;
+		a_rPictureMaterial = null;
+		a_sID = string.Empty;
+		a_sName = string.Empty;
     }
 }
