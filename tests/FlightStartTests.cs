@@ -61,11 +61,18 @@ public class FlightStartTests : System.IDisposable
         }
     }
 
-    static void PassCalibration()
+    /// <summary>Inside (arms beating in the frame), centre, left, right.</summary>
+    static void PassBodySteps()
     {
+        Flap(2);
         Stand(0.5f, 1.2f);
         Stand(0.1f, 1.2f);
         Stand(0.9f, 1.2f);
+    }
+
+    static void PassCalibration()
+    {
+        PassBodySteps();
         Flap(5);
         Stand(0.5f, 1.2f);
     }
@@ -150,11 +157,13 @@ public class FlightStartTests : System.IDisposable
     }
 
     [Fact]
-    public void TheCalibrationAsksCenterLeftRightAndFiveFlapsThenSavesTheActivity()
+    public void TheCalibrationAsksInsideCenterLeftRightAndFiveFlapsThenSavesTheActivity()
     {
         Begin("MotionGameMode");
         Assert.Equal(2, Game.StateId);
         Assert.Contains("CalibrationPanel", Game.ShownPanels());
+        Assert.Equal(Text("GAME_CALIBRATION_INSIDE"), CalibrationPanel.instructionLabel.text);
+        Flap(2);
         Assert.Equal(Text("GAME_CALIBRATION_CENTER"), CalibrationPanel.instructionLabel.text);
         Stand(0.5f, 1.2f);
         Assert.Equal(Text("GAME_CALIBRATION_LEFT"), CalibrationPanel.instructionLabel.text);
@@ -258,9 +267,7 @@ public class FlightStartTests : System.IDisposable
     public void OnlyAFullBeatOfTheArmsCountsAsACalibrationFlap(float top, int counted, int stateAfter)
     {
         Begin("MotionGameMode");
-        Stand(0.5f, 1.2f);
-        Stand(0.1f, 1.2f);
-        Stand(0.9f, 1.2f);
+        PassBodySteps();
         CalibrationPanel.flapCountSprite.spriteName = "Texte_0";
         Flap(5, top);
         Assert.Equal("Texte_" + counted, CalibrationPanel.flapCountSprite.spriteName);
@@ -268,11 +275,22 @@ public class FlightStartTests : System.IDisposable
         Assert.Equal(stateAfter, Game.StateId);
     }
 
+    [Theory]
+    [InlineData(0.85f, "GAME_CALIBRATION_CENTER")]
+    [InlineData(1f, "GAME_CALIBRATION_INSIDE")]
+    public void InsideWantsMovementInTheTargetsAndNoneAtTheEdges(float top, string next)
+    {
+        Begin("MotionGameMode");
+        Flap(3, top);
+        Assert.Equal(Text(next), CalibrationPanel.instructionLabel.text);
+    }
+
     [Fact]
     public void ACalibrationStepFailsBackToTheFirstStepAndPassesAgain()
     {
         Begin("MotionGameMode");
         FeedbackManager feedback = Game.Context.panelManager.fitFlapBackgroundHolder.feedbackBorder;
+        Flap(2);
         Stand(0.9f, 2f);
         Assert.Equal(FeedbackManager.EFeedback.Bad, feedback.lastFeedback);
         Assert.Equal(Text("GAME_CALIBRATION_CENTER"), CalibrationPanel.instructionLabel.text);
@@ -282,8 +300,9 @@ public class FlightStartTests : System.IDisposable
         Assert.Equal(Text("GAME_CALIBRATION_LEFT"), CalibrationPanel.instructionLabel.text);
 
         Game.Step(5.3f);
-        Assert.Equal(Text("GAME_CALIBRATION_CENTER"), CalibrationPanel.instructionLabel.text);
-        Game.Step(1f);
+        Assert.Equal(Text("GAME_CALIBRATION_INSIDE"), CalibrationPanel.instructionLabel.text);
+        Flap(2);
+        Stand(0.5f, 1.2f);
         Stand(0.1f, 1.2f);
         Assert.Equal(Text("GAME_CALIBRATION_RIGHT"), CalibrationPanel.instructionLabel.text);
     }
@@ -301,7 +320,7 @@ public class FlightStartTests : System.IDisposable
 
         Game.Context.GameModes.Load("MotionGameMode");
         Game.Step(0.3f);
-        Assert.Equal(Text("GAME_CALIBRATION_CENTER"), CalibrationPanel.instructionLabel.text);
+        Assert.Equal(Text("GAME_CALIBRATION_INSIDE"), CalibrationPanel.instructionLabel.text);
         PassCalibration();
         Game.Step(3f);
         Assert.Equal(1, Game.StateId);

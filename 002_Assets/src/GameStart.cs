@@ -164,9 +164,9 @@ public class GameStart : MonoBehaviour
         if (camera)
         {
             FitFlapCalibrationState calibration = AddState<FitFlapCalibrationState>(mode);
-            calibration.steps = new CalibrationStep[] { NewStep(TouchZone.Center, 0), NewStep(TouchZone.Left, 0),
+            calibration.steps = new CalibrationStep[] { NewStep(TouchZone.Inside, 0), NewStep(TouchZone.Center, 0), NewStep(TouchZone.Left, 0),
                 NewStep(TouchZone.Right, 0), NewStep(TouchZone.Flap, 5) };
-            calibration.startCalibrationStepIndex = 3;
+            calibration.startCalibrationStepIndex = 4;
             flow.Add(calibration);
             flow.Add(AddState<FitFlapFlapDetectionState>(mode));
             flow.Add(AddState<FitFlapTestFlightState>(mode));

@@ -141,6 +141,25 @@ namespace Core
 				ButtonCaption(selection.playButton, "MENU_PLAY");
 				ButtonCaption(selection.buyButton, "MENU_BUY");
 			}
+			BKCalibrationPanel calibration = panel as BKCalibrationPanel;
+			if (calibration != null)
+			{
+				// A centred player's arms beat in the two targets; nothing of them moves at the top, left and right edges.
+				PictureZone(calibration.hotspotTargetTop, 0.5f, 0.7f, 0.4f, 0.3f);
+				PictureZone(calibration.hotspotTargetBot, 0.5f, 0.4f, 0.4f, 0.4f);
+				PictureZone(calibration.hotspotTop, 0.5f, 0.95f, 1f, 0.1f);
+				PictureZone(calibration.hotspotLeft, 0.1f, 0.5f, 0.2f, 1f);
+				PictureZone(calibration.hotspotRight, 0.9f, 0.5f, 0.2f, 1f);
+			}
+		}
+
+		/// <summary>
+		/// A zone of the camera picture centred at (x, y), of the given width and height (0..1 of the picture).
+		/// </summary>
+		private static void PictureZone(HotSpot hotspot, float x, float y, float width, float height)
+		{
+			hotspot.transform.position = new Vector3(x, y, 0f);
+			hotspot.size = new Vector2(width, height);
 		}
 
 		/// <summary>

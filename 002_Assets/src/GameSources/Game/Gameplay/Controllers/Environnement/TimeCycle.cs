@@ -90,18 +90,7 @@ class TimeCycle : MonoBehaviour
     /// <param name="p_distance">Distance from begining of the level.</param>
     internal void SetDistance(float p_distance)
     {
-        // the position on the level.
-        this.currentDistance = p_distance;
-
-        // the ratio according from current distance.
-        this.m_normalizedDistance = this.currentDistance % distanceCycle / (distanceCycle);
-
-
-        LerpMaterials(this.foreGround, this.colorsCoef[0], this.m_normalizedDistance);
-        LerpMaterials(this.medGround, this.colorsCoef[1], this.m_normalizedDistance);
-        LerpMaterials(this.backGround, this.colorsCoef[2], this.m_normalizedDistance);
-        LerpTextures(this.m_normalizedDistance);
-        LerpAstres(this.m_normalizedDistance);
+        SetTime(p_distance);
         PlayHourDependingSounds(p_distance);
     }
 
@@ -111,7 +100,10 @@ class TimeCycle : MonoBehaviour
     /// <param name="p_distance">Distance from begining of the level.</param>
     internal void SetTime(float p_distance)
     {
+        // the position on the level.
         this.currentDistance = p_distance;
+
+        // the ratio according from current distance.
         this.m_normalizedDistance = this.currentDistance % distanceCycle / (distanceCycle);
 
         LerpMaterials(this.foreGround, this.colorsCoef[0], this.m_normalizedDistance);
