@@ -248,19 +248,6 @@ public class MenuScreensTests
         Assert.True(Application.QuitRequested);
     }
 
-    [Theory]
-    [InlineData("Help", 1)]
-    [InlineData("ShowFacebook", 1004)]
-    [InlineData("LevelSelection", 3003)]
-    public void MenuBarLeadsToTheOtherScreensAndBack(string key, int state)
-    {
-        Game.Start();
-        Assert.True(Game.Click(key));
-        Assert.Equal(state, Game.StateId);
-        Game.Click("Back");
-        Assert.Equal(3001, Game.StateId);
-    }
-
     [Fact]
     public void GameModeCarouselListsTheOtherModes()
     {

@@ -62,28 +62,6 @@ public class MenuTests
         Assert.Equal(Game.Context.AchievementManager.GetClaimableCount() > 0, Header.achievementCountLabel.gameObject.activeSelf);
     }
 
-    [Theory]
-    [InlineData("Achievements", 3007)]
-    [InlineData("MoreFlaps", 3007)]
-    [InlineData("Leaderboard", 3009)]
-    [InlineData("Settings", 1006)]
-    [InlineData("Help", 1)]
-    [InlineData("ShowFacebook", 1004)]
-    [InlineData("LevelSelection", 3003)]
-    [InlineData("ShowCredits", 1002)]
-    public void MenuBarEventLeadsToItsStateAndBackReturns(string key, int stateId)
-    {
-        Game.Start();
-        Assert.True(Game.Click(key));
-        Game.Step(0.5f);
-        Assert.Equal(stateId, Game.StateId);
-        Assert.Contains("MenuCommonPanel", Game.ShownPanels());
-
-        Game.Click("Back");
-        Game.Step(0.5f);
-        Assert.Equal(3001, Game.StateId);
-    }
-
     [Fact]
     public void BackStackReturnsThroughEachStateEntered()
     {

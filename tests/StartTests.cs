@@ -20,29 +20,29 @@ public class StartTests
     [InlineData("Leaderboard", 3009, "MenuLeaderboardPanel")]
     [InlineData("Achievements", 3007, "MenuWallOfferPanel")]
     [InlineData("AvatarSelection", 3002, "MenuASelectionPanel")]
+    [InlineData("MoreFlaps", 3007, "MenuWallOfferPanel")]
+    [InlineData("ShowFacebook", 1004, "BKFBPanel")]
+    [InlineData("ShowCredits", 1002, "MenuCreditsPanel")]
+    [InlineData("Help", 1, null)]
+    [InlineData("LevelSelection", 3003, null)]
     public void MenuBarButtonsEnterTheirStateAndBackReturnsToTheTitle(string key, int stateId, string panel)
     {
         Game.Start();
         Assert.True(Game.Click(key));
         Assert.Equal(stateId, Game.StateId);
-        Assert.Contains(panel, Game.ShownPanels());
+        Assert.Contains("MenuCommonPanel", Game.ShownPanels());
+        if (panel != null)
+        {
+            Assert.Contains(panel, Game.ShownPanels());
+        }
 
         Assert.True(Game.Click("Back"));
+        Game.Step(0.5f);
         Assert.Equal(3001, Game.StateId);
-        Assert.DoesNotContain(panel, Game.ShownPanels());
-    }
-
-    [Fact]
-    public void BackWalksTheMenuStackInReverse()
-    {
-        Game.Start();
-        Game.Click("Leaderboard");
-        Game.Click("Settings");
-        Assert.Equal(1006, Game.StateId);
-        Game.Click("Back");
-        Assert.Equal(3009, Game.StateId);
-        Game.Click("Back");
-        Assert.Equal(3001, Game.StateId);
+        if (panel != null)
+        {
+            Assert.DoesNotContain(panel, Game.ShownPanels());
+        }
     }
 
     [Fact]
