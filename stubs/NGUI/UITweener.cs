@@ -151,8 +151,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public void PlayForward() { Play(true); }
 
-	public void PlayReverse() { Play(false); }
-
 	/// <summary>Goes back to the start of the current direction and applies it.</summary>
 	public void ResetToBeginning()
 	{

@@ -1,5 +1,5 @@
 // Stand-in for Kogarasi's Unity WebView plug-in (a native web view laid over the game).
-// Nothing is shown: the view records its URL, margins and visibility for the host, and reports every URL loaded.
+// Nothing is shown: the view records its URL and visibility for the host, takes its margins, and reports every URL loaded.
 // The callback names take the project's PascalCase.
 using UnityEngine;
 
@@ -24,9 +24,6 @@ namespace Kogarasi.WebView
 
 		/// <summary>Whether the web view would be shown.</summary>
 		public bool Visible { get { return m_visible; } }
-
-		/// <summary>The margins last set, in pixels.</summary>
-		public (int left, int top, int right, int bottom) Margins { get { return m_margins; } }
 
 		public void setCallback(IWebViewCallback callback)
 		{

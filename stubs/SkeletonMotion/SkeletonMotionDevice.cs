@@ -13,8 +13,4 @@ public static class SkeletonMotionDevice
 
     [DllImport("SkeletonMotion", EntryPoint = "sm_setHands")]
     public static extern void SetHands(float leftX, float leftY, float rightX, float rightY);
-
-    /// <summary>Records the current positions as one camera frame (the game's preview update does it too).</summary>
-    [DllImport("SkeletonMotion", EntryPoint = "sm_tick")]
-    public static extern void Tick();
 }

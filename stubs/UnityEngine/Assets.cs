@@ -11,22 +11,13 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        RGB24 = 3,
         RGBA32 = 4,
         ARGB32 = 5
     }
 
     public enum FilterMode
     {
-        Point,
-        Bilinear,
-        Trilinear
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp
+        Bilinear
     }
 
     public class Texture : Object
@@ -52,16 +43,10 @@ namespace UnityEngine
         }
 
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
 
         public int GetNativeTextureID()
         {
             return m_NativeID;
-        }
-
-        public IntPtr GetNativeTexturePtr()
-        {
-            return new IntPtr(m_NativeID);
         }
 
         internal override Object CopyAsset()
@@ -104,11 +89,6 @@ namespace UnityEngine
             return (Color32[])m_Pixels.Clone();
         }
 
-        public void SetPixels32(Color32[] colors)
-        {
-            SetPixels32(colors, 0);
-        }
-
         public void SetPixels32(Color32[] colors, int miplevel)
         {
             if (colors == null || colors.Length != m_Pixels.Length)
@@ -119,31 +99,7 @@ namespace UnityEngine
             Array.Copy(colors, m_Pixels, colors.Length);
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0)
-                return Color.clear;
-            x = Mathf.Clamp(x, 0, m_Width - 1);
-            y = Mathf.Clamp(y, 0, m_Height - 1);
-            return m_Pixels[y * m_Width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
-                return;
-            m_Pixels[y * m_Width + x] = color;
-        }
-
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
         }
 
@@ -157,10 +113,6 @@ namespace UnityEngine
 
     public sealed class Shader : Object
     {
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
     }
 
     public class Material : Object
@@ -192,21 +144,8 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return m_Textures.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName) || m_Colors.ContainsKey(propertyName);
-        }
-
         public void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
-        public Texture GetTexture(string propertyName) { return m_Textures.TryGetValue(propertyName, out Texture t) ? t : null; }
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { return m_Floats.TryGetValue(propertyName, out float f) ? f : 0f; }
         public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
         public Color GetColor(string propertyName) { return m_Colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
 
@@ -261,11 +200,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
-        }
-
         public override string ToString()
         {
             return text;
@@ -274,15 +208,6 @@ namespace UnityEngine
 
     public class AsyncOperation
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
     }
 
     public static class Resources

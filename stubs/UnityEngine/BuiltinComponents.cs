@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the engine's own components: Camera (orthographic mapping),
-// Renderer/MeshRenderer, Collider/BoxCollider (trigger boxes checked by Host.Step), AudioSource (records what
+// Renderer, Collider/BoxCollider (trigger boxes checked by Host.Step), AudioSource (records what
 // plays in AudioSource.Played; there is no sound), AudioListener.
 using System.Collections.Generic;
 
@@ -9,21 +9,6 @@ namespace UnityEngine
     {
         public float orthographicSize { get; set; } = 5f;
 
-        // The first enabled camera of an active object tagged "MainCamera".
-        public static Camera main
-        {
-            get
-            {
-                foreach (Object o in Host.FindObjects(typeof(Camera)))
-                {
-                    Camera camera = (Camera)o;
-                    if (camera.enabled && camera.gameObject.CompareTag("MainCamera"))
-                        return camera;
-                }
-                return null;
-            }
-        }
-
         // Orthographic projection looking down +z: orthographicSize world units from the centre to the top edge.
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
@@ -31,31 +16,12 @@ namespace UnityEngine
             float pixelsPerUnit = Screen.height / (2f * orthographicSize);
             return new Vector3(Screen.width / 2f + local.x * pixelsPerUnit, Screen.height / 2f + local.y * pixelsPerUnit, local.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            float unitsPerPixel = 2f * orthographicSize / Screen.height;
-            Vector3 local = new Vector3((position.x - Screen.width / 2f) * unitsPerPixel, (position.y - Screen.height / 2f) * unitsPerPixel, position.z);
-            return transform.position + transform.rotation * local;
-        }
     }
 
     public class Renderer : Component
     {
         Material m_SharedMaterial;
         bool m_OwnMaterial;
-
-        public bool enabled { get; set; } = true;
-
-        public Material sharedMaterial
-        {
-            get { return m_SharedMaterial; }
-            set
-            {
-                m_SharedMaterial = value;
-                m_OwnMaterial = false;
-            }
-        }
 
         // Like Unity: the first read makes the renderer its own copy of the shared material.
         public Material material
@@ -75,10 +41,6 @@ namespace UnityEngine
                 m_OwnMaterial = true;
             }
         }
-    }
-
-    public class MeshRenderer : Renderer
-    {
     }
 
     public class Collider : Component
@@ -143,22 +105,6 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
-        }
-
-        public void Pause()
-        {
-            m_Playing = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null)
-                Played.Add(clip.name);
         }
     }
 

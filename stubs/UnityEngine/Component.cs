@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (messages and coroutines are
 // driven by Host) and Transform (the parent/children tree with local and world position, rotation, scale).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -26,25 +25,9 @@ namespace UnityEngine
             set { m_GameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return m_GameObject.tag == tag;
-        }
-
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -57,11 +40,6 @@ namespace UnityEngine
             return m_GameObject.GetComponentInChildren<T>(false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return m_GameObject.GetComponentsInChildren<T>(false);
@@ -72,34 +50,9 @@ namespace UnityEngine
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return m_GameObject.GetComponentInParent<T>();
-        }
-
         public void SendMessage(string methodName)
         {
             m_GameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            m_GameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            m_GameObject.SendMessageUpwards(methodName);
         }
 
         public void SendMessageUpwards(string methodName, object value)
@@ -107,34 +60,9 @@ namespace UnityEngine
             m_GameObject.SendMessageUpwards(methodName, value);
         }
 
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            m_GameObject.SendMessageUpwards(methodName, options);
-        }
-
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
             m_GameObject.SendMessageUpwards(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            m_GameObject.BroadcastMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            m_GameObject.BroadcastMessage(methodName, parameter);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            m_GameObject.BroadcastMessage(methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            m_GameObject.BroadcastMessage(methodName, parameter, options);
         }
     }
 
@@ -153,11 +81,6 @@ namespace UnityEngine
                 Host.Refresh(this);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -173,11 +96,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine)
-        {
-            Host.StopCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
         {
             Host.StopCoroutine(this, routine);
         }
@@ -203,11 +121,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get { return m_Parent == null ? this : m_Parent.root; }
-        }
-
         public int childCount
         {
             get { return m_Children.Count; }
@@ -221,11 +134,6 @@ namespace UnityEngine
         public IEnumerator GetEnumerator()
         {
             return new List<Transform>(m_Children).GetEnumerator();
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -274,14 +182,6 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if (t == parent)
-                    return true;
-            return false;
-        }
-
         public Vector3 position
         {
             get
@@ -309,18 +209,6 @@ namespace UnityEngine
             set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); }
@@ -337,11 +225,6 @@ namespace UnityEngine
                 localRotation = localRotation * Quaternion.Euler(eulers);
             else
                 rotation = Quaternion.Euler(eulers) * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
         }
 
         static float Divide(float a, float b)

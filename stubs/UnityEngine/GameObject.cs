@@ -24,12 +24,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type type in components)
-                AddComponent(type);
-        }
-
         internal GameObject(string name, bool isAsset)
         {
             this.name = name;
@@ -73,11 +67,6 @@ namespace UnityEngine
                 return;
             m_ActiveSelf = value;
             Host.RefreshTree(this);
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public T AddComponent<T>() where T : Component
@@ -133,19 +122,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.m_GameObject.activeInHierarchy)
-                    continue;
-                T found = t.m_GameObject.GetComponent<T>();
-                if (found != null)
-                    return found;
-            }
-            return default(T);
-        }
-
         static void Collect<T>(GameObject go, List<T> found, bool includeInactive, bool selfOnly)
         {
             if (!selfOnly && !includeInactive && !go.activeInHierarchy)
@@ -169,20 +145,10 @@ namespace UnityEngine
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             int received = Host.Deliver(this, methodName, value);
             Host.CheckReceiver(received, methodName, options);
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
         }
 
         public void SendMessageUpwards(string methodName, object value)
@@ -190,39 +156,11 @@ namespace UnityEngine
             SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
             int received = 0;
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
                 received += Host.Deliver(t.m_GameObject, methodName, value);
-            Host.CheckReceiver(received, methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            int received = 0;
-            foreach (GameObject go in Host.Tree(this))
-                received += Host.Deliver(go, methodName, parameter);
             Host.CheckReceiver(received, methodName, options);
         }
 
@@ -246,23 +184,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy)
                     return go;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Host.SceneObjects())
-                if (go.tag == tag && go.activeInHierarchy)
-                    return go;
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject go in Host.SceneObjects())
-                if (go.tag == tag && go.activeInHierarchy)
-                    found.Add(go);
-            return found.ToArray();
         }
     }
 }

@@ -146,13 +146,6 @@ namespace UnityEngine
                     Call(b, "OnApplicationPause", paused);
         }
 
-        public static void SendApplicationFocus(bool focused)
-        {
-            foreach (MonoBehaviour b in s_Behaviours.ToArray())
-                if (b.m_Awoken && !b.m_Destroyed && b.gameObject.activeInHierarchy)
-                    Call(b, "OnApplicationFocus", focused);
-        }
-
         // ---- scene objects
 
         internal static void Register(GameObject go)
@@ -190,15 +183,6 @@ namespace UnityEngine
                 foreach (Transform child in tree[i].transform.m_Children)
                     tree.Add(child.m_GameObject);
             return tree;
-        }
-
-        internal static Transform TransformOf(Object obj)
-        {
-            if (obj is GameObject go)
-                return go.transform;
-            if (obj is Component c)
-                return c.transform;
-            return null;
         }
 
         // ---- components, activation and messages
@@ -439,13 +423,6 @@ namespace UnityEngine
         {
             if (c != null && (object)c.m_Owner == owner)
                 Stop(c);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_Coroutines.ToArray())
-                if ((object)c.m_Owner == owner && c.m_Routine == routine)
-                    Stop(c);
         }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)

@@ -18,11 +18,6 @@ namespace UnityEngine
             set { m_Name = value ?? ""; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceID;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -78,26 +73,9 @@ namespace UnityEngine
             return ShallowCopy();
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Host.Instantiate(original, null);
-        }
-
         public static Object Instantiate(Object original, Transform parent)
         {
             return Host.Instantiate(original, parent);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object clone = Host.Instantiate(original, null);
-            Transform t = Host.TransformOf(clone);
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return clone;
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -122,18 +100,6 @@ namespace UnityEngine
             if (IsNull(obj))
                 return;
             Host.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            // There are no scenes to load, so nothing is ever unloaded.
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Object o in Host.FindObjects(typeof(T)))
-                return (T)o;
-            return null;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

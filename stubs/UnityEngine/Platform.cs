@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the platform side: Time, Input (touches and orientation fed by the
-// host), Screen, Application (persistentDataPath from a setting), PlayerPrefs (a file under it), Debug (console),
-// AndroidJavaClass (no Java here).
+// host), Screen, Application (persistentDataPath from a setting), PlayerPrefs (a file under it), Debug (console).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,7 +14,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
 
@@ -32,11 +30,7 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Began
     }
 
     public struct Touch
@@ -48,24 +42,8 @@ namespace UnityEngine
 
     public enum DeviceOrientation
     {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
         LandscapeLeft,
-        LandscapeRight,
-        FaceUp,
-        FaceDown
-    }
-
-    public enum KeyCode
-    {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Mouse0 = 323,
-        Mouse1 = 324
+        LandscapeRight
     }
 
     public static class Input
@@ -83,11 +61,6 @@ namespace UnityEngine
             get { return s_Touches.Length; }
         }
 
-        public static Touch[] touches
-        {
-            get { return (Touch[])s_Touches.Clone(); }
-        }
-
         public static Touch GetTouch(int index)
         {
             return s_Touches[index];
@@ -95,19 +68,6 @@ namespace UnityEngine
 
         // Set by the host; a landscape game held the usual way.
         public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
-
-        public static Vector3 mousePosition
-        {
-            get { return Vector3.zero; }
-        }
-
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyDown(string name) { return false; }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
 
         internal static void Reset()
         {
@@ -145,27 +105,16 @@ namespace UnityEngine
     {
         OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
         WP8Player = 20
     }
 
     public enum SystemLanguage
     {
-        Chinese = 6,
-        Dutch = 9,
         English = 10,
-        French = 14,
-        German = 15,
-        Italian = 21,
-        Japanese = 22,
-        Portuguese = 28,
-        Russian = 30,
-        Spanish = 34,
-        Unknown = 42
+        French = 14
     }
 
     public static class Application
@@ -175,16 +124,6 @@ namespace UnityEngine
         // Settable by the host or a test.
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
 
         // The save folder: set by the host or a test, else $FITFLAP_SAVE_DIR, else ./saves; created on first use.
         public static string persistentDataPath
@@ -263,20 +202,11 @@ namespace UnityEngine
             }
         }
 
-        public static void SetInt(string key, int value) { Values[key] = value; Save(); }
         public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {
@@ -303,50 +233,12 @@ namespace UnityEngine
         public static bool isDebugBuild { get; set; }
 
         public static void Log(object message) { Console.WriteLine(Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Console.WriteLine("[Warning] " + Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("[Error] " + Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.WriteLine("[Exception] " + exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 
         static string Text(object message)
         {
             return message == null ? "Null" : message.ToString();
-        }
-    }
-
-    // There is no Java virtual machine here: every call logs and answers the default value.
-    public class AndroidJavaClass : IDisposable
-    {
-        readonly string m_ClassName;
-
-        public AndroidJavaClass(string className)
-        {
-            m_ClassName = className;
-        }
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            Debug.Log("[AndroidJavaClass] " + m_ClassName + "." + methodName + ": no Java here, answering " + default(T));
-            return default(T);
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Debug.Log("[AndroidJavaClass] " + m_ClassName + "." + methodName + ": no Java here");
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
