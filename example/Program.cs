@@ -15,6 +15,7 @@ static class Program
     static string s_splash;
     static int s_played;
     static AGameState s_state;
+    static float s_bodyX = 0.5f;
 
     static void Main()
     {
@@ -58,12 +59,13 @@ static class Program
                     for (int i = 0; i < count * 20; i++)
                     {
                         float height = 0.35f + 0.5f * (i % 20 < 10 ? i % 20 : 20 - i % 20) / 10f;
-                        SkeletonMotionDevice.SetHands(0.35f, height, 0.65f, height);
+                        SkeletonMotionDevice.SetHands(s_bodyX - 0.15f, height, s_bodyX + 0.15f, height);
                         Step();
                     }
                     break;
                 case "body":
-                    SkeletonMotionDevice.SetBody(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    s_bodyX = float.Parse(words[1], CultureInfo.InvariantCulture);
+                    SkeletonMotionDevice.SetBody(s_bodyX);
                     Step();
                     break;
                 case "network":
@@ -186,7 +188,9 @@ static class Program
             }
             string[] texts = child.GetComponentsInChildren<UILabel>(false)
                 .Where(label => label.enabled && !string.IsNullOrEmpty(label.text))
-                .Select(label => label.name + "=\"" + label.text + "\"").ToArray();
+                .Select(label => label.name + "=\"" + label.text + "\"")
+                .Concat(child.GetComponentsInChildren<UISprite>(false).Where(sprite => sprite.enabled && sprite.spriteName != string.Empty)
+                .Select(sprite => sprite.name + "=" + sprite.spriteName)).ToArray();
             Console.WriteLine("  " + child.name + (texts.Length > 0 ? ": " + string.Join(", ", texts) : string.Empty));
         }
     }

@@ -90,6 +90,7 @@ public class AfterFlightTests
         if (way == "Skip")
         {
             Game.Click("Skip");
+            Game.Click("Timeout");
         }
         List<int> met = StepUntil(8, seconds);
         Assert.Equal(new[] { 7, (int)FitFlapGameStates.Outro, 8 }, met.Distinct());

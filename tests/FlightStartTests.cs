@@ -213,20 +213,25 @@ public class FlightStartTests : System.IDisposable
     {
         Begin("MotionGameMode");
         PassCalibration();
-        Flap(5);
-        Game.Step(1.6f);
-        Assert.Equal(4, Game.StateId);
+        for (int i = 0; i < 10 && Game.StateId != 4; i++)
+        {
+            Flap(1);
+        }
         Assert.Contains("CalibrationPanel", Game.ShownPanels());
-        float ground = Mode.AvatarControl.transform.localPosition.y;
-        Flap(1);
-        Assert.True(Mode.AvatarControl.transform.localPosition.y > ground);
-
         SkeletonMotionDevice.SetHands(0.35f, 1.2f, 0.65f, 1.2f);
         Game.Step(4f);
         Assert.Equal(4, Game.StateId);
         Assert.True(CalibrationPanel.GoBack.activeSelf);
-        SkeletonMotionDevice.SetHands(0.35f, 0.4f, 0.65f, 0.4f);
-        Game.Step(3.2f);
+        SkeletonMotionDevice.SetHands(0.35f, -0.2f, 0.65f, -0.2f);
+        Game.Step(4f);
+        Assert.Equal(4, Game.StateId);
+        Assert.True(CalibrationPanel.ComeCloser.activeSelf);
+
+        float ground = Mode.AvatarControl.transform.localPosition.y;
+        Flap(1);
+        Assert.True(Mode.AvatarControl.transform.localPosition.y > ground);
+        Assert.False(CalibrationPanel.GoBack.activeSelf || CalibrationPanel.ComeCloser.activeSelf);
+        Flap(4);
         Assert.Equal(3, Game.StateId);
     }
 

@@ -35,10 +35,10 @@ public class MenuScreensTests
     public void WallListsTheAchievementsAndAClaimPaysOnce()
     {
         Game.Start();
+        Game.Click("Achievements");
         Game.Click("Settings");
         Assert.True(Game.Click("TosSelected"));
         Game.Click("Back");
-        Game.Click("Achievements");
         Assert.True(Game.Click("Achievements"));
         Game.Step(0.5f);
         Assert.Equal(3007, Game.StateId);
@@ -174,11 +174,14 @@ public class MenuScreensTests
         Game.Start();
         Game.Click("Settings");
         Assert.True(Game.Click("ChangePreviewMode"));
+        Assert.True(Game.Click("CarouselNext"));
+        Assert.Equal(1, Settings.tabs.SelectedIndex);
         Settings.flapStrengthSlider.value = 0f;
         Assert.True(Game.Click("CreditsSelected"));
         Assert.Equal(1002, Game.StateId);
         Game.Click("Back");
         Game.Click("Back");
+        Assert.DoesNotContain("FitFlapSettingsPanel", Game.ShownPanels());
         Game.Start(true);
         Assert.True(Profile.mirrorPreview);
         Assert.Equal(0.5f, Profile.FlapStrength, 3);

@@ -131,7 +131,9 @@ namespace Core
             MotionSkeleton.Update();
 
             BKEventParameter position = new BKEventParameter();
-            position.stringParameter = GetActionValue(EInputAction.Vertical).ToString();
+            // Hands out of the picture are sent as they are, under 0 or over 1: the flight reads a limit reached.
+            float hands = (MotionSkeleton.getLHandY() + MotionSkeleton.getRHandY()) / 2f;
+            position.stringParameter = (hands < 0f || hands > 1f ? hands : GetActionValue(EInputAction.Vertical)).ToString();
             ServiceLocator<GameContext>.Instance.EventManager.FireEvent("ChangeVerticalPosition", position);
 
             BKEventParameter speed = new BKEventParameter();

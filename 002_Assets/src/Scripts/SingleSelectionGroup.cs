@@ -15,6 +15,15 @@ class SingleSelectionGroup : ASelectionGroup
         get { return m_selectedIndex; }
     }
 
+    /// <summary>
+    /// The group starts on the widget shown selected by default.
+    /// </summary>
+    internal override void InitializeWidgets()
+    {
+        base.InitializeWidgets();
+        m_selectedIndex = widgets != null ? widgets.FindIndex(widget => widget.defaultState) : -1;
+    }
+
     internal override void ApplySelection(int a_index)
     {
         if (widgets == null || a_index < 0 || a_index >= widgets.Count)

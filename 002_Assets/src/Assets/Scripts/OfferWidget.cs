@@ -26,6 +26,7 @@ class OfferWidget : MonoBehaviour
     void OnEnable()
     {
         ServiceLocator<GameContext>.Instance.EventManager.Subscribe("CreditChange", OnDataChanged);
+        OnDataChanged(null);
     }
 
     void OnDisable()

@@ -87,13 +87,19 @@ class BKPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the panel: plays its hide transition, then deactivates it and fires PanelHiden.
+    /// Hides the panel: plays its hide transition (none when at once), then deactivates it and fires PanelHiden.
     /// </summary>
-    internal void Dismiss()
+    internal void Dismiss(bool a_atOnce = false)
     {
         if (!gameObject.activeSelf)
             return;
-        PlayTransition(false);
+        if (a_atOnce)
+        {
+            StopTransition();
+            OnTransitionOutComplete();
+        }
+        else
+            PlayTransition(false);
     }
 
     /// <summary>

@@ -14,7 +14,9 @@ class MenuSelectionPanel : BKPanel
     public BKButton leftArrow;
     public BKButton rightArrow;
     public BKButton playButton;
+    public UILabel playButtonLabel;
     public BKButton buyButton;
+    public UILabel buyButtonLabel;
     [Tooltip("Played when the character flaps.")]
     public UITweener[] flapTweens = new UITweener[0];
 
@@ -88,11 +90,13 @@ class MenuSelectionPanel : BKPanel
     {
         playButton.gameObject.SetActive(false);
         buyButton.gameObject.SetActive(true);
+        buyButtonLabel.text = Localization.Get("MENU_BUY");
     }
 
     internal void ShowPlayButton()
     {
         buyButton.gameObject.SetActive(false);
         playButton.gameObject.SetActive(true);
+        playButtonLabel.text = Localization.Get("MENU_PLAY");
     }
 }

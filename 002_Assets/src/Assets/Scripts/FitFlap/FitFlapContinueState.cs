@@ -180,6 +180,10 @@ class FitFlapContinueState : AFitFlapGameState
 	
 	internal void OnContinueTimeout(BKEventParameter a)
 	{
+		if (dieAnim == true)
+		{
+			return;
+		}
 		dieAnim = true;
 		if (GameMode.AvatarControl != null)
 		{

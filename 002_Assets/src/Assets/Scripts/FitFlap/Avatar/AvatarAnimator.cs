@@ -234,13 +234,14 @@ class AvatarAnimator : MonoBehaviour
         ChangeYHeight(a_fHeight, out a_bLowFlap, out bLowLimitReached, out bHighLimitReached);
     }
 
-    /// <param name="a_bLowLimitReached">The arms are at or under the bottom of what the camera sees.</param>
-    /// <param name="a_bHighLimitReached">The arms are at or over the top of what the camera sees.</param>
+    /// <param name="a_bLowLimitReached">The arms are under the bottom of what the camera sees.</param>
+    /// <param name="a_bHighLimitReached">The arms are over the top of what the camera sees.</param>
     internal void ChangeYHeight(float a_fHeight, out bool a_bLowFlap, out bool a_bLowLimitReached, out bool a_bHighLimitReached)
     {
         a_bLowFlap = false;
-        a_bLowLimitReached = a_fHeight <= 0.0f;
-        a_bHighLimitReached = a_fHeight >= 1.0f;
+        a_bLowLimitReached = a_fHeight < 0.0f;
+        a_bHighLimitReached = a_fHeight > 1.0f;
+        a_fHeight = Mathf.Clamp01(a_fHeight);
         if (m_bDead)
         {
             return;

@@ -138,8 +138,8 @@ namespace Core
 			MenuSelectionPanel selection = panel as MenuSelectionPanel;
 			if (selection != null)
 			{
-				ButtonCaption(selection.playButton, "MENU_PLAY");
-				ButtonCaption(selection.buyButton, "MENU_BUY");
+				selection.playButtonLabel.transform.parent = selection.playButton.transform;
+				selection.buyButtonLabel.transform.parent = selection.buyButton.transform;
 			}
 			BKCalibrationPanel calibration = panel as BKCalibrationPanel;
 			if (calibration != null)
@@ -240,16 +240,6 @@ namespace Core
 			pageObject.transform.parent = tab.transform;
 			tab.gameObjectsToActivate.Add(pageObject);
 			return pageObject.AddComponent<T>();
-		}
-
-		/// <summary>
-		/// The caption of a button: a label under it with the text of the localization key.
-		/// </summary>
-		private static void ButtonCaption(BKButton button, string key)
-		{
-			GameObject captionObject = new GameObject(button.name + "Label");
-			captionObject.transform.parent = button.transform;
-			captionObject.AddComponent<UILabel>().text = Localization.Get(key);
 		}
 
 		/// <summary>
@@ -422,9 +412,9 @@ namespace Core
 		}
 
 		/// <summary>
-		/// Hides the panel of this name if it is shown.
+		/// Hides the panel of this name if it is shown (without its transition when at once).
 		/// </summary>
-		internal void HidePanel(string name)
+		internal void HidePanel(string name, bool atOnce = false)
 		{
 			BKPanel panel;
 			if (name == null || !m_panels.TryGetValue(name, out panel) || panel == null || !panel.gameObject.activeSelf)
@@ -432,7 +422,7 @@ namespace Core
 			m_showingPanels.Remove(name);
 			if (!m_hidingPanels.Contains(name))
 				m_hidingPanels.Add(name);
-			panel.Dismiss();
+			panel.Dismiss(atOnce);
 		}
 
 		/// <summary>

@@ -25,7 +25,7 @@ class BKMenuGameMode : GameMode
     public List<string> panelNames = new List<string>();
 
     /// <summary>
-    /// Shows or hides the panels of a menu state.
+    /// Shows or hides the panels of a menu state: a state left leaves the screen to the next one at once.
     /// </summary>
     private void ShowStatePanels(BKMenuState state, bool show)
     {
@@ -36,7 +36,7 @@ class BKMenuGameMode : GameMode
                 if (show)
                     ServiceLocator<GameContext>.Instance.panelManager.ShowPanel(panelNames[i]);
                 else
-                    ServiceLocator<GameContext>.Instance.panelManager.HidePanel(panelNames[i]);
+                    ServiceLocator<GameContext>.Instance.panelManager.HidePanel(panelNames[i], true);
             }
         }
     }
