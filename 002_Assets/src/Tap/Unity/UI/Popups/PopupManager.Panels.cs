@@ -127,6 +127,9 @@ namespace Core
 			if (result != null)
 			{
 				result.rows = LeaderboardRows(result.transform);
+				GameObject badge = new GameObject("newRecordSprite");
+				badge.transform.parent = result.newRecordWidget.transform;
+				badge.AddComponent<UISprite>().spriteName = "NewRecord";
 			}
 			GamePlayPanel play = panel as GamePlayPanel;
 			if (play != null)
