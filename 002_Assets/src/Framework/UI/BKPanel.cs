@@ -89,11 +89,11 @@ class BKPanel : MonoBehaviour
     /// <summary>
     /// Hides the panel: plays its hide transition (none when at once), then deactivates it and fires PanelHiden.
     /// </summary>
-    internal void Dismiss(bool a_atOnce = false)
+    internal void Dismiss(bool atOnce = false)
     {
         if (!gameObject.activeSelf)
             return;
-        if (a_atOnce)
+        if (atOnce)
         {
             StopTransition();
             OnTransitionOutComplete();
