@@ -64,6 +64,11 @@ static class Program
                     }
                     break;
                 case "body":
+                    if (words.Length < 2)
+                    {
+                        Console.WriteLine("body needs a position");
+                        break;
+                    }
                     s_bodyX = float.Parse(words[1], CultureInfo.InvariantCulture);
                     SkeletonMotionDevice.SetBody(s_bodyX);
                     Step();

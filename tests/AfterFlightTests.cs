@@ -132,6 +132,8 @@ public class AfterFlightTests
         DieIn("MotionGameMode");
         Mode.Coins = 20;
         StepUntil(8);
+        Assert.True(Game.Click("SelectPhoto", "1"));
+        Assert.True(Game.Click("SelectPhoto", "2"));
         Game.Click("PlayAgain");
         Assert.Equal((int)FitFlapGameStates.Intro, Game.StateId);
         Assert.Equal(0, Mode.Coins);
@@ -157,6 +159,8 @@ public class AfterFlightTests
         Assert.Equal("1", panel.rows[0].rankLabel.text);
         Assert.Equal(Mathf.FloorToInt(Mode.Score) + " m", panel.rows[0].distanceLabel.text);
         Assert.Equal("12", panel.rows[0].coinsLabel.text);
+        Assert.True(Game.Click("SelectPhoto", "1"));
+        Assert.True(Game.Click("SelectPhoto", "2"));
 
         Game.Click("Back");
         Assert.Equal("MenuGameMode", Game.ModeName);

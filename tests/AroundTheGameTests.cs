@@ -127,6 +127,13 @@ public class AroundTheGameTests
         Texture2D preview = MotionSkeleton.GetPreviewTexture();
         Assert.Equal(160, preview.width);
         Assert.Equal(120, preview.height);
+        Texture2D shown = preview;
+        MotionSkeleton.OnPreviewTextureChanged = texture => shown = texture;
+        Host.SendApplicationPause(true);
+        Host.SendApplicationPause(false);
+        MotionSkeleton.OnPreviewTextureChanged = null;
+        Assert.False(ReferenceEquals(preview, shown));
+        Assert.True(ReferenceEquals(MotionSkeleton.GetPreviewTexture(), shown));
 
         Game.Click("Home");
         Assert.Equal("MenuGameMode", Game.ModeName);

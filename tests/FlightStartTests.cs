@@ -133,6 +133,11 @@ public class FlightStartTests : System.IDisposable
 
         Game.Step(2f);
         Assert.Equal(0, presses);
+        // Paused, the button charges in real time: one beat is not enough.
+        Time.timeScale = 0f;
+        Flap(1);
+        Assert.Equal(0, presses);
+        Time.timeScale = 1f;
         Flap(3);
         Assert.Equal(1, presses);
     }

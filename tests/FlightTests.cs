@@ -278,5 +278,14 @@ public class FlightTests
         }
         Assert.Equal(Vector3.zero, near.position);
         Assert.InRange(far.position.x, 0.1f, 9.9f);
+
+        // Paused, a moving point leaves the objects where they are.
+        Vector3 stopped = far.position;
+        machine.MovingPoint = true;
+        machine.SuperSmoothSpeedFactor = 5f;
+        Time.timeScale = 0f;
+        Game.Step();
+        machine.MoveTowardMovingPoint();
+        Assert.Equal(stopped, far.position);
     }
 }

@@ -69,6 +69,8 @@ public class MoveFromPointToPoint : MonoBehaviour
     //Special Lerp for Update / FixedUpdate instead of LateUpdate (when available)
     private Vector3 SuperSmoothLerp(Vector3 x0, Vector3 y0, Vector3 yt, float t, float k)
     {
+        if (k * t == 0.0f)
+            return x0;
         Vector3 f = x0 - y0 + (yt - y0) / (k * t);
         return yt - (yt - y0) / (k * t) + f * Mathf.Exp(-k * t);
     }

@@ -23,7 +23,9 @@ class Splashscreens : MonoBehaviour {
 	}
 
 	internal void ShowNextSplash(){
-		Splashs[m_splashIndex].SetActive(false);
+		if(Splashs.Length > 0){
+			Splashs[m_splashIndex].SetActive(false);
+		}
 		m_splashIndex--;
 		if(m_splashIndex >= 0){
 			Splashs[m_splashIndex].SetActive(true);

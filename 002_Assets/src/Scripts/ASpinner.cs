@@ -68,7 +68,7 @@ abstract internal class ASpinner : MonoBehaviour {
 
         if (isRepeating) {
             if (CurrentValue < MinValue) {
-                CurrentValue = MaxValue - CurrentValue + 1;
+                CurrentValue = MaxValue + CurrentValue - MinValue + 1;
             }
         }
 

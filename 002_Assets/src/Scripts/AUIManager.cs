@@ -394,7 +394,7 @@ public class BKButton : BKAEventButton {
 			// Send Triggering notification
             if (isUsingRumbleDetectionEvent) {
                 if (isIgnoringTimescale) {
-                    _eventSpamTime += Time.deltaTime / Time.timeScale;
+                    _eventSpamTime += Time.unscaledDeltaTime;
                 } else {
                     _eventSpamTime += Time.deltaTime;
                 }
@@ -423,7 +423,7 @@ public class BKButton : BKAEventButton {
             // Charge counter
 			if (_charge < _chargeTotal) {
                 if (isIgnoringTimescale) {
-                    _charge += Time.deltaTime / Time.timeScale * _chargeRate;
+                    _charge += Time.unscaledDeltaTime * _chargeRate;
                 } else {
                     _charge += Time.deltaTime * _chargeRate;
                 }
@@ -441,9 +441,9 @@ public class BKButton : BKAEventButton {
             // Discharge counter
             if (_charge > 0f) {
                 if (isIgnoringTimescale) {
-                    _charge -= Time.deltaTime/Time.timeScale * _chargeRate;
+                    _charge -= Time.unscaledDeltaTime * _dischargeRate;
                 } else {
-                    _charge -= Time.deltaTime * _chargeRate;
+                    _charge -= Time.deltaTime * _dischargeRate;
                 }
             } else {
                 transform.localScale = Vector3.Lerp(transform.localScale, Vector3.one, 0.1f);

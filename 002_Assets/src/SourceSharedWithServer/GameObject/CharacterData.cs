@@ -222,6 +222,7 @@ class CharacterData : AUnlockable
         float carac = newWeight - this.minWeight;
         int returnvalue = (int)((1 - carac / weightDiff) *
                           this.maxBoost);
+        returnvalue += ServiceLocator<GameContext>.Instance.FitFlapGameDatasManager.BoostBonus;
         returnvalue -= prev;
         return returnvalue;
     }

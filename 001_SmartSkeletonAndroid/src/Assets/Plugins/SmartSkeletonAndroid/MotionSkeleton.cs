@@ -146,6 +146,10 @@ public class MotionSkeleton
 			Start();
 
 			EnableHighPreview(!s_prevLowPreviewTexture);
+			if(s_prevLowPreviewTexture && OnPreviewTextureChanged != null)
+			{
+				OnPreviewTextureChanged(GetPreviewTexture());
+			}
 
 			foreach(KeyValuePair<int, HotspotData> entry in s_hostpostsList)
 			{
@@ -350,6 +354,7 @@ public class MotionSkeleton
 	{
 		if (m_LowTexture != null) {
 			m_LowPixelsHandle.Free ();
+			UnityEngine.Object.Destroy (m_LowTexture);
 		}
 		m_LowPixels = null;
 		m_LowTexture = null;
@@ -359,6 +364,7 @@ public class MotionSkeleton
 	{
 		if (m_HighTexture != null) {
 			m_HighPixelsHandle.Free ();
+			UnityEngine.Object.Destroy (m_HighTexture);
 		}
 		m_HighPixels = null;
 		m_HighTexture = null;

@@ -14,7 +14,7 @@ class GameLeaderboardPanel : BKPanel
 	{
         if (iIndex != playerPageIndex)
         {
-            if (playerPageIndex != -1)
+            if (playerPageIndex != -1 && playerPageIndex < photos.Length)
             {
                 photos[playerPageIndex].HidePhotoFrame();
             }

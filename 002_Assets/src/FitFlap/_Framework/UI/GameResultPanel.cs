@@ -67,7 +67,7 @@ class GameResultPanel : BKPanel {
 	{
         if (iIndex != playerPageIndex)
         {
-            if (playerPageIndex != -1)
+            if (playerPageIndex != -1 && playerPageIndex < photos.Length)
             {
                 photos[playerPageIndex].HidePhotoFrame();
             }

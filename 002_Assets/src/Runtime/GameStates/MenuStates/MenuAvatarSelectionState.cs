@@ -193,6 +193,11 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
 
+        if (_bubbleCoroutine != null)
+        {
+            ServiceLocator<GameContext>.Instance.GetGameObjectManager().StopCoroutine(_bubbleCoroutine);
+            _bubbleCoroutine = null;
+        }
         _menuSelectionPanel.SetText(false, string.Empty);
     }
 

@@ -53,7 +53,8 @@ abstract class BKMenuState : AGameState
     {
         base.ExitState();
 				
-		gameMode.PopState( this );
+		if( gameMode != null )
+			gameMode.PopState( this );
     }
 	
 	/// <summary>

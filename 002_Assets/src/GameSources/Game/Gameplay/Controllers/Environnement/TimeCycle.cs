@@ -91,6 +91,15 @@ class TimeCycle : MonoBehaviour
     internal void SetDistance(float p_distance)
     {
         SetTime(p_distance);
+        /* At this point we're going to the next day,
+         * so we have to play the Rooster Sound and trigger the achievement
+         */
+        if ((int)currentDistance >= (distanceCycle * .7f) + (distanceCycle * m_dayCount))
+        {
+            m_dayCount++;
+            bool dayAchievementChangeAchieved = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.RisingSun, 1f);
+            int rooster = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Rooster", UnityEngine.Random.Range(0.9f, 1.1f));
+        }
         PlayHourDependingSounds(p_distance);
     }
 
@@ -119,7 +128,7 @@ class TimeCycle : MonoBehaviour
     /// <param name="p_distance">Distance from begining of the level.</param>
     internal void OnSceneLight(float p_distance)
     {
-        this.m_dayCount = Mathf.FloorToInt(p_distance / distanceCycle);
+        this.m_dayCount = Mathf.FloorToInt((p_distance - distanceCycle * .7f) / distanceCycle) + 1;
         this.m_timecycles = -1;
         this.m_CachedName = -1;
         SetTime(p_distance);
@@ -319,15 +328,5 @@ class TimeCycle : MonoBehaviour
             this.astresPositions[(astresPositions.Count / 2 + index) % astresPositions.Count],
             this.astresPositions[(astresPositions.Count / 2 + (index + 1)) % astresPositions.Count],
             remainder);
-
-        /* At this point we're going to the next day,
-         * so we have to play the Rooster Sound and trigger the achievement
-         */
-        if ((int)currentDistance >= (distanceCycle * .7f) + (distanceCycle * m_dayCount))
-        {
-            m_dayCount++;
-            bool dayAchievementChangeAchieved = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.RisingSun, 1f);
-            int rooster = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Rooster", UnityEngine.Random.Range(0.9f, 1.1f));
-        }
     }
 }

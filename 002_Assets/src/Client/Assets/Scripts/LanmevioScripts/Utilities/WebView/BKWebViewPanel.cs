@@ -22,7 +22,7 @@ private Camera guiCamera;
 private int _GetX()
 {
 	if (window != null && guiCamera != null)
-		return (int)(guiCamera.WorldToScreenPoint(window.gameObject.transform.position).x + window.width / 2.0f + marginLeft);
+		return (int)(guiCamera.WorldToScreenPoint(window.gameObject.transform.position).x - window.width / 2.0f + marginLeft);
 	else
 	{
 		float aspectRatio = (float)Screen.width / Screen.height;
@@ -34,7 +34,7 @@ private int _GetX()
 private int _GetY()
 {
 	if (window != null && guiCamera != null)
-		return (int)(Screen.height - guiCamera.WorldToScreenPoint(window.transform.position).y + window.height / 2.0f + marginTop);
+		return (int)(Screen.height - guiCamera.WorldToScreenPoint(window.transform.position).y - window.height / 2.0f + marginTop);
 	else
 	{
 		float normY = marginTop/1536.0f;
@@ -44,7 +44,7 @@ private int _GetY()
 private int _GetWidth()
 {
 	if (window != null && guiCamera != null)
-		return (int)(Screen.width - guiCamera.WorldToScreenPoint(window.transform.position).x + window.width / 2.0f + marginRight);
+		return (int)(Screen.width - guiCamera.WorldToScreenPoint(window.transform.position).x - window.width / 2.0f + marginRight);
 	else
 	{
 		float aspectRatio = (float)Screen.width / Screen.height;
@@ -56,7 +56,7 @@ private int _GetWidth()
 private int _GetHeight()
 {
 	if (window != null && guiCamera != null)
-		return (int)(guiCamera.WorldToScreenPoint(window.transform.position).y + window.height / 2.0f + marginBottom);
+		return (int)(guiCamera.WorldToScreenPoint(window.transform.position).y - window.height / 2.0f + marginBottom);
 	else 
 	{
 		float normH = marginBottom/1536.0f;
@@ -166,7 +166,7 @@ int kMarginBottom
 	public void OnLoadFail(string url) {
 		hasLoaded = false;
 
-		param.stringParameter = lastUrl;
+		param.stringParameter = lastRead;
 		ServiceLocator<GameContext>.Instance.EventManager.FireEvent("WVLoadFailed", param);
 	}
 }

@@ -208,13 +208,14 @@ class CallToAction : MonoBehaviour
         }
 
         // if the user has low weight, remove the instantlooseweight chance
+        float popupChanceLooseWeight = this.PopupChanceLooseWeight;
         if (ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter().WeightRatio < this.WeightRatioForLooseWeight)
         {
-            this.PopupChanceLooseWeight = 0f;
+            popupChanceLooseWeight = 0f;
         }
 
         // the rest.
-        float randomNumber = UnityEngine.Random.Range(0f, this.PopupChanceNone + this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate + this.PopupChanceMotionPlus + this.PopupChanceWinFlaps + this.PopupChanceBuyAFriend + this.PopupChanceLooseWeight);
+        float randomNumber = UnityEngine.Random.Range(0f, this.PopupChanceNone + this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate + this.PopupChanceMotionPlus + this.PopupChanceWinFlaps + this.PopupChanceBuyAFriend + popupChanceLooseWeight);
         this.CurrentPopup = null;
         // we manipulate a huge range of floats to get the proportionnal chance thingie.
         if (randomNumber < this.PopupChanceFB)
@@ -277,7 +278,7 @@ class CallToAction : MonoBehaviour
             CharacterData data = package.UnlockableContent[0] as CharacterData;
             ((BuyFriendPopup)CurrentPopup).SetPopupCaracteristics(data.maxBoost + " m", data.minWeight + " kg", data.baseHitpoints.ToString(), data.Description);
         }
-        else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate + this.PopupChanceMotionPlus + this.PopupChanceWinFlaps + this.PopupChanceBuyAFriend + this.PopupChanceLooseWeight)
+        else if (randomNumber < this.PopupChanceFB + this.PopupChanceDoubleFlaps + this.PopupChanceDoubleLooseWeight + this.PopupChanceRate + this.PopupChanceMotionPlus + this.PopupChanceWinFlaps + this.PopupChanceBuyAFriend + popupChanceLooseWeight)
         {
             this.CurrentPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("LooseWeightPopup");
             int looseWeightVolume = (int)(this.WeightLooseBonus * 1000);

@@ -22,7 +22,7 @@ class CalibrationStep
 	{
 		get
 		{
-			return "GAME_CALIBRATION_" + type.ToString().ToUpper();
+			return "GAME_CALIBRATION_" + type.ToString().ToUpperInvariant();
 		}
 	}
 }
