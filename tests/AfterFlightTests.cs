@@ -119,7 +119,7 @@ public class AfterFlightTests
         float weight = pig.WeightRatio;
 
         Game.Start(true);
-        PlayerProfile profile = ((Holder<PlayerProfile>)Game.Context.Profiles).GetValue();
+        PlayerProfile profile = Game.Context.Profiles.GetValue();
         Assert.Equal(45, Wallet);
         Assert.Equal(weight, profile.allFitFlapBestWeights[profile.CharacterIndex].bestWeight);
         Assert.Equal(weight, Game.Context.PlayerCharacter.GetCurrentCharacter().WeightRatio);

@@ -3,7 +3,7 @@ using Core;
 using Xunit;
 
 /// <summary>
-/// Issue 8: from the choice of a mode to the flight — camera input, loading, calibration, warm-up, tutorial, test
+/// From the choice of a mode to the flight — camera input, loading, calibration, warm-up, tutorial, test
 /// flight and intro.
 /// </summary>
 public class FlightStartTests : System.IDisposable
@@ -180,7 +180,7 @@ public class FlightStartTests : System.IDisposable
         Assert.Equal("Texte_5", CalibrationPanel.flapCountSprite.spriteName);
         Game.Step(1.2f);
         Assert.Equal(1, Game.StateId);
-        Assert.True(((Holder<PlayerProfile>)Game.Context.Profiles).GetValue().activityLevel > 0f);
+        Assert.True(Game.Context.Profiles.GetValue().activityLevel > 0f);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using Core;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the menu's title and header, the avatar choice, and the way from it into a flight.
+/// The menu's title and header, the avatar choice, and the way from it into a flight.
 /// </summary>
 public class MenuTests
 {

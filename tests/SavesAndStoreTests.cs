@@ -6,7 +6,7 @@ using Core;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the profile save, the wallet, the packages bought with coins and the real-money purchases (unpaid).
+/// The profile save, the wallet, the packages bought with coins and the real-money purchases (unpaid).
 /// </summary>
 public class SavesAndStoreTests
 {
