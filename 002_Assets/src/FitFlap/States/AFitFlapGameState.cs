@@ -5,7 +5,7 @@ abstract class AFitFlapGameState : AGameState
 {
     protected GameCommonPanel CommonPanel;
     protected GamePlayPanel PlayPanel;
-    protected PlayerProfile Provider;
+    protected PlayerProfile Profile;
     protected FitFlapGameMode GameMode;
     protected SessionData Session;
     internal CharacterData Character;
@@ -30,7 +30,7 @@ abstract class AFitFlapGameState : AGameState
 
         CommonPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameCommonPanel") as GameCommonPanel;
         PlayPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GamePlayPanel") as GamePlayPanel;
-        Provider = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
+        Profile = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
 
         GameMode = _gameMode as FitFlapGameMode;
 
@@ -111,9 +111,9 @@ abstract class AFitFlapGameState : AGameState
 
     #region Update
 
-    internal virtual void OnFlapsChanged(int _Score)
+    internal virtual void OnFlapsChanged(int _Flaps)
     {
-        CommonPanel.SetFlapsCount(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()) + _Score);
+        CommonPanel.SetFlapsCount(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetCredit(Currencies.CurrencyKind.Coins.ToString()) + _Flaps);
     }
     
     internal virtual void OnDistanceChanged(float _Score)
@@ -349,7 +349,7 @@ class FitFlapCalibrationState : BKCalibrationState
 
     internal override bool AdvanceStep()
     {
-		bool bRetValue = base.AdvanceStep();
+		base.AdvanceStep();
         return stepIndex == steps.Length;
     }
 }

@@ -79,7 +79,7 @@ class FitFlapContinueState : AFitFlapGameState
 		
 		if (rescue == true)
 		{
-            int id = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Revive", 1);
+            ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Revive", 1);
 			
 			return 5;
 		}

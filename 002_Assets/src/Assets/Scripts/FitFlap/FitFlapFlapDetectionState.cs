@@ -25,7 +25,7 @@ class FitFlapFlapDetectionState : AFitFlapGameState
     private int cumulatedActivityFramesCount = 0;
     private float averageActivityLevelOnGame
     {
-        get { if (cumulatedActivityFramesCount == 0) {return 0.0f; } return cumulatedActivityValues / (float)cumulatedActivityFramesCount; }
+        get { if (cumulatedActivityFramesCount == 0) {return 0.0f; } return cumulatedActivityValues / cumulatedActivityFramesCount; }
     }
     private bool hasEndDelayStarted = false;
     private float endDelayTimer = 0.0f;
@@ -45,17 +45,17 @@ class FitFlapFlapDetectionState : AFitFlapGameState
         if (GameMode.AvatarControl != null)
         {
             GameMode.AvatarControl.ResetZero(-1f * MonoBehaviourSingleton<ScreenForegroundBounds>.Instance.ScreenHeightWithMargin / 2f);
-            bool boostSwitch = GameMode.AvatarControl.Animator.SwitchBoost(false);
-            bool magnetSwitch = GameMode.AvatarControl.Animator.SwitchMagnet(false);
-            GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints;
+            GameMode.AvatarControl.Animator.SwitchBoost(false);
+            GameMode.AvatarControl.Animator.SwitchMagnet(false);
+            GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Profile.CharacterIndex).TotalHitpoints;
             
             if (GameMode.AvatarControl.Animator != null)
             {
                 GameMode.AvatarControl.Animator.ModifyWeight(Character.WeightRatio);
                 GameMode.AvatarControl.Animator.Visible(true);
-				bool boostStartsToFlap;
-				bool boostStartsToGlide;
-                GameMode.AvatarControl.Animator.ChangeVerticalSpeed(1f, out boostStartsToFlap, out boostStartsToGlide);
+				bool flapped;
+				bool glided;
+                GameMode.AvatarControl.Animator.ChangeVerticalSpeed(1f, out flapped, out glided);
             }
         }
 		
@@ -154,10 +154,10 @@ class FitFlapFlapDetectionState : AFitFlapGameState
 		}
 		else if (ServiceLocator<GameContext>.Instance.inputManager.GetActionValue(EInputAction.Flap) >= flapValueToReach)
 		{
-			int id = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Flap", 1);
+			ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Flap", 1);
 			
 			flapCooldownTimer = flapDetectionCooldownDuration;
-	        LinkedListNode<DateTime> information = datesOfFlap.AddLast(DateTime.Now);
+	        datesOfFlap.AddLast(DateTime.Now);
 	        if (datesOfFlap.Count > recordFlapCount)
 	        {
 	            currentFlapCount++;

@@ -23,7 +23,7 @@ class FitFlapGameplayState : AFitFlapGameState
 		base.EnterState();
 
         playerSurvivalTime = 0;
-        PlayPanel.lifeWidget.SetCurrentLifeNumber(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints, false);
+        PlayPanel.lifeWidget.SetCurrentLifeNumber(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Profile.CharacterIndex).TotalHitpoints, false);
 		
 		if (_gameMode.previousState != 3)
 		{
@@ -264,7 +264,7 @@ class FitFlapGameplayState : AFitFlapGameState
 	
 	internal void OnHealthChanged(BKEventParameter a)
 	{
-        PlayPanel.lifeWidget.SetCurrentLifeNumber(Mathf.RoundToInt(float.Parse(a.stringParameter) * ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints), true);
+        PlayPanel.lifeWidget.SetCurrentLifeNumber(Mathf.RoundToInt(float.Parse(a.stringParameter) * ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Profile.CharacterIndex).TotalHitpoints), true);
 	}
 	
 	internal void OnObstacleCollision(BKEventParameter a)
@@ -278,7 +278,7 @@ class FitFlapGameplayState : AFitFlapGameState
 				
 				GameMode.AvatarControl.HitOnInvincible();
 				
-                GameMode.AvatarControl.Stats.Health -= (1.0f / (float)GameMode.AvatarControl.LifeNumber);
+                GameMode.AvatarControl.Stats.Health -= (1.0f / GameMode.AvatarControl.LifeNumber);
 				
 				Vector3 hudPosition = PlayPanel.lifeWidget.CurrentLifePosition;
                 int id = ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.AddFloatingText(string.Empty, hudPosition, BonusLifeFloatingText);
@@ -353,7 +353,7 @@ class FitFlapGameplayState : AFitFlapGameState
                 int id = ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.AddFloatingText(string.Empty, hudPosition, BonusLifeFT);
 				
 				ServiceLocator<GameContext>.Instance.panelManager.manager.uiFloatingTextManager.GetTextWithID(id).transform.position = hudPosition;
-                GameMode.AvatarControl.Stats.Health += ( (float)bottle.life / (float)GameMode.AvatarControl.LifeNumber);
+                GameMode.AvatarControl.Stats.Health += ( (float)bottle.life / GameMode.AvatarControl.LifeNumber);
 				GameMode.sessionStats.bonusRestored += bottle.life;
 				
 				
@@ -409,10 +409,10 @@ class FitFlapGameplayState : AFitFlapGameState
 	internal void OnChangeVerticalPosition(BKEventParameter a)
 	{
 		float value = float.Parse(a.stringParameter);
-		bool additionalParameter = false;
-		GameMode.AvatarControl.Animator.ChangeYHeight(value, out additionalParameter);
+		bool lowFlap = false;
+		GameMode.AvatarControl.Animator.ChangeYHeight(value, out lowFlap);
 		
-		if (additionalParameter == true)
+		if (lowFlap == true)
 		{
 			if (GameMode.AvatarControl != null)
 			{
@@ -427,12 +427,12 @@ class FitFlapGameplayState : AFitFlapGameState
 	internal void OnChangeVerticalSpeed(BKEventParameter a)
 	{
 		float value = float.Parse(a.stringParameter);
-		bool additionalParameter = false;
-		bool boostSwitchOff = false;
+		bool glided = false;
+		bool flapped = false;
 		
-		GameMode.AvatarControl.Animator.ChangeVerticalSpeed(value, out boostSwitchOff, out additionalParameter);
+		GameMode.AvatarControl.Animator.ChangeVerticalSpeed(value, out flapped, out glided);
 		
-		if (boostSwitchOff == true)
+		if (flapped == true)
 		{
 			if (GameMode.AvatarControl != null)
 			{
@@ -442,7 +442,7 @@ class FitFlapGameplayState : AFitFlapGameState
 				}
 			}
 		}
-		else if (additionalParameter == true)
+		else if (glided == true)
 		{
 			if (GameMode.AvatarControl != null)
 			{

@@ -8,7 +8,7 @@ internal class FitFlapIntroState : AFitFlapGameState
 
     protected bool BoostReached = false;
 
-    private GameIntroPanel _GameGameIntroPanel;
+    private GameIntroPanel _gameIntroPanel;
     private CharacterData _characterData;
 
     public FitFlapIntroState() : base()
@@ -30,17 +30,17 @@ internal class FitFlapIntroState : AFitFlapGameState
 		CommonPanel.SetAnimation(0);
         
         // Find My GameIntroPanel
-        _GameGameIntroPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameIntroPanel") as GameIntroPanel;
+        _gameIntroPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("GameIntroPanel") as GameIntroPanel;
         _characterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter();
-        _GameGameIntroPanel.SetBoostDistance(_characterData.CurrentBoost, _characterData.MaxBoostWithBonus);
+        _gameIntroPanel.SetBoostDistance(_characterData.CurrentBoost, _characterData.MaxBoostWithBonus);
 		
         // life
-        PlayPanel.lifeWidget.SetData(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints, false);
+        PlayPanel.lifeWidget.SetData(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Profile.CharacterIndex).TotalHitpoints, false);
 		
         if (GameMode.AvatarControl != null)
         {
             GameMode.AvatarControl.ResetZero();
-            GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints;
+            GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Profile.CharacterIndex).TotalHitpoints;
             if (GameMode.AvatarControl.Animator != null)
             {
                 // put avatar in flying posture
@@ -97,9 +97,9 @@ internal class FitFlapIntroState : AFitFlapGameState
     internal override int UpdateState()
     {
         if (_characterData.CurrentBoost > 0)
-            _GameGameIntroPanel.UpdateBoostSlider((_characterData.CurrentBoost - GameMode.Score) / _characterData.CurrentBoost);
+            _gameIntroPanel.UpdateBoostSlider((_characterData.CurrentBoost - GameMode.Score) / _characterData.CurrentBoost);
         else
-            _GameGameIntroPanel.UpdateBoostSlider(0f);
+            _gameIntroPanel.UpdateBoostSlider(0f);
 
         if (BoostReached)
         {

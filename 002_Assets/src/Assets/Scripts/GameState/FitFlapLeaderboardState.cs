@@ -7,7 +7,7 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
     private bool _back;
     internal string WebsiteUrl = "http://www.studio.example/";
     private GameLeaderboardPanel _panel;
-    private int _adShowed;
+    private int _selectedPhoto;
     private bool HasBeenSaved { get { return _lastScore != null && (object)_lastScore == GameMode.newScore; } }
 	private FitFlapScoreData _lastScore;
     public FitFlapLeaderboardState() : base()
@@ -37,7 +37,7 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
                 i++;
                 if (i >= 3) break;
             }
-            _panel.SelectPhoto(_adShowed);
+            _panel.SelectPhoto(_selectedPhoto);
 
             bool newHighScore = HandleScore();
 			HandleScores();
@@ -132,8 +132,8 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
 
     internal void OnSelectPhoto(BKEventParameter evParams)
     {
-        _adShowed = int.Parse(evParams.stringParameter);
-        _panel.SelectPhoto(_adShowed);
+        _selectedPhoto = int.Parse(evParams.stringParameter);
+        _panel.SelectPhoto(_selectedPhoto);
     }
 
     internal void OnShareClick(BKEventParameter args)
@@ -175,18 +175,18 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
         var score = new FitFlapScoreData();
         score.Coins = GameMode.Coins;
         score.mDistance = GameMode.Score;
-        score.LifeIndex = Provider.CharacterIndex;
-        score.profileIndex = Provider.ProfileIndex;
+        score.LifeIndex = Profile.CharacterIndex;
+        score.profileIndex = Profile.ProfileIndex;
 
         // Record Score
-        var fitFlapPlayerProfiles = ServiceLocator<GameContext>.Instance.Profiles.GetValue() as PlayerProfile;
+        var playerProfile = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
         var characterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter();
-        GameMode.HandicapScore.OverallCalories = Mathf.FloorToInt((float)GameMode.CaloriesEarned);
+        GameMode.HandicapScore.OverallCalories = Mathf.FloorToInt(GameMode.CaloriesEarned);
         GameMode.HandicapScore.OverallFlaps = Mathf.FloorToInt(GameMode.HandicapScore.OverallCalories*GameMode.calToFlapsMultiplier);
         GameMode.HandicapScore.CaloriesReal = GameMode.HandicapScore.OverallCalories;
         GameMode.HandicapScore.currentCalToFlapMultiplier = GameMode.calToFlapsMultiplier;
         float progress = characterData.WeightToRatio(characterData.CurrentWeight - GameMode.HandicapScore.CaloriesReal / 1000f);
-        fitFlapPlayerProfiles.allFitFlapBestWeights[fitFlapPlayerProfiles.CharacterIndex].bestWeight = progress;
+        playerProfile.allFitFlapBestWeights[playerProfile.CharacterIndex].bestWeight = progress;
         characterData.Tier = characterData.CurrentBoost;
         characterData.WeightRatio = progress;
         bool isNewHighScore = score.mDistance - characterData.CurrentBoost > GameMode.distanceToValidateTodayGame;
@@ -194,9 +194,9 @@ internal partial class FitFlapLeaderboardState : AFitFlapGameState
         {
             if (ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
             {
-                if (System.DateTime.Now > fitFlapPlayerProfiles.allFitFlapBestWeights[fitFlapPlayerProfiles.CharacterIndex].achievedLocalTime)
+                if (System.DateTime.Now > playerProfile.allFitFlapBestWeights[playerProfile.CharacterIndex].achievedLocalTime)
                 {
-                    fitFlapPlayerProfiles.allFitFlapBestWeights[fitFlapPlayerProfiles.CharacterIndex].achievedLocalTime = System.DateTime.Now;
+                    playerProfile.allFitFlapBestWeights[playerProfile.CharacterIndex].achievedLocalTime = System.DateTime.Now;
                 }
             }
         }

@@ -45,11 +45,11 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	internal string homepageUrl = "http://www.studio.example/";
 
 	private GameResultPanel m_oGameResultPanel;
-	private int headPickPhoto;
+	private int selectedPhoto;
 	protected bool resultShown;
 	protected bool adsPending;
 	protected Texture2D avatarTexture;
-	private bool bitoSharingDone;
+	private bool shareBonusDue;
     private bool mb_HelpUsForABonus = true;
 	private bool replayRequested;
 
@@ -90,15 +90,15 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		
 		PopulateView();
 		
-		DateTime aLastDate = ((PlayerProfile)((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue()).lastShareBonusDate;
+		DateTime aLastDate = ServiceLocator<GameContext>.Instance.Profiles.GetValue().lastShareBonusDate;
 		if (DateTime.Now.Subtract(aLastDate).Days >= 1)
 		{
-			bitoSharingDone = true;
+			shareBonusDue = true;
 			m_oGameResultPanel.SetFacebookFlaps(nbBonusFacebookShareFlaps);
 		}
 		else
 		{
-			bitoSharingDone = false;
+			shareBonusDue = false;
 			m_oGameResultPanel.SetFacebookFlaps(nbFacebookShareFlaps);
 		}
 	}
@@ -121,7 +121,7 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	protected void PopulateView() {
 		int aiImageIdx = 0;
 		
-		bool abIsNewHighScore = HandleScore();
+		HandleScore();
 		HandleScores();
 		
 		Texture2D aResourceImage = null;
@@ -255,10 +255,10 @@ internal partial class FitFlapResultState : AFitFlapGameState
 			GameMode.HandicapScore.CaloriesReal = (int)((aCharacterData.CurrentWeight - aCharacterData.minWeight) * 1000.0f);
 		}
 		
-		float aPreviousWeight = aCharacterData.WeightToRatio(aCharacterData.CurrentWeight - GameMode.HandicapScore.CaloriesReal / 1000.0f);
-		((PlayerProfile)((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue()).allFitFlapBestWeights[Provider.CharacterIndex].bestWeight = aPreviousWeight;
+		float aNewWeightRatio = aCharacterData.WeightToRatio(aCharacterData.CurrentWeight - GameMode.HandicapScore.CaloriesReal / 1000.0f);
+		ServiceLocator<GameContext>.Instance.Profiles.GetValue().allFitFlapBestWeights[Profile.CharacterIndex].bestWeight = aNewWeightRatio;
 		aCharacterData.Tier = aCharacterData.CurrentBoost;
-		aCharacterData.WeightRatio = aPreviousWeight;
+		aCharacterData.WeightRatio = aNewWeightRatio;
 		
 		m_oGameResultPanel.SetWeightDoubleActive(true);
 		
@@ -308,12 +308,12 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	
 	internal void OnSelectPhoto(BKEventParameter aEventParameter)
 	{
-		headPickPhoto = Int32.Parse(aEventParameter.stringParameter);
-		m_oGameResultPanel.SelectPhoto(headPickPhoto);
+		selectedPhoto = Int32.Parse(aEventParameter.stringParameter);
+		m_oGameResultPanel.SelectPhoto(selectedPhoto);
 	}
 	internal void ShowHelpUsPopup()
 	{
-		m_oGameResultPanel.SelectPhoto(headPickPhoto);
+		m_oGameResultPanel.SelectPhoto(selectedPhoto);
 
         if (!ServiceLocator<GameContext>.Instance.Connectivity.HasNetwork)
         {
@@ -367,14 +367,14 @@ internal partial class FitFlapResultState : AFitFlapGameState
 	private void OnPostPhotoSucceeded()
 	{
 		m_oGameResultPanel.HideFlapsRewardFX();
-		bool abRetrieve = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.ShareFacebookPhoto);
+		ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.ShareFacebookPhoto);
 		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("MenuLoadingPopup");
 		ServiceLocator<GameContext>.Instance.panelManager.HidePanel("GamePhotoSharingPopup");
 		
-		if (bitoSharingDone)
+		if (shareBonusDue)
 		{
 			m_oGameResultPanel.ShowFlapsReward(nbBonusFacebookShareFlaps, GameMode.Coins + nbBonusFacebookShareFlaps, true);
-			((PlayerProfile)((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue()).lastShareBonusDate = DateTime.Now;
+			ServiceLocator<GameContext>.Instance.Profiles.GetValue().lastShareBonusDate = DateTime.Now;
 			ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), nbBonusFacebookShareFlaps);
 		}
 		else
@@ -383,7 +383,7 @@ internal partial class FitFlapResultState : AFitFlapGameState
 			ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), nbFacebookShareFlaps);
 		}
 		
-        ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
+        ServiceLocator<GameContext>.Instance.Profiles.Save();
 	}
 	
 	/// <summary>
@@ -406,10 +406,10 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		
 		newScore.Coins = GameMode.Coins;
 		newScore.mDistance = GameMode.Score;
-		newScore.LifeIndex = Provider.CharacterIndex;
-		newScore.profileIndex = Provider.ProfileIndex;
+		newScore.LifeIndex = Profile.CharacterIndex;
+		newScore.profileIndex = Profile.ProfileIndex;
 		
-		PlayerProfile aProfile = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
+		PlayerProfile aProfile = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
 		CharacterData aCharacterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCurrentCharacter ();
 		
 		bool abCanLoseWeight = aCharacterData.minWeight != aCharacterData.CurrentWeight;
@@ -434,14 +434,14 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		
 		GameMode.HandicapScore.currentCalToFlapMultiplier = GameMode.calToFlapsMultiplier;
 		
-		float aPreviousWeight = aCharacterData.WeightToRatio(aCharacterData.CurrentWeight - GameMode.HandicapScore.CaloriesReal / 1000.0f);
-		aProfile.allFitFlapBestWeights[aProfile.CharacterIndex].bestWeight = aPreviousWeight;
+		float aNewWeightRatio = aCharacterData.WeightToRatio(aCharacterData.CurrentWeight - GameMode.HandicapScore.CaloriesReal / 1000.0f);
+		aProfile.allFitFlapBestWeights[aProfile.CharacterIndex].bestWeight = aNewWeightRatio;
 		aCharacterData.Tier = aCharacterData.CurrentBoost;
-		aCharacterData.WeightRatio = aPreviousWeight;
+		aCharacterData.WeightRatio = aNewWeightRatio;
 		
-		bool abNewAchievementBick = newScore.mDistance - aCharacterData.CurrentBoost > GameMode.distanceToValidateTodayGame;
+		bool abTodayGameValidated = newScore.mDistance - aCharacterData.CurrentBoost > GameMode.distanceToValidateTodayGame;
 		
-		if (abNewAchievementBick) 
+		if (abTodayGameValidated) 
 		{
 			if (ServiceLocator<GameContext>.Instance.ModeInfo.FlapStatus)
 			{
@@ -460,7 +460,7 @@ internal partial class FitFlapResultState : AFitFlapGameState
 		} else {
 			if (!GameMode.hasLoggedCaloriesToday) {
 				GameMode.hasLoggedCaloriesToday= true;
-				bool abDontCare = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.TouchScoreAchievement, newScore.mDistance);
+				ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.TouchScoreAchievement, newScore.mDistance);
 			}
 		}
 		// Save the character and update the leaderboard with the new score.
@@ -472,7 +472,7 @@ internal partial class FitFlapResultState : AFitFlapGameState
         {
             GameMode.newScore = newScore;
         }
-		((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
+		ServiceLocator<GameContext>.Instance.Profiles.Save();
 		ServiceLocator<GameContext>.Instance.LeaderBoardStorage.Save();
 		GameMode.newScoreHistory = newScore;
 		

@@ -42,7 +42,7 @@ internal class FitFlapTestFlightState : AFitFlapGameState
 		if (GameMode.AvatarControl != null)
 		{
 			GameMode.AvatarControl.ResetZero(-1.0f * MonoBehaviourSingleton<ScreenForegroundBounds>.Instance.ScreenHeightWithMargin / 2.0f);
-			GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Provider.CharacterIndex).TotalHitpoints;
+			GameMode.AvatarControl.LifeNumber = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetCharacter(Profile.CharacterIndex).TotalHitpoints;
 			
 			if (GameMode.AvatarControl.Animator != null)
 			{
@@ -196,14 +196,14 @@ internal class FitFlapTestFlightState : AFitFlapGameState
     internal void OnChangeVerticalSpeed(BKEventParameter aBKEvent)
     {
         var aVSpeed = float.Parse(aBKEvent.stringParameter);
-        bool abHighLimitReached, abLowLimitReached;
-        GameMode.AvatarControl.Animator.ChangeVerticalSpeed(aVSpeed, out abHighLimitReached, out abLowLimitReached);
+        bool abFlapped, abGlided;
+        GameMode.AvatarControl.Animator.ChangeVerticalSpeed(aVSpeed, out abFlapped, out abGlided);
 
-        if (abHighLimitReached && GameMode.AvatarControl != null && GameMode.AvatarControl.SoundAnimator != null)
+        if (abFlapped && GameMode.AvatarControl != null && GameMode.AvatarControl.SoundAnimator != null)
         {
             GameMode.AvatarControl.SoundAnimator.Flap();
         }
-        else if (abLowLimitReached)
+        else if (abGlided)
         {
             if(GameMode.AvatarControl != null) {
                 if(GameMode.AvatarControl.SoundAnimator != null) {

@@ -13,15 +13,15 @@ class BKLanguageSelectionState : BKMenuState
         get { return 1000; }
     }
     
-    bool _hasToSkip = true;
+    bool _isFirstCheck = true;
     internal override bool NeedsLanguageSelection
     {
         get
         {
-            if( _hasToSkip )
+            if( _isFirstCheck )
             {
-                _hasToSkip = false;
-                SaveData profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue();
+                _isFirstCheck = false;
+                SaveData profileData = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
                 if( string.IsNullOrEmpty( profileData.languageKey ) )
                     return true;
                 
@@ -56,7 +56,7 @@ class BKLanguageSelectionState : BKMenuState
     {
 		GoToState(OutState.StateId);
 		Localization.language = a.stringParameter;
-        SaveData profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue();
+        SaveData profileData = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
         profileData.languageKey = a.stringParameter;
     }
 

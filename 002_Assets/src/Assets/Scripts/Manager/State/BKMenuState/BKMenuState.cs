@@ -26,14 +26,14 @@ abstract class BKMenuState : AGameState
 	/// <summary>
 	/// Whether or not quitting the game has been requested.
 	/// </summary>
-	protected bool backRequested = false;
+	protected bool quitRequested = false;
 	
 	#region AGameState implementation
 	
     internal override void EnterState()
     {
         base.EnterState();
-        backRequested = false;
+        quitRequested = false;
         
         gameMode = ServiceLocator<GameContext>.Instance.GameModes.FindGameModeOfType<BKMenuGameMode>();
         if( gameMode != null )
@@ -42,7 +42,7 @@ abstract class BKMenuState : AGameState
     
     internal override int  UpdateState()
     {
-		if( backRequested )
+		if( quitRequested )
 		{
 			return 1003;
 		}
@@ -94,7 +94,7 @@ abstract class BKMenuState : AGameState
 	/// </summary>
     internal virtual void OnQuitRequested( BKEventParameter a )
     {
-        backRequested = true;
+        quitRequested = true;
     }
     
     #endregion Callbacks

@@ -34,7 +34,7 @@ class BKSettingsState : BKMenuState
     {
         base.EnterState();
         settingsPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanelInstancesOfType<FitFlapSettingsPanel>()[0];
-        profileData = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue();
+        profileData = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
 		
 		settingsPanel.difficultySpinner.max = Enum.GetValues( typeof(EDifficulty) ).Length - 1;
 		settingsPanel.difficultySpinner.Value = (int)profileData.difficulty;
@@ -61,8 +61,8 @@ class BKSettingsState : BKMenuState
     internal override void ExitState()
     {
         base.ExitState();
-        ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
-        bool b = ServiceLocator<GameContext>.Instance.SoundManager.StopMusic( musicPattern );
+        ServiceLocator<GameContext>.Instance.Profiles.Save();
+        ServiceLocator<GameContext>.Instance.SoundManager.StopMusic( musicPattern );
     }
 	
 	/// <summary>

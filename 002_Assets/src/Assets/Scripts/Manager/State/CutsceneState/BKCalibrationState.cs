@@ -182,8 +182,8 @@ class BKCalibrationState : AGameState
 			avgActivity = calibrationSum / sampleCount;
 
 		// Store it in save data.
-		((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue().activityLevel = avgActivity;
-		((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
+		ServiceLocator<GameContext>.Instance.Profiles.GetValue().activityLevel = avgActivity;
+		ServiceLocator<GameContext>.Instance.Profiles.Save();
 	}
 	
 	#endregion AGameState implementation

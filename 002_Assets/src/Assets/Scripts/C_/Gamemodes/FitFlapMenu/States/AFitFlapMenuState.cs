@@ -42,7 +42,7 @@ internal abstract class AFitFlapMenuState : BKMenuState
     {
         base.EnterState();
         commonPanel = Core.ServiceLocator<Core.GameContext>.Instance.panelManager.GetPanel("MenuCommonPanel") as MenuCommonPanel;
-        flapSettings = ((Core.Holder<Core.PlayerProfile>)Core.ServiceLocator<Core.GameContext>.Instance.Profiles).GetValue() as Core.PlayerProfile;
+        flapSettings = Core.ServiceLocator<Core.GameContext>.Instance.Profiles.GetValue();
         if (isUsingTelescopicMenu)
         {
             commonPanel.telescopicBar.Open();

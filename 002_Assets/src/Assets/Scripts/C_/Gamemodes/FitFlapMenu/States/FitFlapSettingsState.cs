@@ -20,7 +20,7 @@ internal class FitFlapSettingsState : BKMenuState
     {
         base.EnterState();
         settingsPanel = Core.ServiceLocator<Core.GameContext>.Instance.panelManager.GetPanelInstancesOfType<FitFlapSettingsPanel>()[0];
-        playerProfile = ((Core.Holder<Core.PlayerProfile>)Core.ServiceLocator<Core.GameContext>.Instance.Profiles).GetValue() as Core.PlayerProfile;
+        playerProfile = Core.ServiceLocator<Core.GameContext>.Instance.Profiles.GetValue();
         settingsPanel.musicSlider.value = Core.ServiceLocator<Core.GameContext>.Instance.AudioSettings.MusicVolume;
         settingsPanel.sfxSlider.value = Core.ServiceLocator<Core.GameContext>.Instance.AudioSettings.SfxVolume;
         sfxCooldown = 0f;
@@ -52,7 +52,7 @@ internal class FitFlapSettingsState : BKMenuState
     {
         base.ExitState();
         playerProfile.FlapStrength = 0.5f + settingsPanel.flapStrengthSlider.value * 0.5f;
-        ((Core.Holder<Core.PlayerProfile>)Core.ServiceLocator<Core.GameContext>.Instance.Profiles).Save();
+        Core.ServiceLocator<Core.GameContext>.Instance.Profiles.Save();
     }
 
     protected override void RegisterForEvents()
@@ -68,7 +68,7 @@ internal class FitFlapSettingsState : BKMenuState
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("SettingsSelected", OnSettingsSelected);
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("VolumeMusChanged", OnMusicVolumeChanged);
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("VolumeSfxChanged", OnSfxVolumeChanged);
-        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("ChangePreviewMode", OnToggleFlapSetting);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Subscribe("ChangePreviewMode", OnChangePreviewMode);
     }
 
     protected override void UnregisterForEvents()
@@ -84,7 +84,7 @@ internal class FitFlapSettingsState : BKMenuState
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("SettingsSelected", OnSettingsSelected);
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("VolumeMusChanged", OnMusicVolumeChanged);
         Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("VolumeSfxChanged", OnSfxVolumeChanged);
-        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("ChangePreviewMode", OnToggleFlapSetting);
+        Core.ServiceLocator<Core.GameContext>.Instance.EventManager.Unsubscribe("ChangePreviewMode", OnChangePreviewMode);
     }
 
     internal void OnMusicVolumeChanged(BKEventParameter parameter)
@@ -126,10 +126,10 @@ internal class FitFlapSettingsState : BKMenuState
     {
     }
 
-    internal void OnToggleFlapSetting(BKEventParameter parameter)
+    internal void OnChangePreviewMode(BKEventParameter parameter)
     {
-        ((Core.SaveData)playerProfile).mirrorPreview = !((Core.SaveData)playerProfile).mirrorPreview;
-        settingsPanel.SetMirrorIcon(((Core.SaveData)playerProfile).mirrorPreview);
+        playerProfile.mirrorPreview = !playerProfile.mirrorPreview;
+        settingsPanel.SetMirrorIcon(playerProfile.mirrorPreview);
     }
 
     internal void OnChangeLanguage(BKEventParameter parameter)
