@@ -50,8 +50,7 @@ public class SerializableTimeSpan : Core.AchievementManagerBase {
 	
 	public static TimeSpan ToTimeSpan(SerializableTimeSpan pSTimeSpan)
 	{
-		TimeSpan res = new TimeSpan(pSTimeSpan.Hours, pSTimeSpan.Minutes, pSTimeSpan.Seconds);
-		return res;
+		return new TimeSpan(pSTimeSpan.Hours, pSTimeSpan.Minutes, pSTimeSpan.Seconds);
 	}
 	
 	public void SetTime(TimeSpan pTimeSpan) {

@@ -143,7 +143,7 @@ public class TinyXmlReader
 	{
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		if (this.currentTag.CompareTo(pElementName) == 0)
 		{
@@ -161,7 +161,7 @@ public class TinyXmlReader
     {
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		string text = string.Empty;
 		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
@@ -176,7 +176,7 @@ public class TinyXmlReader
 			return false;
 		}
 		value = text;
-		bool readRight = ReadUntil(pElementName);
+		ReadUntil(pElementName);
 		return true;
     }	
 	
@@ -184,7 +184,7 @@ public class TinyXmlReader
 	{
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		string text = string.Empty;
 		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
@@ -198,7 +198,7 @@ public class TinyXmlReader
 			value = 0;
 			return false;
 		}
-		bool readRight = ReadUntil(pElementName);
+		ReadUntil(pElementName);
 		return int.TryParse(text, out value);
 	}
 	
@@ -206,7 +206,7 @@ public class TinyXmlReader
 	{
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		string text = string.Empty;
 		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
@@ -220,15 +220,15 @@ public class TinyXmlReader
 			value = 0L;
 			return false;
 		}
-		bool readRight = ReadUntil(pElementName);
+		ReadUntil(pElementName);
 		return long.TryParse(text, out value);
 	}
 	
-	internal bool ReadFloat(string pElementName, out float level)
+	internal bool ReadFloat(string pElementName, out float value)
 	{
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		string text = string.Empty;
 		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
@@ -239,18 +239,18 @@ public class TinyXmlReader
 		else
 		{
 			m_can_read = false;
-			level = 0f;
+			value = 0f;
 			return false;
 		}
-		bool readRight = ReadUntil(pElementName);
-		return float.TryParse(text, out level);
+		ReadUntil(pElementName);
+		return float.TryParse(text, out value);
 	}
 
 	internal bool ReadBool(string pElementName, out bool value)
 	{
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		string text = string.Empty;
 		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
@@ -264,17 +264,16 @@ public class TinyXmlReader
 			value = false;
 			return false;
 		}
-		int num = 0;
-		bool result2 = int.TryParse(text, out num);
-		value = ((num == 1) ? true : false);
-         bool readRight = ReadUntil(pElementName);
-         return result2;
+		int bit = 0;
+		bool parsed = int.TryParse(text, out bit);
+		value = ((bit == 1) ? true : false);
+         ReadUntil(pElementName);
+         return parsed;
 	}
 	
 	internal bool TryReadUntil(string pElementName)
 	{
-		bool result = !ReadUntil(pElementName);
-		return result;
+		return !ReadUntil(pElementName);
 	}
 	
 	internal bool ReadVector3(string pElementName, out Vector3 vector3)
@@ -305,7 +304,7 @@ public class TinyXmlReader
 				flag = ReadFloat("v3z", out vector3.z);
 			}
 		}
-		bool readRight = ReadUntil(pElementName);
+		ReadUntil(pElementName);
 		return flag;
 	}
 
@@ -313,7 +312,7 @@ public class TinyXmlReader
 	{
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		string text = string.Empty;
 		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
@@ -341,7 +340,7 @@ public class TinyXmlReader
 				}
 			}
 		}
-        bool readRight = ReadUntil(pElementName);
+        ReadUntil(pElementName);
         return flag;
 	}
 
@@ -349,7 +348,7 @@ public class TinyXmlReader
 	{
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		string text = string.Empty;
 		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
@@ -377,7 +376,7 @@ public class TinyXmlReader
 				}
 			}
 		}
-        bool readRight = ReadUntil(pElementName);
+        ReadUntil(pElementName);
         return flag;
 	}
 	
@@ -413,7 +412,7 @@ public class TinyXmlReader
 				}
 			}
 		}
-        bool readRight = ReadUntil(pElementName);
+        ReadUntil(pElementName);
         return flag;
 	}
 	
@@ -421,7 +420,7 @@ public class TinyXmlReader
 	{
 		if (m_can_read)
 		{
-			bool result = Read();
+			Read();
 		}
 		string text = string.Empty;
 		if (this.currentTag.CompareTo(pElementName) == 0 && isStartTag)
@@ -435,18 +434,18 @@ public class TinyXmlReader
 			value = DateTime.Now;
 			return false;
 		}
-		long num = 0L;
-		bool flag = long.TryParse(text, out num);
-		if (flag)
+		long binary = 0L;
+		bool parsed = long.TryParse(text, out binary);
+		if (parsed)
 		{
-			value = DateTime.FromBinary(num);
+			value = DateTime.FromBinary(binary);
 		}
 		else
 		{
 			value = DateTime.Now;
 		}
-		bool readRight = ReadUntil(pElementName);
-		return flag;
+		ReadUntil(pElementName);
+		return parsed;
 	}
 	
 }

@@ -113,9 +113,9 @@ public class TinyXmlWriter
 		this.toWrite += "<" + element + ">" + value.ToBinary() + "</" + element + ">\n";
 	}
 	
-	internal void Flush(bool a_bShouldCommprime)
+	internal void Flush(bool a_bShouldCompress)
 	{
-		if(a_bShouldCommprime)
+		if(a_bShouldCompress)
 		{
 			this.toWrite = "[CPR]" + System.Convert.ToBase64String(Compression.Compress(System.Text.Encoding.UTF8.GetBytes(this.toWrite)));
 		}

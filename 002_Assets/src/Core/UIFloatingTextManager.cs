@@ -41,7 +41,7 @@ namespace Core
 		/// </summary>
 		internal int AddFloatingText(string text, Vector3 position, GameObject prefab, Camera cam = null)
 		{
-			GameObject floatingText = prefab != null ? Object.Instantiate(prefab) as GameObject : new GameObject("FloatingText");
+			GameObject floatingText = prefab != null ? Object.Instantiate(prefab) : new GameObject("FloatingText");
 			floatingText.transform.parent = m_parent;
 			floatingText.transform.position = position;
 			floatingText.SetActive(true);

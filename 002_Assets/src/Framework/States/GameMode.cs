@@ -204,7 +204,7 @@ class ModeExitState : AGameState
 
     internal override int StateId
     {
-        get { return 2011; }
+        get { return (int)FitFlapGameStates.MainMenu; }
     }
 
     internal override void EnterState()
