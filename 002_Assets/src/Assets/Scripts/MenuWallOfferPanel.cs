@@ -18,9 +18,9 @@ class MenuWallOfferPanel : BKMenuPanel
         base.Awake();
         OfferWidget[] children = scrollAchievements.GetComponentsInChildren<OfferWidget>(true);
         lang = Localization.language;
-        foreach (OfferWidget a in children)
+        foreach (OfferWidget child in children)
         {
-            DestroyImmediate(a.gameObject);
+            DestroyImmediate(child.gameObject);
         }
 
         GameObject lastAchievement = null;
@@ -32,19 +32,19 @@ class MenuWallOfferPanel : BKMenuPanel
             GameObject go = null;
             if (ServiceLocator<GameContext>.Instance.AchievementManager.GetAchievementEntry(key) is AccumulationStageAchievement)
             {
-                go = Instantiate(achievementIncrementalPrefabs) as GameObject;
+                go = Instantiate(achievementIncrementalPrefabs);
             }
             else
             {
-                go = Instantiate(achievementPrefabs) as GameObject;
+                go = Instantiate(achievementPrefabs);
             }
-            OfferWidget wgt = go.GetComponent<OfferWidget>();
+            OfferWidget widget = go.GetComponent<OfferWidget>();
             UIAnchor anchor = go.GetComponent<UIAnchor>();
             go.transform.parent = scrollAchievements.gameObject.transform;
             go.transform.position = new Vector3(0, 0, 0);
             go.transform.localScale = new Vector3(1, 1, 1);
             go.transform.rotation = Quaternion.identity;
-            wgt.achievementKey = key;
+            widget.achievementKey = key;
             anchor.uiCamera = uiCamera;
 
             if (lastAchievement == null)
@@ -58,8 +58,8 @@ class MenuWallOfferPanel : BKMenuPanel
                 anchor.side = UIAnchor.Side.Bottom;
             }
 
-            wgt.OnDataChanged(null);
-            achievements[i] = wgt;
+            widget.OnDataChanged(null);
+            achievements[i] = widget;
             i++;
             lastAchievement = go;
         }

@@ -107,7 +107,7 @@ public class MotionSkeleton
 		public Rect rect = new Rect();
 	}
 
-	static Dictionary<int, HotspotData> s_hostpostsList = new Dictionary<int, HotspotData>();
+	static Dictionary<int, HotspotData> s_hotspotsList = new Dictionary<int, HotspotData>();
 
 	public static Action OnPreviewFrameChanged;
 	public static Action<Texture2D> OnPreviewTextureChanged;
@@ -132,12 +132,12 @@ public class MotionSkeleton
 		{
 			s_prevLowPreviewTexture = m_LowPreviewTexture;
 
-			Dictionary<int, HotspotData> tmp = s_hostpostsList;
-			s_hostpostsList = new Dictionary<int, HotspotData>();
+			Dictionary<int, HotspotData> savedHotspots = s_hotspotsList;
+			s_hotspotsList = new Dictionary<int, HotspotData>();
 
 			Stop();
 
-			s_hostpostsList = tmp;
+			s_hotspotsList = savedHotspots;
 			s_bRunning = true;
 		}
 		else
@@ -151,7 +151,7 @@ public class MotionSkeleton
 				OnPreviewTextureChanged(GetPreviewTexture());
 			}
 
-			foreach(KeyValuePair<int, HotspotData> entry in s_hostpostsList)
+			foreach(KeyValuePair<int, HotspotData> entry in s_hotspotsList)
 			{
 				entry.Value.id = _addHotSpot(entry.Value.rect.x, entry.Value.rect.y, (entry.Value.rect.x+entry.Value.rect.width), (entry.Value.rect.y+entry.Value.rect.height));
 			}
@@ -184,7 +184,7 @@ public class MotionSkeleton
 	public static bool Stop() 
 	{
 		s_bInitDone = false; 
-		s_hostpostsList.Clear();
+		s_hotspotsList.Clear();
 		StopDeviceCapture ();
 		firstFrameDisplayed = false;
 		ReleaseLowVideoCapture();
@@ -671,24 +671,24 @@ public class MotionSkeleton
 	public static int addHotSpot (float x1, float y1, float x2, float y2)
 	{
 		if (!s_bInitDone) { return 0; }
-		HotspotData tmp = new HotspotData();
-		tmp.id = _addHotSpot(x1, y1, x2, y2);
-		tmp.rect = new Rect(x1, y1, (x2-x1), (y2-y1));
-		s_hostpostsList.Add(tmp.id, tmp);
-		return tmp.id;
+		HotspotData hotspot = new HotspotData();
+		hotspot.id = _addHotSpot(x1, y1, x2, y2);
+		hotspot.rect = new Rect(x1, y1, (x2-x1), (y2-y1));
+		s_hotspotsList.Add(hotspot.id, hotspot);
+		return hotspot.id;
 	}
 
 	public static bool updateHotSpot (int hotspotID, float x1, float y1, float x2, float y2)
 	{
 		if (!s_bInitDone) { return false; }
-		HotspotData tmp;
-		if(s_hostpostsList.TryGetValue(hotspotID, out tmp))
+		HotspotData hotspot;
+		if(s_hotspotsList.TryGetValue(hotspotID, out hotspot))
 		{
-			tmp.rect.x = x1;
-			tmp.rect.y = y1;
-			tmp.rect.width = (x2-x1);
-			tmp.rect.height = (y2-y1);
-			return (_updateHotSpot (tmp.id, x1, y1, x2, y2) == -1) ? false : true;
+			hotspot.rect.x = x1;
+			hotspot.rect.y = y1;
+			hotspot.rect.width = (x2-x1);
+			hotspot.rect.height = (y2-y1);
+			return (_updateHotSpot (hotspot.id, x1, y1, x2, y2) == -1) ? false : true;
 		}
 		return false;
 	}
@@ -696,11 +696,11 @@ public class MotionSkeleton
 	public static bool removeHotSpot (int hotspotID)
 	{
 		if (!s_bInitDone) { return false; }
-		HotspotData tmp;
-		if(s_hostpostsList.TryGetValue(hotspotID, out tmp))
+		HotspotData hotspot;
+		if(s_hotspotsList.TryGetValue(hotspotID, out hotspot))
 		{
-			s_hostpostsList.Remove(hotspotID);
-			return (_removeHotSpot(tmp.id) == -1) ? false : true;
+			s_hotspotsList.Remove(hotspotID);
+			return (_removeHotSpot(hotspot.id) == -1) ? false : true;
 		}
 		return false;
 	}
@@ -708,10 +708,10 @@ public class MotionSkeleton
 	public static float testHotSpot (int hotspotID)
 	{
 		if (!s_bInitDone) { return 0.0f; }
-		HotspotData tmp;
-		if(s_hostpostsList.TryGetValue(hotspotID, out tmp))
+		HotspotData hotspot;
+		if(s_hotspotsList.TryGetValue(hotspotID, out hotspot))
 		{
-			return _testHotSpot(tmp.id);
+			return _testHotSpot(hotspot.id);
 		}
 		return 0.0f;
 	}

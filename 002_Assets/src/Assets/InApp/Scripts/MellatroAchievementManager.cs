@@ -121,15 +121,12 @@ public class MellatroAchievementManager:AchievementManagerBase
 
 	public float GetProgression(Achievement achievement)
 	{
-		var SAchievement = achievement;
 		return 0.0f;
 	}
 
 	public bool ProgressiveAchievement(Achievement achievement, ref int CurrentlyAchieved, ref int Goal)
 	{
 		bool achieved = true;
-		
-		var SAchievement = achievement;
 		
 		achieved = false;
 

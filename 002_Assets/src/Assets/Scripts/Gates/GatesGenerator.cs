@@ -189,7 +189,7 @@ public class GatesGenerator : MonoBehaviour
             float fXGapMinSkyToGround;
             float fXGapMinGroundToSky;
             float fXGapMinSkyToGround2nd;
-            calculateXGapMinWithCrossHeightMin(a_rPreviousGate, a_fGateCenter, a_fGateHeight, CurrentPattern.GateHeight.x, out fXGapMinSkyToGround, out fXGapMinGroundToSky, out fXGapMinGroundToSky2nd, out fXGapMinSkyToGround2nd);
+            calculateXGapMinWithCrossHeightMin(a_rPreviousGate, a_fGateCenter, a_fGateHeight, CurrentPattern.GateHeight.x, out fXGapMinSkyToGround, out fXGapMinGroundToSky, out fXGapMinSkyToGround2nd, out fXGapMinGroundToSky2nd);
 
             // transform from unit to world in screen height
             fXGapMinGroundToSky *= (MonoBehaviourSingleton<ScreenForegroundBounds>.Instance.ScreenHeight / GatesCreator.UnitWidth);

@@ -72,7 +72,7 @@ public class TombsCreator : MonoBehaviour
 	private Tomb getNewTomb() {
 		GameObject lo_oTomb = null;
 		
-		lo_oTomb = (GameObject) Instantiate(TombPrefab);
+		lo_oTomb = Instantiate(TombPrefab);
 		lo_oTomb.name = "Tomb";
 		
 		Tomb lo_oTombReturn = null;

@@ -19,10 +19,10 @@ internal class FitFlapCalibrationPanel : BKCalibrationPanel {
 	// INTERNAL METHODS
 	internal void ShowFlapCount(int a_iFlapCount)
 	{
-		foreach(var twe in uiTweeners)
+		foreach(var tweener in uiTweeners)
 		{
-			twe.ResetToBeginning();
-			twe.PlayForward();
+			tweener.ResetToBeginning();
+			tweener.PlayForward();
 		}
 		flapCountSprite.spriteName = "Texte_" + a_iFlapCount;
 	}

@@ -13,13 +13,13 @@ internal class GameActivityEvaluationPanel : BKPanel
     {
     }
 
-    internal void PlayFlapCount(int a_iPourcent)
+    internal void PlayFlapCount(int a_iFlapCount)
     {
-        flapCountSprite.spriteName = "Texte_" + a_iPourcent;
-        foreach(var twe in flapCountSprite.GetComponents<UITweener>())
+        flapCountSprite.spriteName = "Texte_" + a_iFlapCount;
+        foreach(var tweener in flapCountSprite.GetComponents<UITweener>())
         {
-            twe.ResetToBeginning();
-            twe.PlayForward();
+            tweener.ResetToBeginning();
+            tweener.PlayForward();
         }
     }
 }

@@ -37,25 +37,25 @@ internal class GameCalibrationPanel : FitFlapCalibrationPanel {
             previousCountdownSprite.enabled = true;
             currentCountdownSprite.enabled = true;
             currentCountdownSprite.spriteName = "Texte_" + Mathf.CeilToInt(_fLeftTime).ToString();
-            foreach (var twe in currentCountdownSprite.GetComponents<UITweener>())
+            foreach (var tweener in currentCountdownSprite.GetComponents<UITweener>())
             {
-                twe.ResetToBeginning();
-                twe.PlayForward();
+                tweener.ResetToBeginning();
+                tweener.PlayForward();
             }
             previousCountdownSprite.enabled = true;
             previousCountdownSprite.spriteName = "Texte_" + Mathf.CeilToInt(_fLeftTime + 1).ToString();
-            foreach (var twe in previousCountdownSprite.GetComponents<UITweener>())
+            foreach (var tweener in previousCountdownSprite.GetComponents<UITweener>())
             {
-                twe.ResetToBeginning();
-                twe.PlayForward();
+                tweener.ResetToBeginning();
+                tweener.PlayForward();
             }
         }
         else if (_fLeftTime >= _fCountDownTime)
         {
             currentCountdownSprite.enabled = true;
             currentCountdownSprite.spriteName = "Texte_" + Mathf.CeilToInt(_fCountDownTime);
-            foreach (var twe in currentCountdownSprite.GetComponents<UITweener>())
-                twe.Sample(1f, true);
+            foreach (var tweener in currentCountdownSprite.GetComponents<UITweener>())
+                tweener.Sample(1f, true);
             previousCountdownSprite.enabled = false;
         }
         else if (_fLeftTime <= 0)
@@ -63,10 +63,10 @@ internal class GameCalibrationPanel : FitFlapCalibrationPanel {
             currentCountdownSprite.enabled = false;
             previousCountdownSprite.spriteName = "Texte_" + Mathf.CeilToInt(_fLeftTime + 1);
             previousCountdownSprite.enabled = true;
-            foreach (var twe in previousCountdownSprite.GetComponents<UITweener>())
+            foreach (var tweener in previousCountdownSprite.GetComponents<UITweener>())
             {
-                twe.ResetToBeginning();
-                twe.PlayForward();
+                tweener.ResetToBeginning();
+                tweener.PlayForward();
             }
         }
     }
