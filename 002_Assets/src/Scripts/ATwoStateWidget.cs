@@ -41,10 +41,10 @@ internal class ATwoStateWidget : BKAEventButton {
     bool m_isStarted;
     bool m_isSwitchedOn;
 
-    internal void SetSelected(bool a) {
+    internal void SetSelected(bool selected) {
         m_hasDefaultStateBeenSet = true;
-        m_isSwitchedOn = a;
-        if (a) {
+        m_isSwitchedOn = selected;
+        if (selected) {
             SampleSelectTransition();
         } else {
             SampleDeselectTransition();

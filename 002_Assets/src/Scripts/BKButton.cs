@@ -238,7 +238,7 @@ public class BKButton : BKAEventButton {
 
 	private float _eventSpamTime;
 	private const float _eventSpamTimeMax = .5f;
-	private bool _spammiTime;
+	private bool _rumbleEventSent;
 
 	protected Color _baseColor;
 	protected float _charge;
@@ -400,8 +400,8 @@ public class BKButton : BKAEventButton {
                 }
                 
                 if (_eventSpamTime > _eventSpamTimeMax) {
-                    if (!_spammiTime || onRumbleEventSpam) {
-                        _spammiTime = true;
+                    if (!_rumbleEventSent || onRumbleEventSpam) {
+                        _rumbleEventSent = true;
 
                         BKEventParameter args = new BKEventParameter();
                         args.sender = this;
@@ -503,7 +503,7 @@ public class BKButton : BKAEventButton {
         hotspot.CameraUsed = hotspotCamera;
         hotspot.triggerActivity = _triggeringActivity;
 
-        bool bWarmingUp = hotspot.AddMeAsHotSpot();
+        hotspot.AddMeAsHotSpot();
     }
 
     /// <summary>
@@ -557,7 +557,7 @@ public class BKButton : BKAEventButton {
 
 	virtual protected void SwitchToEnabledMode() {
         _eventSpamTime = 0;
-        _spammiTime = false;
+        _rumbleEventSent = false;
         
         _didTrigger = false;
 
@@ -568,9 +568,9 @@ public class BKButton : BKAEventButton {
         transform.localScale = _baseScale;
 
         UITweener[] _animatedSprites = GetComponentsInChildren<UITweener>();
-        foreach (UITweener sprite in _animatedSprites) {
-            if (sprite.style == UITweener.Style.Loop || sprite.style == UITweener.Style.PingPong) {
-                sprite.enabled = true;
+        foreach (UITweener tween in _animatedSprites) {
+            if (tween.style == UITweener.Style.Loop || tween.style == UITweener.Style.PingPong) {
+                tween.enabled = true;
             }
         }
 
@@ -592,7 +592,7 @@ public class BKButton : BKAEventButton {
 
 	virtual protected void SwitchToDisabledMode() {
         _eventSpamTime = 0;
-        _spammiTime = false;
+        _rumbleEventSent = false;
         
         _didTrigger = false;
 
@@ -603,9 +603,9 @@ public class BKButton : BKAEventButton {
         transform.localScale = _baseScale;
 
         UITweener[] _animatedSprites = GetComponentsInChildren<UITweener>();
-        foreach (UITweener sprite in _animatedSprites) {
-            if (sprite.style == UITweener.Style.Loop || sprite.style == UITweener.Style.PingPong) {
-                sprite.enabled = false;
+        foreach (UITweener tween in _animatedSprites) {
+            if (tween.style == UITweener.Style.Loop || tween.style == UITweener.Style.PingPong) {
+                tween.enabled = false;
             }
         }
 

@@ -21,11 +21,11 @@ public class GameDataRegisterer : MonoBehaviour
         {
             if (package is FitFlapPackage)
             {
-                FitFlapPackage tmpPackage = package as FitFlapPackage;
-                if (tmpPackage.PackageType() == FitFlapPackage.TypeOfUnlockable.Character)
+                FitFlapPackage fitFlapPackage = package as FitFlapPackage;
+                if (fitFlapPackage.PackageType() == FitFlapPackage.TypeOfUnlockable.Character)
                 {
-                    CharacterData caracterData = (CharacterData)tmpPackage.UnlockableContent[0];
-                    caracterData.SaveKey = tmpPackage.PackageName;
+                    CharacterData characterData = (CharacterData)fitFlapPackage.UnlockableContent[0];
+                    characterData.SaveKey = fitFlapPackage.PackageName;
                 }
             }
         }
@@ -42,10 +42,10 @@ public class GameDataRegisterer : MonoBehaviour
             {
                 if (package is FitFlapPackage)
                 {
-                    FitFlapPackage tmpPackage = package as FitFlapPackage;
-                    if (tmpPackage.PackageType() == FitFlapPackage.TypeOfUnlockable.Character)
+                    FitFlapPackage fitFlapPackage = package as FitFlapPackage;
+                    if (fitFlapPackage.PackageType() == FitFlapPackage.TypeOfUnlockable.Character)
                     {
-                        ServiceLocator<GameContext>.Instance.FitFlapGameDatasManager.RegisterCharacter(tmpPackage);
+                        ServiceLocator<GameContext>.Instance.FitFlapGameDatasManager.RegisterCharacter(fitFlapPackage);
                     }
                 }
             }

@@ -2,25 +2,25 @@ using Core;
 
 class NoNetworkPopup : BKPopup
 {
-    internal override void ApplyData(PopupRequest c)
+    internal override void ApplyData(PopupRequest request)
     {
         // we dont need to detect change in input ever
     }
 
     internal static void ShowPopup()
     {
-        if (!isFlagSet)
+        if (!noNetworkPopupShown)
         {
-            PopupRequest dataChanged = new PopupRequest();
-            dataChanged.PopupToOpen = "NoNetworkPopup";
-            ServiceLocator<GameContext>.Instance.Popups.RequirePopup(dataChanged);
-            isFlagSet = true;
+            PopupRequest request = new PopupRequest();
+            request.PopupToOpen = "NoNetworkPopup";
+            ServiceLocator<GameContext>.Instance.Popups.RequirePopup(request);
+            noNetworkPopupShown = true;
         }
     }
 
     // Once hidden, the popup may be asked for again.
     void OnDisable()
     {
-        isFlagSet = false;
+        noNetworkPopupShown = false;
     }
 }

@@ -8,18 +8,18 @@ namespace Core {
 		{
 			_achievements = new Dictionary<EAchievementKey, BasicAchievement>();
 			_achievementsData = new Dictionary<EAchievementKey, BasicAchievementData>();
-			_achievementEvents = new Dictionary<AchievementGroup, List<EAchievementKey>>(); 
+			_achievementsByGroup = new Dictionary<AchievementGroup, List<EAchievementKey>>(); 
 		}
 		
 		Dictionary<EAchievementKey, BasicAchievement> _achievements;
-		Dictionary<AchievementGroup, List<EAchievementKey>> _achievementEvents;
+		Dictionary<AchievementGroup, List<EAchievementKey>> _achievementsByGroup;
 		Dictionary<EAchievementKey, BasicAchievementData> _achievementsData;
-		Dictionary<EAchievementKey, int> _daysForBlackFriday = null;
+		Dictionary<EAchievementKey, int> _counters = null;
 
 		internal virtual bool HasCounters
 		{
 			get{
-				return _daysForBlackFriday != null;
+				return _counters != null;
 			}
 		}
 
@@ -53,10 +53,10 @@ namespace Core {
 			}
 
 			List<EAchievementKey> groupKeys;
-			if (!_achievementEvents.TryGetValue(achievement.group, out groupKeys))
+			if (!_achievementsByGroup.TryGetValue(achievement.group, out groupKeys))
 			{
 				groupKeys = new List<EAchievementKey>();
-				_achievementEvents[achievement.group] = groupKeys;
+				_achievementsByGroup[achievement.group] = groupKeys;
 			}
 			if (!groupKeys.Contains(achievement.key))
 			{
@@ -95,7 +95,7 @@ namespace Core {
 			if (completed)
 			{
 				List<EAchievementKey> groupKeys;
-				if (_achievementEvents.TryGetValue(achievement.group, out groupKeys))
+				if (_achievementsByGroup.TryGetValue(achievement.group, out groupKeys))
 				{
 					foreach (EAchievementKey groupKey in groupKeys)
 					{
@@ -348,7 +348,7 @@ public class AccumulationAchievementData : BasicAchievementData
 	internal override void Load (TinyXmlReader reader)
 	{
 		base.Load (reader);
-		bool descriptionRead = reader.ReadFloat ("total_accumulation", out totalAccumulation);
+		reader.ReadFloat ("total_accumulation", out totalAccumulation);
 	}
 	
 	internal override void Reset ()
@@ -375,7 +375,7 @@ class AccumulationAchievement : TargetAchievement
 
 		if (computationData.totalAccumulation >= GetTargetScore ()) 
 		{
-			bool completeResult = Complete ();
+			Complete ();
 			if (isRepeatable) {
 				computationData.totalAccumulation %= GetTargetScore ();
 			}
@@ -441,7 +441,7 @@ class AccumulationStageAchievement : StageAchievement
 		base.Claim();
 		if (computationData.totalAccumulation >= GetNextTargetScore ())
 		{
-			bool completeResult = Complete ();
+			Complete ();
 		}
 	}
 }
@@ -461,7 +461,7 @@ public class BasicAchievementData {
 
 	internal virtual void Load (TinyXmlReader reader){
 		reader.ReadInt ("completion_count", out completionCount);
-		bool completeCountRead = reader.ReadInt ("claimed_count", out claimedCount);
+		reader.ReadInt ("claimed_count", out claimedCount);
 	}
 	internal virtual void Reset(){
 		claimedCount = 0;

@@ -148,10 +148,10 @@ class BasicAchievement : MonoBehaviour
     {
         if (this is StageAchievement)
         {
-            var sAchievement = (this as StageAchievement);
-            if (sAchievement.baseTargetScore <= floatAmount)
+            var stageAchievement = this as StageAchievement;
+            if (stageAchievement.baseTargetScore <= floatAmount)
             {
-                return Complete(); ;
+                return Complete();
             }
         }
         return false;

@@ -11,7 +11,7 @@ public class TargetAchievementData : BasicAchievementData
     internal override void Load(TinyXmlReader reader)
     {
         base.Load(reader);
-        var success = reader.ReadFloat("best_shot", out bestScore);
+        reader.ReadFloat("best_shot", out bestScore);
     }
 
     internal override void Reset()

@@ -296,15 +296,15 @@ abstract class CarouselBase : BKMenuPanel {
 			State = CarouselState.Dragging2; // launching sliding transition
 			m_scaleFactor = Mathf.Abs(DeltaRef) * RatioRef /TweenDisplacementFactor;
 			m_slidingSpeed = m_scaleFactor / Time.deltaTime;
-			bool sliding = DeltaRef < 0;
-            if (sliding != this.m_slidingLeft || m_isFirstTransition) {
+			bool slidingLeft = DeltaRef < 0;
+            if (slidingLeft != this.m_slidingLeft || m_isFirstTransition) {
                 m_tween_p = 1.0f - m_tween_p;
                 if (!m_isFirstTransition)
                     this.GoToNextIndex (this.m_slidingLeft?-1: 1);
 
             }
 
-            this.m_slidingLeft = sliding;
+            this.m_slidingLeft = slidingLeft;
 
 			this.m_isDragging = true;
 			this.m_tweenAppliedThisFrame = false;

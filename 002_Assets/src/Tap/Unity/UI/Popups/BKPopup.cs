@@ -4,7 +4,7 @@ using Core;
 abstract class BKPopup : BKPanel {
 
 	#region Fields
-	static internal bool isFlagSet = false;
+	static internal bool noNetworkPopupShown = false;
 	#endregion
 	
 	#region Public methods

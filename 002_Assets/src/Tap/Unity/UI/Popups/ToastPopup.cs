@@ -12,7 +12,7 @@ class ToastPopup : BKPopup {
 	#region Private members
 	float m_duration = 3.0f;
 	float m_time;
-	bool m_inactive;
+	bool m_awaitingDismiss;
 	#endregion
 	#region Public methods
 
@@ -60,15 +60,15 @@ class ToastPopup : BKPopup {
 	#region Mono section
 	protected virtual void OnEnable() {
 		m_time = 0.0f;
-		m_inactive = true;
+		m_awaitingDismiss = true;
 	}
 
 	void Update() {
 		m_time += Time.deltaTime;
 		if(m_time >= m_duration)
 		{
-			if(m_inactive){
-				m_inactive = false;
+			if(m_awaitingDismiss){
+				m_awaitingDismiss = false;
 				Dismiss();
 			}
 		}
