@@ -94,7 +94,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         _menuTutoPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuTutorialPanel") as MenuTutoPanel;
         _menuAvatarSelectionPanel.carousel.SetSelectedCharacter(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetPlayersIdentifiers(), flapSettings.AvatarName);
 
-        _playerProfile = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
+        _playerProfile = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
 
         _currentCharacter = flapSettings.AvatarName;
 
@@ -121,7 +121,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         {
             if (data.CurrentWeight == data.minWeight)
             {
-                bool weightUnlockPig = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.SlimPig);
+                ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.SlimPig);
             }
         }
 
@@ -191,7 +191,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
     {
         base.ExitState();
 
-        ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
+        ServiceLocator<GameContext>.Instance.Profiles.Save();
 
         if (_bubbleCoroutine != null)
         {
@@ -287,7 +287,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
     {
         int flapCheat = 0;
 
-        bool canCheat = int.TryParse(a_parameter.stringParameter, out flapCheat);
+        int.TryParse(a_parameter.stringParameter, out flapCheat);
         ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), flapCheat);
     }
 
@@ -521,7 +521,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
                 ServiceLocator<GameContext>.Instance.StoreDatasManager.AddCurrency(Currencies.CurrencyKind.Coins.ToString(), FirstCoinsAmmount);
             }
 
-            ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
+            ServiceLocator<GameContext>.Instance.Profiles.Save();
         }
         else
         {
@@ -557,7 +557,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
                     if (currentAvatarWeightHasChanged)
                     {
-                        BKPanel popup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MenuWeightGainPopup");
+                        ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MenuWeightGainPopup");
                         MenuWeightGainPopup weightGainPopup = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuWeightGainPopup") as MenuWeightGainPopup;
 
                         weightGainPopup.SetWeightGains(currentCharacterData.gameSpriteName, currentCharacterData.WeightScale, weightGainInGrams * -1f, currentCharacterData.CurrentWeight - currentCharacterData.minWeight - currentCharacterData.WeightScale, currentCharacterData.maxWeight - currentCharacterData.minWeight);

@@ -36,7 +36,7 @@ class MenuWallOfferState : AFitFlapMenuState
         commonPanel.previousStepButton.SetActive(false);
 
         _menuWallOfferPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuWallOfferPanel") as MenuWallOfferPanel;
-        _playerProfile = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
+        _playerProfile = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
 
         if (_playerProfile.IsFirstLaunch)
         {

@@ -176,7 +176,7 @@ public class UIParallaxLayer : MonoBehaviour
         {
             if (ReferenceElement != null)
             {
-                GameObject CloudObject = (GameObject)Instantiate(ReferenceElement.gameObject);
+                GameObject CloudObject = Instantiate(ReferenceElement.gameObject);
                 element = CloudObject.GetComponent<UIParallaxElement>();
             }
         }

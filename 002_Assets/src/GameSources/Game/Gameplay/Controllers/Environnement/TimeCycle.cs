@@ -73,16 +73,16 @@ class TimeCycle : MonoBehaviour
     private float m_lastOwlTimeSoundPlayCheck;
 
 
-    private int m_isInstin = -1;
+    private int m_birdsSoundPlayer = -1;
 
-    private float m_CachedName = -1;
+    private float m_previousDistance = -1;
     private float m_normalizedDistance;
     private int m_timecycles = -1;
     private int m_dayCount;
 
     private float m_waitForTheLight;
 
-    private FitFlapGameMode m_ff;
+    private FitFlapGameMode m_gameMode;
 
     /// <summary>
     /// Update.
@@ -97,8 +97,8 @@ class TimeCycle : MonoBehaviour
         if ((int)currentDistance >= (distanceCycle * .7f) + (distanceCycle * m_dayCount))
         {
             m_dayCount++;
-            bool dayAchievementChangeAchieved = ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.RisingSun, 1f);
-            int rooster = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Rooster", UnityEngine.Random.Range(0.9f, 1.1f));
+            ServiceLocator<GameContext>.Instance.AchievementManager.UnlockAchievement(EAchievementKey.RisingSun, 1f);
+            ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Rooster", UnityEngine.Random.Range(0.9f, 1.1f));
         }
         PlayHourDependingSounds(p_distance);
     }
@@ -130,7 +130,7 @@ class TimeCycle : MonoBehaviour
     {
         this.m_dayCount = Mathf.FloorToInt((p_distance - distanceCycle * .7f) / distanceCycle) + 1;
         this.m_timecycles = -1;
-        this.m_CachedName = -1;
+        this.m_previousDistance = -1;
         SetTime(p_distance);
     }
 
@@ -139,10 +139,10 @@ class TimeCycle : MonoBehaviour
     /// </summary>
     private void OnDisable()
     {
-        if (this.m_isInstin != -1)
+        if (this.m_birdsSoundPlayer != -1)
         {
-            ServiceLocator<GameContext>.Instance.SoundManager.StopSound(this.m_isInstin, true);
-            this.m_isInstin = -1;
+            ServiceLocator<GameContext>.Instance.SoundManager.StopSound(this.m_birdsSoundPlayer, true);
+            this.m_birdsSoundPlayer = -1;
         }
         if (this.m_insectSoundPlayer != -1)
         {
@@ -185,12 +185,12 @@ class TimeCycle : MonoBehaviour
     /// <param name="distance">Distance from begining of the level.</param>
     private void PlayHourDependingSounds(float distance)
     {
-        if (m_ff == null)
+        if (m_gameMode == null)
         {
-            m_ff = ServiceLocator<GameContext>.Instance.GameModes.GetCurrent<FitFlapGameMode>();
+            m_gameMode = ServiceLocator<GameContext>.Instance.GameModes.GetCurrent<FitFlapGameMode>();
         }
 
-        if (m_ff.AvatarControl.State == AvatarControl.AvatarState.Dead)
+        if (m_gameMode.AvatarControl.State == AvatarControl.AvatarState.Dead)
         {
             return;
         }
@@ -205,7 +205,7 @@ class TimeCycle : MonoBehaviour
         }
         else
         {
-            if (distance < this.m_CachedName)
+            if (distance < this.m_previousDistance)
             {
                 // cicle over, lets clear
                 this.m_lastSheepTimeSoundPlayCheck = distance + Random.Range(0.0f, 50.0f);
@@ -214,7 +214,7 @@ class TimeCycle : MonoBehaviour
             }
             time = 1;
         }
-        this.m_CachedName = distance;
+        this.m_previousDistance = distance;
         if (this.m_timecycles != time)
         {
             // everytime we switch, let s stack up
@@ -226,13 +226,13 @@ class TimeCycle : MonoBehaviour
             this.m_timecycles = time;
 
             // if we were paused, wait for the light
-            if (m_ff.CandlePaused)
+            if (m_gameMode.CandlePaused)
             {
-                this.m_ff.SetCandleState(true, false);
+                this.m_gameMode.SetCandleState(true, false);
             }
             else
             {
-                this.m_ff.CandlePaused = true;
+                this.m_gameMode.CandlePaused = true;
             }
             this.m_waitForTheLight = 2;
         }
@@ -244,10 +244,10 @@ class TimeCycle : MonoBehaviour
         {
             case 0:
                 // remove possible sound
-                if (m_isInstin != -1)
+                if (m_birdsSoundPlayer != -1)
                 {
-                    bool stopMe = ServiceLocator<GameContext>.Instance.SoundManager.StopSound(m_isInstin, true);
-                    this.m_isInstin = -1;
+                    ServiceLocator<GameContext>.Instance.SoundManager.StopSound(m_birdsSoundPlayer, true);
+                    this.m_birdsSoundPlayer = -1;
                 }
                 if (this.m_insectSoundPlayer == -1)
                 {
@@ -256,55 +256,55 @@ class TimeCycle : MonoBehaviour
                 // wolf
                 if (m_lastWolfTimeSoundPlayCheck == -1)
                 {
-                    int id = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Wolf", Random.Range(0.9f, 1.1f));
+                    ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Wolf", Random.Range(0.9f, 1.1f));
                     m_lastWolfTimeSoundPlayCheck = 1;
                 }
-                if (!m_ff.IsCandleBusy() && this.m_waitForTheLight <= 0)
+                if (!m_gameMode.IsCandleBusy() && this.m_waitForTheLight <= 0)
                 {
-                    this.m_ff.SetCandleState(false, true);
+                    this.m_gameMode.SetCandleState(false, true);
                 }
 
                 // owl
                 if (distance > this.m_lastOwlTimeSoundPlayCheck)
                 {
-                    int owlMark = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Owl", UnityEngine.Random.Range(0.9f, 1.1f));
+                    ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Owl", UnityEngine.Random.Range(0.9f, 1.1f));
                     this.m_lastOwlTimeSoundPlayCheck = distance + UnityEngine.Random.Range(25, 100.0f);
                 }
                 break;
             case 1:
                 // remove possible sound
-                if (this.m_isInstin == -1)
+                if (this.m_birdsSoundPlayer == -1)
                 {
-                    this.m_isInstin = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Birds", true, true, 1.00f);
+                    this.m_birdsSoundPlayer = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Birds", true, true, 1.00f);
                 }
                 if (this.m_insectSoundPlayer != -1)
                 {
-                    bool stopMe = ServiceLocator<GameContext>.Instance.SoundManager.StopSound(this.m_insectSoundPlayer, true);
+                    ServiceLocator<GameContext>.Instance.SoundManager.StopSound(this.m_insectSoundPlayer, true);
                     this.m_insectSoundPlayer = -1;
                 }
 
 
-                if (!m_ff.IsCandleBusy() && this.m_waitForTheLight <= 0)
+                if (!m_gameMode.IsCandleBusy() && this.m_waitForTheLight <= 0)
                 {
-                    this.m_ff.SetCandleState(false, false);
+                    this.m_gameMode.SetCandleState(false, false);
                 }
                 // rooster
                 if (m_lastRoosterTimeSoundPlayCheck == -1)
                 {
-                    int id = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Rooster", Random.Range(0.9f, 1.1f));
+                    ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Rooster", Random.Range(0.9f, 1.1f));
                     m_lastRoosterTimeSoundPlayCheck = 1;
                 }
                 // sheep
                 if (distance > this.m_lastSheepTimeSoundPlayCheck)
                 {
-                    int mark = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Sheep", UnityEngine.Random.Range(0.9f, 1.1f));
+                    ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Sheep", UnityEngine.Random.Range(0.9f, 1.1f));
                     this.m_lastSheepTimeSoundPlayCheck = distance + UnityEngine.Random.Range(30, 75.0f);
                 }
 
                 // cow
                 if (distance > this.m_lastCowTimeSoundPlayCheck)
                 {
-                    int cow = ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Cow", UnityEngine.Random.Range(0.9f, 1.1f));
+                    ServiceLocator<GameContext>.Instance.SoundManager.StartSound("SFX_Cow", UnityEngine.Random.Range(0.9f, 1.1f));
                     this.m_lastCowTimeSoundPlayCheck = distance + UnityEngine.Random.Range(30, 75.0f);
                 }
                 break;

@@ -108,14 +108,14 @@ class CallToAction : MonoBehaviour
             case "Rate":
                 // it's actualy the rate us popup
                 Application.OpenURL("market://details?id=com.example.fitflap");
-                PlayerProfile datas = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
+                PlayerProfile datas = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
                 if (datas.MarketReviewed == false)
                 {
                     datas.MarketReviewed = true;
                     ServiceLocator<GameContext>.Instance.StoreDatasManager.CreateInt(Currencies.CurrencyKind.Coins.ToString(), RewardRate);
                     ServiceLocator<GameContext>.Instance.FitFlapGameDatasManager.AddFlapsInStock(RewardRate);
                 }
-                ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).Save();
+                ServiceLocator<GameContext>.Instance.Profiles.Save();
                 ServiceLocator<GameContext>.Instance.panelManager.HidePanel(CurrentPopup.name);
                 this.IsPopupShown = false;
                 FlurryController.LogDryEvent("Dry_CallToAction_Rate");
@@ -192,7 +192,7 @@ class CallToAction : MonoBehaviour
         // let's remove the fallback popups.
         this.PopupChanceFB = 0f;
         // if the user Rated us, remove it from the possibilities.
-        PlayerProfile datas = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
+        PlayerProfile datas = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
         if (datas.MarketReviewed)
         {
             this.PopupChanceRate = 0f;
