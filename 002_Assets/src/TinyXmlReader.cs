@@ -295,17 +295,17 @@ public class TinyXmlReader
 			return false;
 		}
 		vector3 = Vector3.zero;
-		bool flag = ReadFloat("v3x", out vector3.x);
-		if (flag)
+		bool read = ReadFloat("v3x", out vector3.x);
+		if (read)
 		{
-			flag = ReadFloat("v3y", out vector3.y);
-			if (flag)
+			read = ReadFloat("v3y", out vector3.y);
+			if (read)
 			{
-				flag = ReadFloat("v3z", out vector3.z);
+				read = ReadFloat("v3z", out vector3.z);
 			}
 		}
 		ReadUntil(pElementName);
-		return flag;
+		return read;
 	}
 
 	internal bool ReadVector4(string pElementName, out Vector4 vector4)
@@ -327,21 +327,21 @@ public class TinyXmlReader
 			return false;
 		}
 		vector4 = Vector4.zero;
-		bool flag = ReadFloat("v4x", out vector4.x);
-		if (flag)
+		bool read = ReadFloat("v4x", out vector4.x);
+		if (read)
 		{
-			flag = ReadFloat("v4y", out vector4.y);
-			if (flag)
+			read = ReadFloat("v4y", out vector4.y);
+			if (read)
 			{
-				flag = ReadFloat("v4z", out vector4.z);
-				if (flag)
+				read = ReadFloat("v4z", out vector4.z);
+				if (read)
 				{
-					flag = ReadFloat("v4w", out vector4.w);
+					read = ReadFloat("v4w", out vector4.w);
 				}
 			}
 		}
         ReadUntil(pElementName);
-        return flag;
+        return read;
 	}
 
 	internal bool ReadColor(string pElementName, out Color color)
@@ -363,21 +363,21 @@ public class TinyXmlReader
 			return false;
 		}
 		color = global::UnityEngine.Color.black;
-		bool flag = ReadFloat("cr", out color.r);
-		if (flag)
+		bool read = ReadFloat("cr", out color.r);
+		if (read)
 		{
-			flag = ReadFloat("cg", out color.g);
-			if (flag)
+			read = ReadFloat("cg", out color.g);
+			if (read)
 			{
-				flag = ReadFloat("cb", out color.b);
-				if (flag)
+				read = ReadFloat("cb", out color.b);
+				if (read)
 				{
-					flag = ReadFloat("ca", out color.a);
+					read = ReadFloat("ca", out color.a);
 				}
 			}
 		}
         ReadUntil(pElementName);
-        return flag;
+        return read;
 	}
 	
 	internal bool ReadQuaternion(string pElementName, out Quaternion quaternion)
@@ -399,21 +399,21 @@ public class TinyXmlReader
 			return false;
 		}
 		quaternion = Quaternion.identity;
-		bool flag = ReadFloat("qx", out quaternion.x);
-		if (flag)
+		bool read = ReadFloat("qx", out quaternion.x);
+		if (read)
 		{
-			flag = ReadFloat("qy", out quaternion.y);
-			if (flag)
+			read = ReadFloat("qy", out quaternion.y);
+			if (read)
 			{
-				flag = ReadFloat("qz", out quaternion.z);
-				if (flag)
+				read = ReadFloat("qz", out quaternion.z);
+				if (read)
 				{
-					flag = ReadFloat("qw", out quaternion.w);
+					read = ReadFloat("qw", out quaternion.w);
 				}
 			}
 		}
         ReadUntil(pElementName);
-        return flag;
+        return read;
 	}
 	
 	internal bool ReadDateTime(string pElementName, out DateTime value)

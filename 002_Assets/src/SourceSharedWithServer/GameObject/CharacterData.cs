@@ -109,7 +109,7 @@ class CharacterData : AUnlockable
         // if we buy it - it is unlocked!
         IsLocked = false;
 
-        PlayerProfile p_account = ((Holder<PlayerProfile>)ServiceLocator<GameContext>.Instance.Profiles).GetValue() as PlayerProfile;
+        PlayerProfile p_account = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
         CharacterRecord p_gamePackage;
         p_account.GamesPackages.TryGetValue(SaveKey, out p_gamePackage);
         if (p_gamePackage == null)
@@ -121,21 +121,21 @@ class CharacterData : AUnlockable
     /// <summary>
     /// Get the predicted value.
     /// </summary>
-    /// <param name="p_randomCurrentWeight">The weight in kilograms</param>
+    /// <param name="p_weight">The weight in kilograms</param>
     /// <returns>a float between 1 and 0</returns>
-    internal float WeightToRatio(float p_randomCurrentWeight)
+    internal float WeightToRatio(float p_weight)
     {
-        if (p_randomCurrentWeight > maxWeight)
+        if (p_weight > maxWeight)
         {
             return 1;
         }
 
-        if (p_randomCurrentWeight < minWeight)
+        if (p_weight < minWeight)
         {
             return 0;
         }
 
-        float actualWeight = p_randomCurrentWeight - minWeight;
+        float actualWeight = p_weight - minWeight;
         return actualWeight / (maxWeight - minWeight);
     }
 

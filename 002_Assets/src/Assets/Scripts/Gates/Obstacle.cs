@@ -58,7 +58,7 @@ public class Obstacle : MonoBehaviour
         return vector;
     }
 
-    public Vector2 BottompRight()
+    public Vector2 BottomRight()
     {
         Vector2 vector = Vector2.zero;
         if (Position == EPosition.Sky)
@@ -73,7 +73,7 @@ public class Obstacle : MonoBehaviour
     {
         if (Position == EPosition.Sky)
         {
-            return BottompRight();
+            return BottomRight();
         }
         if (Position == EPosition.Ground)
         {

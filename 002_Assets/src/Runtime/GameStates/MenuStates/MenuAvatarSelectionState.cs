@@ -92,11 +92,11 @@ class MenuAvatarSelectionState : AFitFlapMenuState
         commonPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuCommonPanel") as MenuCommonPanel;
         _menuAvatarSelectionPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuAvatarSelectionPanel") as MenuAvatarSelectionPanel;
         _menuTutoPanel = ServiceLocator<GameContext>.Instance.panelManager.GetPanel("MenuTutorialPanel") as MenuTutoPanel;
-        _menuAvatarSelectionPanel.carousel.SetSelectedCharacter(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetPlayersIdentifiers(), flapSettings.AvatarName);
+        _menuAvatarSelectionPanel.carousel.SetSelectedCharacter(ServiceLocator<GameContext>.Instance.PlayerCharacter.GetPlayersIdentifiers(), profile.AvatarName);
 
         _playerProfile = ServiceLocator<GameContext>.Instance.Profiles.GetValue();
 
-        _currentCharacter = flapSettings.AvatarName;
+        _currentCharacter = profile.AvatarName;
 
         _menuSelectionPanel.SetFreeFlapAmount(FreeFlapsAmount);
 
@@ -115,7 +115,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
         UpdateAvatarInfos();
 
-        CharacterData data = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(flapSettings.AvatarName);
+        CharacterData data = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(profile.AvatarName);
 
         if (data.gameSpriteName == "Pig")
         {
@@ -143,7 +143,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
             commonPanel.moreGamesWidget.SimulateClick();
             _fitFlapMenuGameMode.nextAction = MenuItem.None;
         }
-        else if (!ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(flapSettings.AvatarName).IsLocked)
+        else if (!ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(profile.AvatarName).IsLocked)
         {
             switch (_fitFlapMenuGameMode.nextAction)
             {
@@ -307,9 +307,9 @@ class MenuAvatarSelectionState : AFitFlapMenuState
     {
         ServiceLocator<GameContext>.Instance.panelManager.HidePanel("MenuModeSelectionPopup");
 
-        flapSettings.AvatarName = _currentCharacter;
+        profile.AvatarName = _currentCharacter;
 
-        if (flapSettings.IsSweatUnlockedForPlayer())
+        if (profile.IsSweatUnlockedForPlayer())
         {
             _gameMode.ExitState.GameModeName = "SweatGameMode";
             GoToState(_gameMode.ExitState.StateId);
@@ -366,7 +366,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
 
     internal void UpdateAvatarInfos()
     {
-        flapSettings.AvatarName = _currentCharacter;
+        profile.AvatarName = _currentCharacter;
         _characterData = ServiceLocator<GameContext>.Instance.PlayerCharacter.GetData(_currentCharacter);
 
         _menuSelectionPanel.SetText(Localization.Get(_characterData.nameLocalizationKey));
@@ -402,7 +402,7 @@ class MenuAvatarSelectionState : AFitFlapMenuState
             }
             else
             {
-                flapSettings.AvatarName = _currentCharacter;
+                profile.AvatarName = _currentCharacter;
 
                 MenuModeSelectionPopup menuModeSelectionPopup = ServiceLocator<GameContext>.Instance.panelManager.ShowPanel("MenuModeSelectionPopup") as MenuModeSelectionPopup;
                 menuModeSelectionPopup.ShowSweatZone(ServiceLocator<GameContext>.Instance.StoreDatasManager.GetChildPackage("noads"));
@@ -433,9 +433,9 @@ class MenuAvatarSelectionState : AFitFlapMenuState
     {
         if (a_parameter.stringParameter.Equals("Motion"))
         {
-            if (flapSettings.CurrentlyUnlockedMedal == EMedal.None)
+            if (profile.CurrentlyUnlockedMedal == EMedal.None)
             {
-                flapSettings.CurrentlyUnlockedMedal = EMedal.FakeUnlock;
+                profile.CurrentlyUnlockedMedal = EMedal.FakeUnlock;
                 this.OnAskTutorial(null);
             }
             else
@@ -471,9 +471,9 @@ class MenuAvatarSelectionState : AFitFlapMenuState
     {
         base.OnCloseTutorial(a_parameter);
 
-        if (flapSettings.CurrentlyUnlockedMedal == EMedal.FakeUnlock) // No medal previous won
+        if (profile.CurrentlyUnlockedMedal == EMedal.FakeUnlock) // No medal previous won
         {
-            flapSettings.CurrentlyUnlockedMedal = EMedal.Bronze;
+            profile.CurrentlyUnlockedMedal = EMedal.Bronze;
             _gameMode.ExitState.GameModeName = "MotionGameMode";
             GoToState(_gameMode.ExitState.StateId);
         }

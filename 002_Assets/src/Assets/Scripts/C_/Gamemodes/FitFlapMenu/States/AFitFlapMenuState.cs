@@ -24,7 +24,7 @@ internal abstract class AFitFlapMenuState : BKMenuState
 
     internal bool ReservedFlagThree;
 
-    protected Core.PlayerProfile flapSettings;
+    protected Core.PlayerProfile profile;
 
     protected MenuCommonPanel commonPanel;
 
@@ -42,7 +42,7 @@ internal abstract class AFitFlapMenuState : BKMenuState
     {
         base.EnterState();
         commonPanel = Core.ServiceLocator<Core.GameContext>.Instance.panelManager.GetPanel("MenuCommonPanel") as MenuCommonPanel;
-        flapSettings = Core.ServiceLocator<Core.GameContext>.Instance.Profiles.GetValue();
+        profile = Core.ServiceLocator<Core.GameContext>.Instance.Profiles.GetValue();
         if (isUsingTelescopicMenu)
         {
             commonPanel.telescopicBar.Open();
