@@ -8,17 +8,17 @@ class GameLeaderboardPanel : BKPanel
     public BKButton photoSharingButton;
     public BKButton playAgainButton;
 
-    int playerPageIndex = -1;
+    int selectedPhotoIndex = -1;
 	
 	internal void SelectPhoto(int iIndex)
 	{
-        if (iIndex != playerPageIndex)
+        if (iIndex != selectedPhotoIndex)
         {
-            if (playerPageIndex != -1 && playerPageIndex < photos.Length)
+            if (selectedPhotoIndex != -1 && selectedPhotoIndex < photos.Length)
             {
-                photos[playerPageIndex].HidePhotoFrame();
+                photos[selectedPhotoIndex].HidePhotoFrame();
             }
-            playerPageIndex = iIndex;
+            selectedPhotoIndex = iIndex;
             if (iIndex < photos.Length)
             {
                 for (int i = 0; i < iIndex; i++)
@@ -58,7 +58,7 @@ class GameLeaderboardPanel : BKPanel
 
     protected virtual void OnEnable()
     {
-        playerPageIndex = -1;
+        selectedPhotoIndex = -1;
     }
 
     internal void DisablePhotoSharing()

@@ -38,7 +38,7 @@ class GameResultPanel : BKPanel {
     public GameObject WeightDouble;
     public GameObject FlapsDouble;
 	
-    int playerPageIndex = -1;
+    int selectedPhotoIndex = -1;
 
     internal void ShowResults(int iScore, bool isRecord, int iFlapsCollected, int iWeightCollected)
 	{
@@ -65,14 +65,14 @@ class GameResultPanel : BKPanel {
 
     internal void SelectPhoto(int iIndex)
 	{
-        if (iIndex != playerPageIndex)
+        if (iIndex != selectedPhotoIndex)
         {
-            if (playerPageIndex != -1 && playerPageIndex < photos.Length)
+            if (selectedPhotoIndex != -1 && selectedPhotoIndex < photos.Length)
             {
-                photos[playerPageIndex].HidePhotoFrame();
+                photos[selectedPhotoIndex].HidePhotoFrame();
             }
 
-            playerPageIndex = iIndex;
+            selectedPhotoIndex = iIndex;
 
             if (iIndex < photos.Length)
             {
@@ -195,7 +195,7 @@ class GameResultPanel : BKPanel {
     internal void ResetResults()
     {
         EnablePhotoSharing();
-        playerPageIndex = -1;
+        selectedPhotoIndex = -1;
 
         newRecordWidget.StopSelectTweens();
     }
@@ -208,7 +208,7 @@ class GameResultPanel : BKPanel {
     internal void HidePhotoPanel()
     {
         photoPanel.ApplySelected(false);
-        if (playerPageIndex == -1)
+        if (selectedPhotoIndex == -1)
         {
             SelectPhoto(0);
         }
